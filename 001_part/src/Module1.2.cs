@@ -1,0 +1,1171 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Windows.Forms;
+
+internal partial class Module1
+{
+	internal static unsafe int bfu(NWFView* a, int itemNum, int desiredLines)
+	{
+		return Module1.bef(a, itemNum).measureHeight(desiredLines);
+	}
+
+	internal static unsafe int bfv(NWFView* a, int itemNum)
+	{
+		return Module1.bef(a, itemNum).measureWidth();
+	}
+
+	internal static unsafe void bfw(NWFView* a, int itemNum, tagRECT* dimensions)
+	{
+		Module1.bef(a, itemNum).getTrueDimensions(dimensions);
+	}
+
+	internal static unsafe int bfz(NWFView* a, int itemNum)
+	{
+		return Module1.bef(a, itemNum).getEntryType();
+	}
+
+	internal static unsafe void bga(NWFView* a)
+	{
+		// Spell checks every item in dictionary enumeration order. The item dictionary is reached
+		// through the handle at offset 20, and the main form through offset 16.
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((re*)((byte*)a + 20)).GetEnumerator();
+		while (e.MoveNext())
+		{
+			KeyValuePair<int, NWFViewItem> current = e.Current;
+			current.Value.spellcheck();
+		}
+	}
+
+	internal static unsafe void bgb(NWFView* a, int itemNum)
+	{
+		Module1.bef(a, itemNum).spellcheckInteractively();
+	}
+
+	internal static unsafe int bgj(NWFView* a)
+	{
+		NWFView* item = (NWFView*)((byte*)a + 32);
+		// Yields the item ID only when the item at offset 32 has type 9; otherwise returns -1.
+		if (Module1.biu((rc*)item).getType() == 9)
+		{
+			return Module1.biu((rc*)item).getItemID();
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Menu operations do nothing when the main form has no menu.
+	/// </summary>
+	internal static unsafe void bhv(NWFView* a, std.ag* menuName, int newMenuID)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			menu.addMenu(StringConverter.convert(menuName), newMenuID);
+		}
+	}
+
+	internal static unsafe void bhw(NWFView* a, int menuID, std.ag* menuItem, int newMenuItemID)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			// An ID that is unknown, or that does not resolve to a ToolStripMenuItem, is ignored.
+			ToolStripMenuItem toolStripMenuItem = menu.getItemById(menuID) as ToolStripMenuItem;
+			if (toolStripMenuItem != null)
+			{
+				menu.addMenuItem(toolStripMenuItem, StringConverter.convert(menuItem), newMenuItemID);
+			}
+		}
+	}
+
+	internal static unsafe void bhx(NWFView* a, int menuID)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			ToolStripMenuItem toolStripMenuItem = menu.getItemById(menuID) as ToolStripMenuItem;
+			if (toolStripMenuItem != null)
+			{
+				menu.addSeparator(toolStripMenuItem);
+			}
+		}
+	}
+
+	internal static unsafe void bhy(NWFView* a, int subMenuPosition, [MarshalAs(UnmanagedType.U1)] bool enabled)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			menu.enableMenu(subMenuPosition, enabled);
+		}
+	}
+
+	internal static unsafe void bhz(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool enabled)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			menu.enableMenuItem(subMenuItem, enabled);
+		}
+	}
+
+	internal static unsafe void bia(NWFView* a, int subMenuItem, std.ag* text)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			menu.changeMenuItemText(subMenuItem, text);
+		}
+	}
+
+	internal static unsafe void bib(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool @checked)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			menu.checkMenuItem(subMenuItem, @checked);
+		}
+	}
+
+	internal static unsafe void bic(NWFView* a)
+	{
+		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		if (menu != null)
+		{
+			menu.updateEditMenu();
+		}
+	}
+
+	internal static unsafe void bie(NWFView* a, std.ag* eventPrefix, std.ag* menuItems, int cntItems)
+	{
+		Module1.bjj((rf*)((byte*)a + 16)).showPopupMenu(eventPrefix, menuItems, cntItems);
+	}
+
+	internal static unsafe void bif(NWFView* a)
+	{
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((re*)((byte*)a + 20)).GetEnumerator();
+		while (e.MoveNext())
+		{
+			KeyValuePair<int, NWFViewItem> current = e.Current;
+			current.Value.setDirty(false);
+		}
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool big(NWFView* a)
+	{
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((re*)((byte*)a + 20)).GetEnumerator();
+		while (e.MoveNext())
+		{
+			KeyValuePair<int, NWFViewItem> current = e.Current;
+			if (current.Value.isDirty())
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	internal static unsafe void bih(NWFView* a, int whichItem)
+	{
+		Module1.bef(a, whichItem).setDirty(true);
+	}
+
+	internal static unsafe void bii(NWFView* a, int whichItem)
+	{
+		Module1.bef(a, whichItem).setDirty(false);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool bij(NWFView* a, int whichItem)
+	{
+		return Module1.bef(a, whichItem).isDirty();
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool bir(NWFView* a, std.ag* fontName)
+	{
+		string name = StringConverter.convert(fontName);
+		bool result = true;
+		try
+		{
+			// FontFamily throws ArgumentException for a name that is not installed. That is the
+			// only failure turned into false; any other exception passes to the caller.
+			Font font = new Font(new FontFamily(name), 10f, FontStyle.Regular);
+		}
+		catch (ArgumentException)
+		{
+			result = false;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Each rc, rd, re and rf holds a GCHandle stored as a 32-bit integer in its first four bytes,
+	/// and the handle's target is the managed object. This layout assumes 32-bit pointers.
+	/// </summary>
+	[SecuritySafeCritical]
+	internal static unsafe NWFViewItem biu(rc* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (NWFViewItem)gchandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe NWFViewItem biv(rc* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (NWFViewItem)gchandle.Target;
+	}
+
+	internal static unsafe rc* biw(rc* a, rc* r)
+	{
+		NWFViewItem nwf = Module1.biv(r);
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Target = nwf;
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe rc* biw(rc* a, NWFViewItem t)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Target = t;
+		return a;
+	}
+
+	/// <summary>
+	/// Frees the handle and zeroes the slot, so the slot no longer refers to a freed handle. Call
+	/// it once per allocated handle.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void bix(rc* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Free();
+		*(int*)a = 0;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe rc* biy(rc* a)
+	{
+		// Allocates a handle with no target; the object is attached later through Target.
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)value.ToPointer();
+		return a;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Dictionary<string, NWFViewItem> biz(rd* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (Dictionary<string, NWFViewItem>)gchandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Dictionary<string, NWFViewItem> bja(rd* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (Dictionary<string, NWFViewItem>)gchandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe rd* bjb(rd* a, Dictionary<string, NWFViewItem> t)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Target = t;
+		return a;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void bjc(rd* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Free();
+		*(int*)a = 0;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe rd* bjd(rd* a)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)value.ToPointer();
+		return a;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Dictionary<int, NWFViewItem> bje(re* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (Dictionary<int, NWFViewItem>)gchandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Dictionary<int, NWFViewItem> bjf(re* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (Dictionary<int, NWFViewItem>)gchandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe re* bjg(re* a, Dictionary<int, NWFViewItem> t)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Target = t;
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void bjh(re* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Free();
+		*(int*)a = 0;
+	}
+
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+	internal static unsafe re* bji(re* a)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)value.ToPointer();
+		return a;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe NWFMainForm bjj(rf* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (NWFMainForm)gchandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe NWFMainForm bjk(rf* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		return (NWFMainForm)gchandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe rf* bjl(rf* a, NWFMainForm t)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Target = t;
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void bjm(rf* a)
+	{
+		IntPtr value = new IntPtr(*(int*)a);
+		GCHandle gchandle = (GCHandle)value;
+		gchandle.Free();
+		*(int*)a = 0;
+	}
+
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+	internal static unsafe rf* bjn(rf* a)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)value.ToPointer();
+		return a;
+	}
+
+	internal static unsafe std.ag* bjo(std.bm* a, uint _Pos)
+	{
+		// Element _Pos lies _Pos × 24 bytes past begin.
+		return (std.ag*)((int)(_Pos * 24u) + *(int*)a);
+	}
+
+	internal static unsafe uint bjp(std.ag* a)
+	{
+		return (uint)(*(int*)((byte*)a + 16));
+	}
+
+	internal static unsafe std.gx* bjq(std.gx* a, std.gx* _Al)
+	{
+		return a;
+	}
+
+	/// <summary>
+	/// Begin, last and end are set to null first, so a zero capacity returns false and leaves an
+	/// empty vector. Otherwise last equals begin and end lies capacity × 24 bytes past it; a
+	/// capacity of 3 puts end 72 bytes after begin.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool bjr(std.bm* a, uint _Newcapacity)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		*(int*)((byte*)a + 8) = 0;
+		if (_Newcapacity == 0u)
+		{
+			return false;
+		}
+		// 178956970 is the largest count of 24-byte elements whose size fits in 32 bits: 178956970
+		// × 24 = 4294967280.
+		if (_Newcapacity > 178956970u)
+		{
+			Module1.ara();
+		}
+		std.ag* ptr = Module1.arh((std.gx*)a, _Newcapacity);
+		*(int*)a = (int)ptr;
+		*(int*)((byte*)a + 4) = (int)ptr;
+		*(int*)((byte*)a + 8) = (int)((int)_Newcapacity * 24 + (byte*)ptr);
+		return true;
+	}
+
+	internal static unsafe std.gu* bjs(std.gu* a, std.gx* _Al)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		*(int*)((byte*)a + 8) = 0;
+		return a;
+	}
+
+	internal static unsafe std.ag* bjt(std.bm* a, std.ag* _First, std.ag* _Last, std.ag* _Dest)
+	{
+		return Module1.bjw(_First, _Last, _Dest, (std.gx*)a);
+	}
+
+	internal static unsafe std.gx* bju(std.gx* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static unsafe std.gy* bjv(std.gy* a, std._One_then_variadic_args_t tag, std.gx* _Val1)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		*(int*)((byte*)a + 8) = 0;
+		return a;
+	}
+
+	internal static unsafe std.ag* bka(std.ag* _Arg)
+	{
+		return _Arg;
+	}
+
+	/// <summary>
+	/// The 60-byte block is freed only if bdv throws. On success, ownership passes to the returned
+	/// view.
+	/// </summary>
+	internal static unsafe NWFView* bkd(NWFViewBuilder* a)
+	{
+		NWFView* ptr = (NWFView*)Module1.@new(60u);
+		bool flag = false;
+		NWFView* result;
+		try
+		{
+			if (ptr != null)
+			{
+				result = Module1.bdv(ptr);
+				flag = true;
+				return result;
+			}
+			result = null;
+			flag = true;
+		}
+		finally
+		{
+			if (!flag)
+			{
+				Module1.delete(ptr, 60u);
+			}
+		}
+		return result;
+	}
+
+	internal static unsafe NWFView* bkd(NWFViewBuilder* a, ScreenTemplate* st)
+	{
+		NWFView* ptr = (NWFView*)Module1.@new(60u);
+		bool flag = false;
+		NWFView* ptr2;
+		try
+		{
+			if (ptr != null)
+			{
+				ptr2 = Module1.bdv(ptr);
+				flag = true;
+			}
+			else
+			{
+				ptr2 = null;
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				Module1.delete(ptr, 60u);
+			}
+		}
+		// Template items are added and laid out only after the view is constructed.
+		Module1.bke(a, ptr2, st);
+		Module1.bkf(a, ptr2, st);
+		return ptr2;
+	}
+
+	/// <summary>
+	/// Layout is suspended while items are created and placed, so the form is not laid out once per
+	/// added control. ActiveControl is cleared before bkh touches the existing contents, and bki
+	/// runs only after ResumeLayout.
+	/// </summary>
+	internal static unsafe void bkf(NWFViewBuilder* a, NWFView* view, ScreenTemplate* st)
+	{
+		Module1.bea(view).ActiveControl = null;
+		Module1.bea(view).SuspendLayout();
+		Module1.bkh(a, view);
+		Module1.bex(view);
+		Module1.bkg(a, view, st);
+		Module1.bea(view).ResumeLayout();
+		Module1.bki(a, view);
+	}
+
+	/// <summary>
+	/// Builds the view's items in three separate passes over the template's 1452-byte items. Every
+	/// item is created and added before the second pass, because that pass fetches items by index
+	/// through bef. Positions are applied last, after each item has been through bkj.
+	/// </summary>
+	internal static unsafe void bkg(NWFViewBuilder* a, NWFView* view, ScreenTemplate* st)
+	{
+		// The item count is a 16-bit value at offset 204. The item vector's begin and end pointers
+		// sit at offsets 208 and 212.
+		int num = (int)(*(short*)((byte*)st + 204));
+		int num2 = 0;
+		if (0 < num)
+		{
+			std.rl* ptr = (std.rl*)((byte*)st + 208);
+			std.rl* ptr2 = (std.rl*)((byte*)ptr + 4);
+			int num3 = 0;
+			do
+			{
+				int num4 = *(int*)ptr;
+				// Stops when the index reaches the vector's real length, so a count larger than
+				// the vector is cut short. For example, a span of 2904 bytes holds two items, so a
+				// count of 3 stops at index 2 after calling bkn.
+				if ((uint)((*(int*)ptr2 - num4) / 1452) <= (uint)num2)
+				{
+					Module1.bkn();
+					break;
+				}
+				ScreenTemplateItem* ptr3 = (ScreenTemplateItem*)(num3 + num4);
+				NWFViewItem nwfviewItem = Module1.bkk(a, view, ptr3);
+				nwfviewItem.initializeControl();
+				Module1.bey(view, nwfviewItem);
+				num2++;
+				num3 += 1452;
+			}
+			while (num2 < num);
+		}
+		int num5 = 0;
+		if (0 < num)
+		{
+			std.rl* ptr4 = (std.rl*)((byte*)st + 208);
+			std.rl* ptr5 = (std.rl*)((byte*)ptr4 + 4);
+			int num6 = 0;
+			do
+			{
+				int num7 = *(int*)ptr4;
+				if ((uint)((*(int*)ptr5 - num7) / 1452) <= (uint)num5)
+				{
+					Module1.bkn();
+					break;
+				}
+				ScreenTemplateItem* ptr6 = (ScreenTemplateItem*)(num6 + num7);
+				Module1.bkj(a, view, ptr6, Module1.bef(view, num5));
+				num5++;
+				num6 += 1452;
+			}
+			while (num5 < num);
+		}
+		int num8 = 0;
+		if (0 < num)
+		{
+			std.rl* ptr7 = (std.rl*)((byte*)st + 208);
+			std.rl* ptr8 = (std.rl*)((byte*)ptr7 + 4);
+			int num9 = 0;
+			do
+			{
+				int num10 = *(int*)ptr7;
+				if ((uint)((*(int*)ptr8 - num10) / 1452) <= (uint)num8)
+				{
+					Module1.bkn();
+					break;
+				}
+				ScreenTemplateItem* ptr9 = (ScreenTemplateItem*)(num9 + num10);
+				// The template item is passed as a tagRECT pointer, so its leading bytes are read
+				// as the item's rectangle.
+				Module1.bef(view, num8).move((tagRECT*)ptr9);
+				num8++;
+				num9 += 1452;
+			}
+			while (num8 < num);
+		}
+	}
+
+	internal static unsafe ScreenTemplateItem* bkl(std.rl* a, uint _Pos)
+	{
+		int num = *(int*)a;
+		// Bounds check against the vector's length, counted in 1452-byte items.
+		if ((uint)((*(int*)((byte*)a + 4) - num) / 1452) <= _Pos)
+		{
+			Module1.bkn();
+		}
+		return (ScreenTemplateItem*)((int)(_Pos * 1452u) + num);
+	}
+
+	internal unsafe static ScreenTemplateItem** bkm(std.rm* p0)
+	{
+		return (ScreenTemplateItem**)p0;
+	}
+
+	internal static unsafe uint bko(std.rl* a)
+	{
+		return (uint)((*(int*)((byte*)a + 4) - *(int*)a) / 1452);
+	}
+
+	internal static unsafe ScreenTemplateItem** bkp(std.rm* p0)
+	{
+		return (ScreenTemplateItem**)((byte*)p0 + 4);
+	}
+
+	internal unsafe static ScreenTemplateItem** bww(std.rm* p0)
+	{
+		return (ScreenTemplateItem**)p0;
+	}
+
+	internal unsafe static std.rn* bkq(std.rm* p0)
+	{
+		return (std.rn*)p0;
+	}
+
+	internal unsafe static std.rn* bkr(std.ro* p0)
+	{
+		return (std.rn*)p0;
+	}
+
+	internal unsafe static std.rn* bwx(std.rm* p0)
+	{
+		return (std.rn*)p0;
+	}
+
+	internal unsafe static std.rn* bwy(std.ro* p0)
+	{
+		return (std.rn*)p0;
+	}
+
+	internal static unsafe void bku(NWFViewManager* a)
+	{
+		Module1.delete((void*)(*(int*)((byte*)a + 4)), 1u);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool blg(NWFViewManager* a, HWND__* hwnd)
+	{
+		return false;
+	}
+
+	internal static unsafe void blh(NWFViewManager* a)
+	{
+		*(int*)((byte*)a + 12) = *(int*)((byte*)a + 12) + -4;
+	}
+
+	internal static unsafe View* bli(NWFViewManager* a, ScreenTemplate* scrTemplate, short* rError)
+	{
+		return (View*)Module1.bkd((NWFViewBuilder*)(*(int*)((byte*)a + 4)), scrTemplate);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool blk(NWFViewManager* a, int* rPercentOfNormal)
+	{
+		*rPercentOfNormal = *(int*)((byte*)a + 24);
+		// Writes the percentage stored at offset 24 and returns whether the flag byte at offset 20
+		// is set.
+		return *((byte*)a + 20) != 0;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool blm(NWFViewManager* a)
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// Looks for another process with the same name whose executable path matches, ignoring case.
+	/// The current process is skipped, and the last match found wins.
+	/// </summary>
+	internal static unsafe HWND__* bln(NWFViewManager* a)
+	{
+		Process currentProcess = Process.GetCurrentProcess();
+		Process process = null;
+		Process[] processesByName = Process.GetProcessesByName(currentProcess.ProcessName);
+		int num = 0;
+		if (0 < processesByName.Length)
+		{
+			do
+			{
+				Process process2 = processesByName[num];
+				if (process2.Id != currentProcess.Id && 0 == string.Compare(process2.MainModule.FileName, currentProcess.MainModule.FileName, StringComparison.InvariantCultureIgnoreCase))
+				{
+					process = process2;
+				}
+				num++;
+			}
+			while (num < processesByName.Length);
+		}
+		HWND__* result = null;
+		if (process != null)
+		{
+			IntPtr mainWindowHandle = process.MainWindowHandle;
+			// A found instance without a main window yields a zero handle, the same as no instance
+			// at all. The handle is narrowed to 32 bits.
+			result = (HWND__*)mainWindowHandle.ToInt32();
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Returns the slot just before last, so the vector must not be empty.
+	/// </summary>
+	internal static unsafe View** blo(std.rr* a)
+	{
+		return (View**)(*(int*)((byte*)a + 4) - 4);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool blp(std.rr* a)
+	{
+		return (byte)(*(int*)a == *(int*)((byte*)a + 4) ? 1 : 0) != 0;
+	}
+
+	internal static unsafe std.rq* blq(std.rr* a, std.rq* b)
+	{
+		*(int*)b = *(int*)((byte*)a + 4);
+		return b;
+	}
+
+	internal static unsafe std.rq* blr(std.rr* a, std.rq* b)
+	{
+		*(int*)b = *(int*)a;
+		return b;
+	}
+
+	/// <summary>
+	/// Drops the last element without a check, so callers must ensure the vector is not empty.
+	/// </summary>
+	internal static unsafe void blt(std.rr* a)
+	{
+		*(int*)((byte*)a + 4) = *(int*)((byte*)a + 4) + -4;
+	}
+
+	internal static unsafe void blu(std.rr* a, View** _Val)
+	{
+		Module1.blv(a, _Val);
+	}
+
+	internal static unsafe void blx(std.rr* a)
+	{
+		Module1.bmg(a);
+	}
+
+	internal static unsafe std.rr* bly(std.rr* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		*(int*)((byte*)a + 8) = 0;
+		return a;
+	}
+
+	internal unsafe static std.rq* blz(std.rq* a, View** _Parg, std._Container_base0* _Pvector)
+	{
+		*(int*)a = (int)_Parg;
+		return a;
+	}
+
+	internal unsafe static View*** bma(std.rs* p0)
+	{
+		return (View***)((byte*)p0 + 4);
+	}
+
+	internal unsafe static View*** bwz(std.rs* p0)
+	{
+		return (View***)((byte*)p0 + 4);
+	}
+
+	internal unsafe static View*** bmb(std.rs* p0)
+	{
+		return (View***)p0;
+	}
+
+	internal unsafe static View*** bxa(std.rs* p0)
+	{
+		return (View***)p0;
+	}
+
+	internal unsafe static std.rt* bmc(std.rs* p0)
+	{
+		return (std.rt*)p0;
+	}
+
+	internal unsafe static std.ru* bmd(std.rs* p0)
+	{
+		return (std.ru*)p0;
+	}
+
+	internal static unsafe std.rs* bme(std.rs* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		*(int*)((byte*)a + 8) = 0;
+		return a;
+	}
+
+	internal static unsafe void bmf(std.rr* a, View** first, View** last)
+	{
+	}
+
+	/// <summary>
+	/// Frees the buffer with its full capacity in bytes, then nulls all three pointers so a second
+	/// call does nothing.
+	/// </summary>
+	internal static unsafe void bmg(std.rr* a)
+	{
+		uint num = (uint)(*(int*)a);
+		if (num != 0u)
+		{
+			Module1.apr((void*)num, (uint)((int)((uint)(*(int*)((byte*)a + 8)) - num) >> 2 << 2));
+			*(int*)a = 0;
+			*(int*)((byte*)a + 4) = 0;
+			*(int*)((byte*)a + 8) = 0;
+		}
+	}
+
+	/// <summary>
+	/// True while spare capacity remains between last and end.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool bmh(std.rr* a)
+	{
+		int result;
+		if (*(int*)((byte*)a + 8) == *(int*)((byte*)a + 4))
+		{
+			result = 0;
+		}
+		else
+		{
+			result = 1;
+		}
+		return (byte)result != 0;
+	}
+
+	internal static unsafe std.rt* bmi(std.rv* p0)
+	{
+		return (std.rt*)p0;
+	}
+
+	internal static unsafe std.ru* bmj(std.rv* p0)
+	{
+		return (std.ru*)p0;
+	}
+
+	internal unsafe static std.rp* bmk(std.rp* a, View** _Parg, std._Container_base0* _Pvector)
+	{
+		*(int*)a = (int)_Parg;
+		return a;
+	}
+
+	internal unsafe static View*** bml(std.rs* p0)
+	{
+		return (View***)((byte*)p0 + 8);
+	}
+
+	internal unsafe static View*** bxf(std.rs* p0)
+	{
+		return (View***)((byte*)p0 + 8);
+	}
+
+	internal unsafe static std.rt* bxb(std.rs* p0)
+	{
+		return (std.rt*)p0;
+	}
+
+	internal static unsafe void bmm(std.rs* a)
+	{
+	}
+
+	internal static unsafe void bmn(std.rr* a, View** _First, View** _Last)
+	{
+	}
+
+	internal static unsafe uint bmo(std.rr* a)
+	{
+		// Capacity in elements is the number of bytes between begin and end, divided by 4.
+		return (uint)(*(int*)((byte*)a + 8) - *(int*)a >> 2);
+	}
+
+	internal static unsafe void bmp(std.ru* a, View** _Ptr, uint _Count)
+	{
+		Module1.apr((void*)_Ptr, _Count << 2);
+	}
+
+	internal unsafe static std.rt* bxd(std.rv* p0)
+	{
+		return (std.rt*)p0;
+	}
+
+	internal static unsafe std.rt* bmr(std.rt* _Val)
+	{
+		return _Val;
+	}
+
+	/// <summary>
+	/// memmove keeps overlapping ranges correct. The result points just past the last element
+	/// written.
+	/// </summary>
+	internal static unsafe View** bms(View** _First, View** _Last, View** _Dest)
+	{
+		uint num = (uint)((byte*)_Last - (byte*)_First);
+		Module1.memmove(_Dest, _First, num);
+		return (View**)((byte*)_Dest + num);
+	}
+
+	internal static unsafe View** bmt(View** _Ptr)
+	{
+		return _Ptr;
+	}
+
+	internal static unsafe void bmu(std.ru* allocator, View** _Ptr)
+	{
+	}
+
+	internal static unsafe View** bmv(View** _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static unsafe void bmw(std.ru* allocator, View** _Ptr, View** a)
+	{
+		*(int*)_Ptr = *(int*)a;
+	}
+
+	internal static unsafe std.rv* bmy(std.rv* a, std._Zero_then_variadic_args_t tag)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		*(int*)((byte*)a + 8) = 0;
+		return a;
+	}
+
+	internal static unsafe void bmz(View** _First, View** _Last, std.ru* _Al)
+	{
+	}
+
+	internal static unsafe std.rt* bna(std.rt* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		*(int*)((byte*)a + 8) = 0;
+		return a;
+	}
+
+	/// <summary>
+	/// Releases the old buffer before taking the new one. A size of 3 and capacity of 6 put last 12
+	/// bytes and end 24 bytes past the new buffer.
+	/// </summary>
+	internal static unsafe void bnc(std.rr* a, View** _Newvec, uint _Newsize, uint _Newcapacity)
+	{
+		uint num = (uint)(*(int*)a);
+		if (num != 0u)
+		{
+			Module1.apr((void*)num, (uint)((int)((uint)(*(int*)((byte*)a + 8)) - num) >> 2 << 2));
+		}
+		*(int*)a = (int)_Newvec;
+		*(int*)((byte*)a + 4) = (int)((int)_Newsize * 4 + (byte*)_Newvec);
+		*(int*)((byte*)a + 8) = (int)((int)_Newcapacity * 4 + (byte*)_Newvec);
+	}
+
+	/// <summary>
+	/// Grows capacity by half again, or takes the requested size when that is larger. Capacity 8
+	/// with a request of 9 gives 12, and a request of 20 gives 20. When adding half would pass
+	/// 1073741823 elements, the requested size is returned as is.
+	/// </summary>
+	internal static unsafe uint bnd(std.rr* a, uint _Newsize)
+	{
+		uint num = 1073741823u;
+		uint num3 = (uint)(*(int*)((byte*)a + 8) - *(int*)a >> 2);
+		uint num4 = num3 >> 1;
+		if (num3 <= num - num4)
+		{
+			uint num5 = num4 + num3;
+			uint result;
+			if (num5 >= _Newsize)
+			{
+				result = num5;
+			}
+			else
+			{
+				result = _Newsize;
+			}
+			return result;
+		}
+		return _Newsize;
+	}
+
+	internal static unsafe void bne(std.rr* a, View** _First, View** _Last, View** _Dest)
+	{
+		Module1.memmove(_Dest, _First, (uint)((byte*)_Last - (byte*)_First));
+	}
+
+	internal static unsafe View** bnf(std.rr* a, View** _First, View** _Last, View** _Dest)
+	{
+		uint num = (uint)((byte*)_Last - (byte*)_First);
+		Module1.memmove(_Dest, _First, num);
+		return (View**)((byte*)_Dest + num);
+	}
+
+	internal static unsafe uint bng(std.rr* a)
+	{
+		// 1073741823 is the largest count of 4-byte elements whose byte size fits in 32 bits:
+		// 1073741823 × 4 = 4294967292.
+		return 1073741823u;
+	}
+
+	internal unsafe static uint bnh(std.rr* p0)
+	{
+		return (uint)(*(int*)((byte*)p0 + 4) - *(int*)p0 >> 2);
+	}
+
+	internal static unsafe View** bni(std.ru* a, uint _Count)
+	{
+		uint num = _Count << 2;
+		void* result;
+		// A count above 1073741823 would overflow the 32-bit byte size, so uint.MaxValue is
+		// requested instead of a wrapped small value.
+		if (1073741823u < _Count)
+		{
+			num = uint.MaxValue;
+			result = Module1.aou(num);
+		}
+		else if (num >= 4096u)
+		{
+			result = Module1.aou(num);
+		}
+		else if (num != 0u)
+		{
+			result = Module1.@new(num);
+		}
+		else
+		{
+			// A zero count returns null without allocating.
+			result = null;
+		}
+		return (View**)result;
+	}
+
+	internal static unsafe std.ru* bnj(std.ru* a)
+	{
+		return a;
+	}
+
+	internal static unsafe uint bnk(std.ru* allocator)
+	{
+		return 1073741823u;
+	}
+
+	internal unsafe static std.ru* bxc(std.rs* p0)
+	{
+		return (std.ru*)p0;
+	}
+
+	internal static unsafe void bnl(std.rr* a, View** _First, View** _Last, View** _Dest, std.bp tag)
+	{
+		Module1.memmove(_Dest, _First, (uint)((byte*)_Last - (byte*)_First));
+	}
+
+	internal unsafe static std.ru* bxe(std.rv* p0)
+	{
+		return (std.ru*)p0;
+	}
+
+	internal static unsafe View** bnm(std.rq* _Iter)
+	{
+		return (View**)(*(int*)_Iter);
+	}
+
+	/// <summary>
+	/// Compares pointer values and returns _Last when no element matches, including on an empty
+	/// range.
+	/// </summary>
+	internal static unsafe View** bnn(View** _First, View** _Last, View** _Val)
+	{
+		View** ptr = _First;
+		if (_First != _Last)
+		{
+			int num = *(int*)_Val;
+			while (*(int*)ptr != num)
+			{
+				ptr = (View**)((byte*)ptr + 4);
+				if (ptr == _Last)
+				{
+					break;
+				}
+			}
+		}
+		return ptr;
+	}
+
+	internal static unsafe std.rq* bno(std.rq* _Iter, View** _Right)
+	{
+		*(int*)_Iter = (int)_Right;
+		return _Iter;
+	}
+
+	internal unsafe static std._Really_trivial_ptr_iterator_tag* bnp(std._Really_trivial_ptr_iterator_tag* a, View*** first, View*** last)
+	{
+		return a;
+	}
+
+	internal static unsafe View** bnq(View** _First, View** _Last, View** _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
+	{
+		uint num = (uint)((byte*)_Last - (byte*)_First);
+		Module1.memmove(_Dest, _First, num);
+		return (View**)((byte*)_Dest + num);
+	}
+
+	internal static unsafe void bnr(View** first, View** last, std.ru* allocator, std.bp tag)
+	{
+	}
+}

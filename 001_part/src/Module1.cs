@@ -1,0 +1,1191 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+internal partial class Module1
+{
+  /// <summary>
+  /// Returns a newly allocated copy of the zero-terminated string at _Ptr; the caller owns the
+  /// buffer and must release it with free.
+  /// </summary>
+  internal unsafe static sbyte* MakeLocaleString(sbyte* _Ptr, sbyte* unusedPtr, _Cvtvec* cvtvec)
+  {
+    uint nume;
+    sbyte* end = _Ptr;
+    if (*_Ptr != 0)
+    {
+      do
+      {
+        end = end + 1;
+      }
+      while (*end != 0);
+    }
+    // Length includes the terminating zero, so the copy below carries the terminator; an empty
+    // input still yields a one-byte buffer holding only the zero.
+    nume = unchecked((uint)checked((int)((long)end - (long)_Ptr + 1L)));
+    // calloc zero-fills the buffer, so every byte not overwritten by the copy is already zero.
+    sbyte* buffer = (sbyte*)calloc(nume, 1U);
+    if (buffer == null)
+    {
+      // bsy runs when calloc returns null; the copy below proceeds right after it returns.
+      bsy();
+    }
+    if (0U < nume)
+    {
+      // Destination is reached as source plus a fixed offset, so only one pointer advances inside
+      // the loop.
+      int offset = (int)((long)buffer - (long)_Ptr);
+      do
+      {
+        *(sbyte*)(offset + (long)_Ptr) = *(sbyte*)_Ptr;
+        nume -= 1U;
+        _Ptr = _Ptr + 1;
+      }
+      while (nume > 0U);
+    }
+    return buffer;
+  }
+
+  internal unsafe static bool StringIsEmpty(std.ez* str)
+  {
+    return *(int*)((long)str + 16L) == 0;
+  }
+
+  internal unsafe static uint StringSize(std.ez* str)
+  {
+    return unchecked((uint)(*(int*)((long)str + 16L)));
+  }
+
+  internal unsafe static char* WideStringData(std.ag* str)
+  {
+    char* data = (char*)str;
+    // A capacity of 8 or more wide chars means the text lives in a separate heap block whose
+    // address is stored in the first field; below that it is held inline in the object itself.
+    if (8U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (char*)*(int*)str;
+    }
+    return data;
+  }
+
+  internal unsafe static sbyte* StringBufferData(std.gk* str)
+  {
+    sbyte* data = (sbyte*)str;
+    // Narrow strings keep up to 15 chars inline, so 16 or more means the data pointer in the first
+    // field is used instead.
+    if (16U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (sbyte*)*(int*)str;
+    }
+    return data;
+  }
+
+  internal unsafe static sbyte* MoveChars(sbyte* _First1, sbyte* _First2, uint _Count)
+  {
+    return (sbyte*)memmove(_First1, _First2, _Count);
+  }
+
+  internal unsafe static uint CharLength(sbyte* _First)
+  {
+    sbyte* end = _First;
+    if (*_First != 0)
+    {
+      do
+      {
+        end = end + 1;
+      }
+      while (*end != 0);
+    }
+    return unchecked((uint)checked((int)((long)end - (long)_First)));
+  }
+
+  internal unsafe static std.ez* AssignString(std.ez* str, sbyte* _Ptr)
+  {
+    sbyte* end = _Ptr;
+    if (*_Ptr != 0)
+    {
+      do
+      {
+        end = end + 1;
+      }
+      while (*end != 0);
+    }
+    int count = (int)((long)end - (long)_Ptr);
+    return aut(str, _Ptr, unchecked((uint)count));
+  }
+
+  internal unsafe static void DestroyStringValue(std.gj* value)
+  {
+  }
+
+  internal unsafe static void DestroyCharPointer(std.ff* allocator, sbyte** _Ptr)
+  {
+  }
+
+  internal unsafe static void DeallocateChars(std.ff* allocator, sbyte* _Ptr, uint _Count)
+  {
+    apr((void*)_Ptr, _Count);
+  }
+
+  /// <summary>
+  /// Frees the heap block only when capacity is 16 or more, then resets to the empty inline state:
+  /// length 0, capacity 15, first byte zero.
+  /// </summary>
+  internal unsafe static void TidyString(std.ez* str)
+  {
+    uint capacity = unchecked((uint)(*(int*)((long)str + 20L)));
+    if (16U <= capacity)
+    {
+      // The heap block holds capacity plus one bytes to fit the terminator, so that is the size
+      // given back.
+      apr((void*)*(int*)str, capacity + 1U);
+    }
+    *(int*)((long)str + 16L) = 0;
+    *(int*)((long)str + 20L) = 15;
+    *(sbyte*)str = 0;
+  }
+
+  internal unsafe static std.ff* ForwardCharAllocator(std.ff* allocator)
+  {
+    return allocator;
+  }
+
+  internal unsafe static void AssignChar(sbyte* _Left, sbyte* _Right)
+  {
+    *_Left = *_Right;
+  }
+
+  /// <summary>
+  /// Same empty state TidyString leaves behind; the string must not own a heap block yet, or it is
+  /// leaked.
+  /// </summary>
+  internal unsafe static void InitializeString(std.ez* str)
+  {
+    *(int*)((long)str + 16L) = 0;
+    *(int*)((long)str + 20L) = 15;
+    *(sbyte*)str = 0;
+  }
+
+  internal unsafe static void DestroyExceptionPtr(std.exception_ptr* exceptionPtr)
+  {
+    __ExceptionPtrDestroy(exceptionPtr);
+  }
+
+  [SpecialName]
+  internal unsafe static std.exception_ptr* AssignExceptionPtr(std.exception_ptr* exceptionPtr, std.exception_ptr* _Rhs)
+  {
+    __ExceptionPtrCopy(exceptionPtr, _Rhs);
+    return exceptionPtr;
+  }
+
+  [SpecialName]
+  internal unsafe static std._Container_base12* AssignContainerBase(std._Container_base12* container, std._Container_base12* other)
+  {
+    *(int*)container = 0;
+    return container;
+  }
+
+  internal unsafe static void AdoptIterator(std._Iterator_base12* iterator, std._Container_base12* _Parent)
+  {
+    if (_Parent != null)
+    {
+      *(int*)iterator = *(int*)_Parent;
+    }
+  }
+
+  [SpecialName]
+  internal unsafe static std.mg* AssignEmptyBase(std.mg* target, std.mg* other)
+  {
+    return target;
+  }
+
+  /// <summary>
+  /// Sends every GroupBox to the back of the z-order, so the controls placed on top of a group box
+  /// stay visible.
+  /// </summary>
+  internal static void SendGroupBoxesToBack(Control.ControlCollection controls)
+  {
+    // The enumerator is disposed by hand in finally, mirroring what foreach does.
+    IEnumerator enumerator = controls.GetEnumerator();
+    try
+    {
+      while (enumerator.MoveNext())
+      {
+        GroupBox groupBox = enumerator.Current as GroupBox;
+        if (groupBox != null)
+        {
+          groupBox.SendToBack();
+        }
+      }
+    }
+    finally
+    {
+      IDisposable disposable = enumerator as IDisposable;
+      if (disposable != null)
+      {
+        disposable.Dispose();
+      }
+    }
+  }
+
+  internal unsafe static bool WideStringsEqual(std.ag* _Left, std.ag* _Right)
+  {
+    return WideStringEquals(_Left, _Right);
+  }
+
+  internal unsafe static bool WideStringEquals(std.ag* str, std.ag* _Right)
+  {
+    char* rightData = (char*)_Right;
+    if (8U <= (uint)(*(int*)((long)_Right + 20L)))
+    {
+      rightData = (char*)*(int*)_Right;
+    }
+    char* leftData = (char*)str;
+    if (8U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      leftData = (char*)*(int*)str;
+    }
+    // Length is read from the left string only; the call to ali compares it only after the two
+    // lengths are proven equal.
+    uint length = unchecked((uint)(*(int*)((long)str + 16L)));
+    // The length check runs first, so ali never reads past the end of the shorter string.
+    return (*(int*)((long)_Right + 16L) == *(int*)((long)str + 16L) && ali(leftData, rightData, length) == 0) ? true : false;
+  }
+
+  internal unsafe static bool ConstIteratorsDiffer(std.po* iterator, std.po* other)
+  {
+    return (*(int*)iterator != *(int*)other) ? true : false;
+  }
+
+  internal unsafe static std.pq* DereferenceIterator(std.pp* iterator)
+  {
+    return (std.pq*)*(int*)iterator;
+  }
+
+  internal unsafe static GuidebookTabControlCreationInfo* TabInfoAt(std.pu* vector, uint _Pos)
+  {
+    // Each tab creation record takes 80 bytes, so position 3 is 240 bytes past the vector's first
+    // element.
+    return (GuidebookTabControlCreationInfo*)(int)(_Pos * 80U + *(int*)vector);
+  }
+
+  /// <summary>
+  /// Elements are 48 bytes wide; position 2 lies at first plus 96. No bounds check is made against
+  /// the size.
+  /// </summary>
+  internal unsafe static std.pq* ElementAt(std.dl* vector, uint _Pos)
+  {
+    return (std.pq*)(int)(_Pos * 48U + *(int*)vector);
+  }
+
+  internal unsafe static uint VectorSize(std.dl* vector)
+  {
+    // Size is (last minus first) / 48; a 480-byte span holds 10 elements.
+    return unchecked((uint)((*(int*)((long)vector + 4L) - *(int*)vector) / 48));
+  }
+
+  internal unsafe static std.pp* VectorEnd(std.dl* vector, std.pp* result)
+  {
+    *(int*)result = *(int*)((long)vector + 4L);
+    return result;
+  }
+
+  internal unsafe static std.pp* VectorBegin(std.dl* vector, std.pp* result)
+  {
+    *(int*)result = *(int*)vector;
+    return result;
+  }
+
+  internal unsafe static void DestroyVector(std.dl* vector)
+  {
+    axu(vector);
+  }
+
+  /// <summary>
+  /// Takes over the three pointers of _Right and then zeroes them, so _Right is empty and will not
+  /// free the buffer now owned by vector. Any buffer vector held before is overwritten without
+  /// being freed.
+  /// </summary>
+  internal unsafe static std.dl* MoveAssignVector(std.dl* vector, std.dl* _Right)
+  {
+    *(int*)vector = *(int*)_Right;
+    *(int*)((long)vector + 4L) = *(int*)((long)_Right + 4L);
+    *(int*)((long)vector + 8L) = *(int*)((long)_Right + 8L);
+    *(int*)_Right = 0;
+    *(int*)((long)_Right + 4L) = 0;
+    *(int*)((long)_Right + 8L) = 0;
+    return vector;
+  }
+
+  internal unsafe static bool ConstIteratorsEqual(std.po* iterator, std.po* other)
+  {
+    return *(int*)iterator == *(int*)other;
+  }
+
+  internal unsafe static std.pq* DereferenceConstIterator(std.po* iterator)
+  {
+    return (std.pq*)*(int*)iterator;
+  }
+
+  /// <summary>
+  /// Moves by one 48-byte element; this has to match the stride used in ElementAt and VectorSize.
+  /// </summary>
+  internal unsafe static std.pp* IncrementIterator(std.pp* iterator)
+  {
+    *(int*)iterator = *(int*)iterator + 48;
+    return iterator;
+  }
+
+  internal unsafe static std.pp* ConstructIterator(std.pp* iterator, std.pq* _Parg, std._Container_base0* _Pvector)
+  {
+    *(int*)iterator = (int)_Parg;
+    return iterator;
+  }
+
+  internal unsafe static std.pq** LastPointer(std.pv* vectorData)
+  {
+    return (std.pq**)((long)vectorData + 4L);
+  }
+
+  internal unsafe static std.pq** LastPointerConst(std.pv* vectorData)
+  {
+    return (std.pq**)((long)vectorData + 4L);
+  }
+
+  internal unsafe static std.pq** FirstPointer(std.pv* vectorData)
+  {
+    return (std.pq**)vectorData;
+  }
+
+  internal unsafe static std.pq** FirstPointerConst(std.pv* vectorData)
+  {
+    return (std.pq**)vectorData;
+  }
+
+  internal unsafe static std.pw* VectorDataOf(std.pv* vectorData)
+  {
+    return (std.pw*)vectorData;
+  }
+
+  internal unsafe static std.py* AllocatorOf(std.pv* vectorData)
+  {
+    return (std.py*)vectorData;
+  }
+
+  internal unsafe static GuidebookTabControlCreationInfo** FirstTabInfoPointer(std.pz* vectorData)
+  {
+    return (GuidebookTabControlCreationInfo**)vectorData;
+  }
+
+  /// <summary>
+  /// Same pointer hand-off as MoveAssignVector, but vector is assumed to be uninitialised storage.
+  /// </summary>
+  internal unsafe static void MoveConstructVector(std.dl* vector, std.dl* _Right, std.bp tag)
+  {
+    *(int*)vector = *(int*)_Right;
+    *(int*)((long)vector + 4L) = *(int*)((long)_Right + 4L);
+    *(int*)((long)vector + 8L) = *(int*)((long)_Right + 8L);
+    *(int*)_Right = 0;
+    *(int*)((long)_Right + 4L) = 0;
+    *(int*)((long)_Right + 8L) = 0;
+  }
+
+  internal unsafe static std.pw* PairSecond(std.qa* pair)
+  {
+    return (std.pw*)pair;
+  }
+
+  internal unsafe static std.py* PairFirst(std.qa* pair)
+  {
+    return (std.py*)pair;
+  }
+
+  internal unsafe static void CopyConstIterator(std.po* iterator, std.po* other)
+  {
+  }
+
+  internal unsafe static std.po* IncrementConstIterator(std.po* iterator)
+  {
+    *(int*)iterator = *(int*)iterator + 48;
+    return iterator;
+  }
+
+  internal unsafe static std.po* ConstructConstIterator(std.po* iterator, std.pq* _Parg, std._Container_base0* _Pvector)
+  {
+    *(int*)iterator = (int)_Parg;
+    return iterator;
+  }
+
+  internal unsafe static std.pq** EndPointer(std.pv* vectorData)
+  {
+    return (std.pq**)((long)vectorData + 8L);
+  }
+
+  internal unsafe static std.pw* VectorDataOfConst(std.pv* vectorData)
+  {
+    return (std.pw*)vectorData;
+  }
+
+  internal unsafe static void CopyVectorData(std.pv* vectorData, std.pv* _Right)
+  {
+  }
+
+  internal unsafe static void DestroyVectorData(std.pv* vectorData)
+  {
+  }
+
+  internal unsafe static std.qb* TabInfoAllocatorOf(std.pz* vectorData)
+  {
+    return (std.qb*)vectorData;
+  }
+
+  internal unsafe static uint VectorCapacity(std.dl* vector)
+  {
+    // Capacity runs from first to the end-of-storage pointer at offset 8, not to last at offset 4,
+    // so it is never smaller than VectorSize.
+    return unchecked((uint)((*(int*)((long)vector + 8L) - *(int*)vector) / 48));
+  }
+
+  internal unsafe static void DeallocateElements(std.py* allocator, std.pq* _Ptr, uint _Count)
+  {
+    // Byte count is element count times 48, matching the stride used elsewhere.
+    apr(_Ptr, _Count * 48U);
+  }
+
+  internal unsafe static std.pw* PairSecondConst(std.qa* pair)
+  {
+    return (std.pw*)pair;
+  }
+
+  internal unsafe static std.pq** EndPointerConst(std.pv* vectorData)
+  {
+    return (std.pq**)((long)vectorData + 8L);
+  }
+
+  internal unsafe static std.qb* TabInfoAllocatorOfPair(std.qc* pair)
+  {
+    return (std.qb*)pair;
+  }
+
+  internal unsafe static bool WideStringNotEqual(std.ag* _Left, char* _Right)
+  {
+    return !alg(_Left, _Right);
+  }
+
+  internal unsafe static std.pw* ForwardVectorValue(std.pw* _Val)
+  {
+    return _Val;
+  }
+
+  internal unsafe static std.py* ForwardAllocator(std.py* _Arg)
+  {
+    return _Arg;
+  }
+
+  internal unsafe static std.pv* ConstructVectorData(std.pv* vectorData, std.py* _Al)
+  {
+    *(int*)vectorData = 0;
+    *(int*)((long)vectorData + 4L) = 0;
+    *(int*)((long)vectorData + 8L) = 0;
+    return vectorData;
+  }
+
+  internal unsafe static std.dl* MoveVector(std.dl* _Arg)
+  {
+    return _Arg;
+  }
+
+  internal unsafe static std.py* ForwardAllocatorReference(std.py* _Arg)
+  {
+    return _Arg;
+  }
+
+  internal unsafe static std.qa* ConstructCompressedPair(std.qa* pair, std._One_then_variadic_args_t tag, std.py* _Val1)
+  {
+    *(int*)pair = 0;
+    *(int*)((long)pair + 4L) = 0;
+    *(int*)((long)pair + 8L) = 0;
+    return pair;
+  }
+
+  internal unsafe static std.pw* ConstructVectorValue(std.pw* value)
+  {
+    *(int*)value = 0;
+    *(int*)((long)value + 4L) = 0;
+    *(int*)((long)value + 8L) = 0;
+    return value;
+  }
+
+  internal unsafe static std.pq* ForwardElement(std.pq* _Ptr)
+  {
+    return _Ptr;
+  }
+
+  internal unsafe static void CopyContainerBase(std._Container_base0* container, std._Container_base0* other)
+  {
+  }
+
+  internal unsafe static std.ag* AssignWideString(std.ag* str, std.ag* _Right)
+  {
+    char* rightData = (char*)_Right;
+    if (8U <= (uint)(*(int*)((long)_Right + 20L)))
+    {
+      rightData = (char*)*(int*)_Right;
+    }
+    return ayz(str, rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
+  }
+
+  internal unsafe static std.ag* CopyAssignWideString(std.ag* str, std.ag* _Right)
+  {
+    return AssignWideString(str, _Right);
+  }
+
+  internal unsafe static std.ag* ForwardWideString(std.ag* _Val)
+  {
+    return _Val;
+  }
+
+  internal unsafe static void SwapAllocators(std.eh* left, std.eh* right, std.ce tag)
+  {
+  }
+
+  internal unsafe static void SwapAllocators(std.eh* _Left, std.eh* _Right)
+  {
+  }
+
+  internal unsafe static void ConstructStringAllocator(std.ey* value, std.eh* _Al)
+  {
+  }
+
+  internal unsafe static std.ag* AssignWideStringChecked(std.ag* str, std.ag* _Right)
+  {
+    if (str != _Right)
+    {
+      char* rightData = (char*)_Right;
+      if (8U <= (uint)(*(int*)((long)_Right + 20L)))
+      {
+        rightData = (char*)*(int*)_Right;
+      }
+      akw(str, rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
+    }
+    return str;
+  }
+
+  internal unsafe static char* wcstok(char* _String, char* _Delimiter)
+  {
+    return wcstok(_String, _Delimiter, null);
+  }
+
+  internal unsafe static std.iy* WideStringBegin(std.ag* str, std.iy* result)
+  {
+    char* data = (char*)str;
+    if (8U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (char*)*(int*)str;
+    }
+    *(int*)result = (int)data;
+    return result;
+  }
+
+  internal unsafe static std.iy* ConstructStringIterator(std.iy* iterator, char* _Parg, std._Container_base0* _Pstring)
+  {
+    *(int*)iterator = (int)_Parg;
+    return iterator;
+  }
+
+  internal unsafe static std.iy* WideStringEnd(std.ag* str, std.iy* result)
+  {
+    char* data = (char*)str;
+    if (8U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (char*)*(int*)str;
+    }
+    *(int*)result = (int)(*(int*)((long)str + 16L) * 2L + (long)data);
+    return result;
+  }
+
+  internal unsafe static std.hi* ConstructMutableStringIterator(std.hi* iterator, char* _Parg, std._Container_base0* _Pstring)
+  {
+    *(int*)iterator = (int)_Parg;
+    return iterator;
+  }
+
+  internal unsafe static void CopyMutableStringIterator(std.hi* iterator, std.hi* other)
+  {
+  }
+
+  internal unsafe static char* ForwardWideChars(char* _Ptr)
+  {
+    return _Ptr;
+  }
+
+  internal unsafe static bool TryConvertToString(int* arg, std.ag* result)
+  {
+    return azw(arg, result);
+  }
+
+  internal unsafe static boost.detail.qs* ConstructCharRange(boost.detail.qs* range, char* begin, char* end)
+  {
+    *(int*)range = (int)begin;
+    *(int*)((long)range + 4L) = (int)end;
+    return range;
+  }
+
+  internal unsafe static bool WriteInteger(boost.detail.qp* stream, int n)
+  {
+    return bao(stream, n);
+  }
+
+  internal unsafe static char* RangeFinish(boost.detail.qp* stream)
+  {
+    return (char*)*(int*)((long)stream + 200L);
+  }
+
+  internal unsafe static char* RangeStart(boost.detail.qp* stream)
+  {
+    return (char*)*(int*)((long)stream + 196L);
+  }
+
+  internal unsafe static std.ea* WriteChars(boost.detail.qr* stream, char* s, long n)
+  {
+    brf((std.eg*)stream, s, s, (char*)(int)(n * 2L + (long)s));
+    return (std.ea*)stream;
+  }
+
+  internal unsafe static bool AssignRangeToString(boost.detail.qs* range, std.ag* str)
+  {
+    bbe(str, (char*)*(int*)range, (char*)*(int*)((long)range + 4L));
+    return true;
+  }
+
+  internal unsafe static boost.detail.qu* ConstructUnsignedWriter(boost.detail.qu* writer, uint n_param, char* finish)
+  {
+    *(int*)writer = unchecked((int)n_param);
+    *(int*)((long)writer + 4L) = (int)finish;
+    *(short*)((long)writer + 8L) = 48;
+    *(short*)((long)writer + 10L) = 48;
+    return writer;
+  }
+
+  internal unsafe static char* ConvertUnsigned(boost.detail.qu* writer)
+  {
+    // bbb writes one digit per call, moving the finish pointer backwards, and returns false once
+    // done; the loop body is empty on purpose.
+    while (bbb(writer))
+    {
+    }
+    // Digits are written from the end of the buffer towards its start, so this returns the first
+    // character of the finished number.
+    return (char*)*(int*)((long)writer + 4L);
+  }
+
+  internal static uint UnsignedAbs(int value)
+  {
+    // For int.MinValue the negation overflows back to int.MinValue, and the unsigned cast then
+    // gives 2147483648.
+    int magnitude = ((value < 0) ? (-value) : value);
+    return unchecked((uint)magnitude);
+  }
+
+  internal unsafe static std.ag* ReplaceRange(std.ag* str, std.hi _First, std.hi _Last, char* _First2, char* _Last2)
+  {
+    std.bp tag = default(std.bp);
+    return bbi(str, _First, _Last, _First2, _Last2, tag);
+  }
+
+  internal unsafe static char* ForwardSourceChars(char* _Src)
+  {
+    return _Src;
+  }
+
+  internal unsafe static int IteratorDistance(std.hi* iterator, std.hi* other)
+  {
+    // Byte difference shifted right by one gives a count of wide chars; 10 bytes apart is 5 chars.
+    return (*(int*)iterator - *(int*)other) >> 1;
+  }
+
+  internal unsafe static std.hi* WideStringMutableBegin(std.ag* str, std.hi* result)
+  {
+    char* data = (char*)str;
+    if (8U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (char*)*(int*)str;
+    }
+    *(int*)result = (int)data;
+    return result;
+  }
+
+  internal unsafe static std.hi* WideStringBegin(std.ag* str, std.hi* result)
+  {
+    char* data = (char*)str;
+    if (8U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (char*)*(int*)str;
+    }
+    *(int*)result = (int)data;
+    return result;
+  }
+
+  internal unsafe static std.ee* ForwardStringAllocator(std.ee* _Val)
+  {
+    return _Val;
+  }
+
+  internal unsafe static char* ForwardChars(char* _Ptr)
+  {
+    return _Ptr;
+  }
+
+  internal unsafe static char GetDecimalPoint(std.ex* numpunct)
+  {
+    return unchecked((char)(*(ushort*)((long)numpunct + 12L)));
+  }
+
+  internal unsafe static char GetThousandsSeparator(std.ex* numpunct)
+  {
+    return unchecked((char)(*(ushort*)((long)numpunct + 14L)));
+  }
+
+  /// <summary>
+  /// Frees the three locale text buffers; each must come from malloc or calloc, MakeLocaleString
+  /// being one such source.
+  /// </summary>
+  internal unsafe static void FreeLocaleInfo(std.ex* numpunct)
+  {
+    free((void*)*(int*)((long)numpunct + 8L));
+    free((void*)*(int*)((long)numpunct + 16L));
+    free((void*)*(int*)((long)numpunct + 20L));
+  }
+
+  internal unsafe static int CompareString(std.ez* str, sbyte* _Ptr)
+  {
+    sbyte* end = _Ptr;
+    if (*_Ptr != 0)
+    {
+      do
+      {
+        end = end + 1;
+      }
+      while (*end != 0);
+    }
+    int length = (int)((long)end - (long)_Ptr);
+    sbyte* data = (sbyte*)str;
+    if (16U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (sbyte*)*(int*)str;
+    }
+    return bcn(data, unchecked((uint)(*(int*)((long)str + 16L))), _Ptr, unchecked((uint)length));
+  }
+
+  internal unsafe static int CompareChars(sbyte* _First1, sbyte* _First2, uint _Count)
+  {
+    // A count of zero compares as equal without reading either pointer.
+    if (0U >= _Count)
+    {
+      return 0;
+    }
+    int offset = (int)((long)_First1 - (long)_First2);
+    sbyte* current = _First2;
+    for (uint remaining = _Count; remaining > 0U; remaining -= 1U)
+    {
+      // Bytes are compared as unsigned, so 0x80 and above order after ASCII.
+      byte left = unchecked((byte)(*(sbyte*)(offset + (long)current)));
+      byte right = unchecked((byte)(*current));
+      if ((uint)left < (uint)right)
+      {
+        return -1;
+      }
+      if ((uint)left > (uint)right)
+      {
+        return 1;
+      }
+      current++;
+    }
+    return 0;
+  }
+
+  internal unsafe static int CompareString(std.ez* str, std.ez* _Right)
+  {
+    sbyte* rightData = (sbyte*)_Right;
+    if (16U <= (uint)(*(int*)((long)_Right + 20L)))
+    {
+      rightData = (sbyte*)*(int*)_Right;
+    }
+    sbyte* leftData = (sbyte*)str;
+    if (16U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      leftData = (sbyte*)*(int*)str;
+    }
+    return bcn(leftData, unchecked((uint)(*(int*)((long)str + 16L))), rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
+  }
+
+  internal unsafe static void DestroyException(std.exception* exception)
+  {
+  }
+
+  internal unsafe static std.locale* ConstructLocale(std.locale* locale)
+  {
+    *(int*)((long)locale + 4L) = (int)btj(true);
+    return locale;
+  }
+
+  internal unsafe static sbyte* CharAt(std.ez* str, uint _Off)
+  {
+    sbyte* data = (sbyte*)str;
+    if (16U <= (uint)(*(int*)((long)str + 20L)))
+    {
+      data = (sbyte*)*(int*)str;
+    }
+    // No bounds check; an _Off past the length points beyond the text.
+    return (int)_Off + data;
+  }
+
+  internal unsafe static std._Facet_base** ForwardFacet(std._Facet_base** _Arg)
+  {
+    return _Arg;
+  }
+
+  internal unsafe static std.ge* ConstructFacetHolder(std.ge* holder, std._Zero_then_variadic_args_t tag, std._Facet_base** facet)
+  {
+    *(int*)holder = *(int*)facet;
+    return holder;
+  }
+
+  internal unsafe static std.gf* ConstructFacetPointer(std.gf* holder, std._Facet_base* _Ptr)
+  {
+    *(int*)holder = (int)_Ptr;
+    return holder;
+  }
+
+  internal unsafe static std.gg* ConstructOwnedFacet(std.gg* holder, std._Facet_base* _Ptr)
+  {
+    *(int*)holder = (int)_Ptr;
+    return holder;
+  }
+
+  internal unsafe static std.gh* FacetDeleterOf(std.ge* holder)
+  {
+    return (std.gh*)holder;
+  }
+
+  internal unsafe static std.gh* FacetDeleterOfPointer(std.gf* holder)
+  {
+    return (std.gh*)holder;
+  }
+
+  internal unsafe static std._Facet_base** FacetPointerOf(std.ge* holder)
+  {
+    return (std._Facet_base**)holder;
+  }
+
+  internal unsafe static std._Facet_base** FacetPointerOfPointer(std.gf* holder)
+  {
+    return (std._Facet_base**)holder;
+  }
+
+  internal unsafe static std._Facet_base* GetFacet(std.gg* holder)
+  {
+    return (std._Facet_base*)*(int*)holder;
+  }
+
+  internal unsafe static std._Facet_base** FacetPointerOfConst(std.ge* holder)
+  {
+    return (std._Facet_base**)holder;
+  }
+
+  internal unsafe static std._Facet_base** FacetPointerOfPointerConst(std.gf* holder)
+  {
+    return (std._Facet_base**)holder;
+  }
+
+  /// <summary>
+  /// Hands ownership to the caller and clears the holder, so the holder's later cleanup does not
+  /// release the facet again.
+  /// </summary>
+  internal unsafe static std._Facet_base* ReleaseFacet(std.gg* holder)
+  {
+    int result = *(int*)holder;
+    *(int*)holder = 0;
+    return (std._Facet_base*)result;
+  }
+
+  internal unsafe static std.ff* ForwardCharAllocatorReference(std.ff* _Arg)
+  {
+    return _Arg;
+  }
+
+  internal unsafe static std.gk* ForwardStringBuffer(std.gk* _Val)
+  {
+    return _Val;
+  }
+
+  internal unsafe static std.ez* ForwardString(std.ez* _Arg)
+  {
+    return _Arg;
+  }
+
+  internal unsafe static int SendMessage(HWND__* hWnd, uint Msg, uint wParam, int lParam)
+  {
+    return SendMessageW(hWnd, Msg, wParam, lParam);
+  }
+
+  internal static void SendGroupBoxesToBackOfView(Control.ControlCollection controls)
+  {
+    IEnumerator enumerator = controls.GetEnumerator();
+    try
+    {
+      while (enumerator.MoveNext())
+      {
+        GroupBox groupBox = enumerator.Current as GroupBox;
+        if (groupBox != null)
+        {
+          groupBox.SendToBack();
+        }
+      }
+    }
+    finally
+    {
+      IDisposable disposable = enumerator as IDisposable;
+      if (disposable != null)
+      {
+        disposable.Dispose();
+      }
+    }
+  }
+
+  internal unsafe static bool TryConvertToStringAlternate(int* arg, std.ag* result)
+  {
+    return bdo(arg, result);
+  }
+
+  internal unsafe static bool WriteIntegerAlternate(boost.detail.qp* stream, int n)
+  {
+    return bdp(stream, n);
+  }
+
+  internal unsafe static boost.detail.ra* ConstructUnsignedWriterAlternate(boost.detail.ra* writer, uint n_param, char* finish)
+  {
+    *(int*)writer = unchecked((int)n_param);
+    *(int*)((long)writer + 4L) = (int)finish;
+    *(short*)((long)writer + 8L) = 48;
+    *(short*)((long)writer + 10L) = 48;
+    return writer;
+  }
+
+  internal unsafe static char* ConvertUnsignedAlternate(boost.detail.ra* writer)
+  {
+    while (bdt(writer))
+    {
+    }
+    return (char*)*(int*)((long)writer + 4L);
+  }
+
+  internal static uint UnsignedAbsAlternate(int value)
+  {
+    int magnitude = ((value < 0) ? (-value) : value);
+    return unchecked((uint)magnitude);
+  }
+
+  internal unsafe static void NWFViewSetScreenTemplate(NWFView* view, ScreenTemplate* screenTemplate)
+  {
+    *(int*)((long)view + 8L) = (int)screenTemplate;
+  }
+
+  /// <summary>
+  /// The native window handle is passed to the base View once the form has been stored, so the form
+  /// has to exist before Handle is read.
+  /// </summary>
+  internal unsafe static void NWFViewSetForm(NWFView* view, NWFMainForm form)
+  {
+    rf* formRoot = (rf*)((long)view + 16L);
+    bjl(formRoot, form);
+    IntPtr handle = bjj(formRoot).Handle;
+    bui((View*)view, handle.ToInt32());
+  }
+
+  internal unsafe static NWFMainForm NWFViewGetForm(NWFView* view)
+  {
+    return bjk((rf*)((int*)view + 16L / 4L));
+  }
+
+  internal unsafe static NWFViewItem NWFViewGetCurrentItem(NWFView* view)
+  {
+    return biv((rc*)((int*)view + 32L / 4L));
+  }
+
+  /// <summary>
+  /// Unknown ids do not return null; they fall back to the item held at offset 28, and callers such
+  /// as NWFViewGetItemFlags depend on getting back an item they can call into.
+  /// </summary>
+  internal unsafe static NWFViewItem NWFViewGetItem(NWFView* view, int id)
+  {
+    Dictionary<int, NWFViewItem> items = bjf((re*)((int*)view + 20L / 4L));
+    NWFViewItem item = null;
+    if (items.TryGetValue(id, out item))
+    {
+      return item;
+    }
+    return biv((rc*)((int*)view + 28L / 4L));
+  }
+
+  internal unsafe static void NWFViewShow(NWFView* view, [MarshalAs(UnmanagedType.U1)] bool showIt)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).Visible = showIt;
+  }
+
+  internal unsafe static void NWFViewActivate(NWFView* view)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).Activate();
+  }
+
+  internal unsafe static void NWFViewFocus(NWFView* view)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).Focus();
+  }
+
+  /// <summary>
+  /// Items with flag 4096 are preferred; only when none has it is the first item with flag 131072
+  /// taken. When neither is found, focus stays where it is.
+  /// </summary>
+  internal unsafe static void NWFViewSetInitialFocus(NWFView* view)
+  {
+    Dictionary<int, NWFViewItem> items = bjf((re*)((int*)view + 20L / 4L));
+    NWFViewItem item = null;
+    // Dictionary enumeration order is not guaranteed, so when several items carry the flag, which
+    // one wins is not fixed.
+    foreach (KeyValuePair<int, NWFViewItem> entry in items)
+    {
+      if ((entry.Value.getFlags() & 4096) != 0)
+      {
+        item = entry.Value;
+        break;
+      }
+    }
+    if (item == null)
+    {
+      foreach (KeyValuePair<int, NWFViewItem> entry in items)
+      {
+        if ((entry.Value.getFlags() & 131072) != 0)
+        {
+          item = entry.Value;
+          break;
+        }
+      }
+    }
+    if (item != null)
+    {
+      // bec records the current item before the form's active control is changed.
+      bec(view, item);
+      NWFViewGetForm(view).ActiveControl = item.getControl();
+    }
+  }
+
+  internal unsafe static void NWFViewEnable(NWFView* view, [MarshalAs(UnmanagedType.U1)] bool enable)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).Enabled = enable;
+  }
+
+  internal unsafe static void NWFViewSuspendDrawing(NWFView* view)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).suspendDrawing();
+  }
+
+  internal unsafe static void NWFViewResumeDrawing(NWFView* view)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).resumeDrawing();
+  }
+
+  internal unsafe static int NWFViewGetItemId(NWFView* view, std.ag* itemName)
+  {
+    Dictionary<string, NWFViewItem> itemsByName = bja((rd*)((int*)view + 24L / 4L));
+    NWFViewItem item = null;
+    // Items whose name maps to null are treated like unknown names and give -1.
+    if (itemsByName.TryGetValue(StringConverter.convert(itemName), out item) && item != null)
+    {
+      return item.getItemID();
+    }
+    return -1;
+  }
+
+  internal unsafe static int NWFViewGetItemCount(NWFView* view)
+  {
+    return bjf((re*)((int*)view + 20L / 4L)).Count;
+  }
+
+  internal unsafe static uint NWFViewGetItemFlags(NWFView* view, int whichItem)
+  {
+    return NWFViewGetItem(view, whichItem).getFlags();
+  }
+
+  /// <summary>
+  /// Blocks in the message loop until the form closes, and always returns 0.
+  /// </summary>
+  internal unsafe static int NWFViewRun(NWFView* view)
+  {
+    NWFMainForm form = bjk((rf*)((int*)view + 16L / 4L));
+    Application.Run(form);
+    return 0;
+  }
+
+  internal unsafe static void NWFViewShowModal(NWFView* view, View* parentView)
+  {
+    rf* formRoot = (rf*)((long)view + 16L);
+    // ShowDialog throws when the form is already visible, so it is hidden first. parentView is not
+    // used as the owner.
+    bjj(formRoot).Visible = false;
+    bjj(formRoot).ShowDialog();
+  }
+
+  internal unsafe static void NWFViewClose(NWFView* view)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).Close();
+  }
+
+  internal unsafe static void NWFViewSetTitle(NWFView* view, std.ag* newTitle)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).Text = StringConverter.convert(newTitle);
+  }
+
+  /// <summary>
+  /// Focus is parked on a dedicated control; TabStop is set first so that it can accept focus.
+  /// </summary>
+  internal unsafe static void NWFViewClearFocus(NWFView* view)
+  {
+    Control noFocusControl = NWFViewGetForm(view).getNoFocusControl();
+    noFocusControl.TabStop = true;
+    NWFViewGetForm(view).ActiveControl = noFocusControl;
+  }
+
+  internal unsafe static void NWFViewGetWindowRect(NWFView* view, tagRECT* bounds)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).getWindowRect(bounds);
+  }
+
+  internal unsafe static void NWFViewSetWindowRect(NWFView* view, tagRECT* bounds)
+  {
+    bjj((rf*)((int*)view + 16L / 4L)).setWindowRect(bounds);
+  }
+
+  internal unsafe static int NWFViewGetItemType(NWFView* view, int itemNum)
+  {
+    return NWFViewGetItem(view, itemNum).getType();
+  }
+
+  internal unsafe static ScreenTemplateItem* NWFViewGetItemTemplate(NWFView* view, int itemNum)
+  {
+    return NWFViewGetItem(view, itemNum).getScreenTemplateItem();
+  }
+
+  internal unsafe static void NWFViewGetItemRect(NWFView* view, int itemNum, tagRECT* box)
+  {
+    NWFViewGetItem(view, itemNum).getRect(box);
+  }
+
+  internal unsafe static void NWFViewMoveItem(NWFView* view, int itemNum, tagRECT* newPosition)
+  {
+    NWFViewGetItem(view, itemNum).move(newPosition);
+  }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+
+/// <summary>
+/// Static screens are used to display messages.
+/// </summary>
+internal partial class NWFStaticTextItem : NWFViewItem
+{
+    private Label control;
+    private String text;
+
+    public unsafe NWFStaticTextItem(NWFView* view, ScreenTemplateItem* sti)
+        : base(view, sti)
+    {
+        Boolean disposed = false;
+        try
+        {
+            // Text controls themselves don't have a background drawn.  This is important because a static text item might
+            // cover many other parent controls on the screen, and those might be involved in dynamic drawing of their own.
+            if ((sti->flags & (Int32)ScreenItemFlag.screenItemTextEllipsification) != 0)
+            {
+                this.control = new AutoEllipsisLabel();
+            }
+            else if (needsTransparentBackground(sti))
+            {
+                this.control = new TransparentLabel();
+            }
+            else
+            {
+                this.control = new NoPaddingLabel();
+            }
+            disposed = true;
+        }
+        finally
+        {
+            if (!disposed)
+            {
+                Dispose(true);
+            }
+        }
+    }
+
+    public override void addToContainer(ControlContainer container)
+    {
+        this.container = container;
+        container.addControl(control);
+    }
+
+    public override void removeFromContainer()
+    {
+        this.container.removeControl(control);
+        this.container = null;
+    }
+
+    public override unsafe void getRect(tagRECT *box)
+    {
+         container.getControlRect(control, box);
+    }
+
+    /// <summary>
+    /// The measured text width is doubled so the preferred-size query is not held back by the
+    /// width. For example, text measured 80 wide gives a constraint width of 160.
+    /// </summary>
+    public override int measureWidth()
+    {
+        // measureWidth must come after setText. With no text set, MeasureString gets null.
+        Graphics temp = control.CreateGraphics();
+
+        // Workaround for fixing width calculations that may be too difficult...
+        Size constraintSize = temp.MeasureString(text, control.Font).ToSize();
+        constraintSize.Width <<= 1;
+
+        Size preferredSize = control.GetPreferredSize(constraintSize);
+        if (temp != null)
+        {
+            ((IDisposable)temp).Dispose();
+        }
+        return preferredSize.Width;
+    }
+
+    public override unsafe void setText(std._String_val *text)
+    {
+        String t = StringConverter.convert(text);
+        this.text = t;
+        // Lone carriage returns become CRLF so the label breaks lines. Text that already has CRLF
+        // ends up with a doubled line feed.
+        t = t.Replace("\r", "\r\n");
+        this.text = t;
+        control.Text = t;
+        control.Invalidate();
+    }
+
+    public override unsafe void setScreenField(std._String_val *field)
+    {
+        this.setText(field);
+    }
+
+    public override Control getControl()
+    {
+        return control;
+    }
+}
