@@ -77,6 +77,7 @@ namespace CoreCsharpControls
                     ToolTipProvider.SetToolTip(row, null);
                 }
             }
+            base.Dispose(disposing);
         }
         protected override void RefreshItem(int index)
         {
