@@ -10,22 +10,22 @@ internal partial class Module1
 {
 	internal static unsafe int bfu(NWFView* a, int itemNum, int desiredLines)
 	{
-		return Module1.bef(a, itemNum).measureHeight(desiredLines);
+		return Module1.NWFViewGetItem(a, itemNum).measureHeight(desiredLines);
 	}
 
 	internal static unsafe int bfv(NWFView* a, int itemNum)
 	{
-		return Module1.bef(a, itemNum).measureWidth();
+		return Module1.NWFViewGetItem(a, itemNum).measureWidth();
 	}
 
 	internal static unsafe void bfw(NWFView* a, int itemNum, tagRECT* dimensions)
 	{
-		Module1.bef(a, itemNum).getTrueDimensions(dimensions);
+		Module1.NWFViewGetItem(a, itemNum).getTrueDimensions(dimensions);
 	}
 
 	internal static unsafe int bfz(NWFView* a, int itemNum)
 	{
-		return Module1.bef(a, itemNum).getEntryType();
+		return Module1.NWFViewGetItem(a, itemNum).getEntryType();
 	}
 
 	internal static unsafe void bga(NWFView* a)
@@ -42,7 +42,7 @@ internal partial class Module1
 
 	internal static unsafe void bgb(NWFView* a, int itemNum)
 	{
-		Module1.bef(a, itemNum).spellcheckInteractively();
+		Module1.NWFViewGetItem(a, itemNum).spellcheckInteractively();
 	}
 
 	internal static unsafe int bgj(NWFView* a)
@@ -172,18 +172,18 @@ internal partial class Module1
 
 	internal static unsafe void bih(NWFView* a, int whichItem)
 	{
-		Module1.bef(a, whichItem).setDirty(true);
+		Module1.NWFViewGetItem(a, whichItem).setDirty(true);
 	}
 
 	internal static unsafe void bii(NWFView* a, int whichItem)
 	{
-		Module1.bef(a, whichItem).setDirty(false);
+		Module1.NWFViewGetItem(a, whichItem).setDirty(false);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool bij(NWFView* a, int whichItem)
 	{
-		return Module1.bef(a, whichItem).isDirty();
+		return Module1.NWFViewGetItem(a, whichItem).isDirty();
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -545,12 +545,12 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void bkf(NWFViewBuilder* a, NWFView* view, ScreenTemplate* st)
 	{
-		Module1.bea(view).ActiveControl = null;
-		Module1.bea(view).SuspendLayout();
+		Module1.NWFViewGetForm(view).ActiveControl = null;
+		Module1.NWFViewGetForm(view).SuspendLayout();
 		Module1.bkh(a, view);
 		Module1.bex(view);
 		Module1.bkg(a, view, st);
-		Module1.bea(view).ResumeLayout();
+		Module1.NWFViewGetForm(view).ResumeLayout();
 		Module1.bki(a, view);
 	}
 
@@ -605,7 +605,7 @@ internal partial class Module1
 					break;
 				}
 				ScreenTemplateItem* ptr6 = (ScreenTemplateItem*)(num6 + num7);
-				Module1.bkj(a, view, ptr6, Module1.bef(view, num5));
+				Module1.bkj(a, view, ptr6, Module1.NWFViewGetItem(view, num5));
 				num5++;
 				num6 += 1452;
 			}
@@ -628,7 +628,7 @@ internal partial class Module1
 				ScreenTemplateItem* ptr9 = (ScreenTemplateItem*)(num9 + num10);
 				// The template item is passed as a tagRECT pointer, so its leading bytes are read
 				// as the item's rectangle.
-				Module1.bef(view, num8).move((tagRECT*)ptr9);
+				Module1.NWFViewGetItem(view, num8).move((tagRECT*)ptr9);
 				num8++;
 				num9 += 1452;
 			}

@@ -29,7 +29,7 @@ internal partial class NWFCheckBoxItem : NWFViewItem
 
 		control.AutoSize = false;
 
-		control.Font = fontBuilder.createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
+		control.Font = fontBuilder->createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
 		control.Checked = screenTemplateItem->mChecked ? true : false;
 		control.Click += new System.EventHandler(this.handleClick);
 		control.CheckedChanged += new System.EventHandler(this.handleItemChangesMade);
@@ -100,7 +100,7 @@ internal partial class NWFCheckBoxItem : NWFViewItem
 		return (int)myMeasureF.Height + 8;
 	}
 
-	public override unsafe void setText(std.@string* text)
+	public override unsafe void setText(std.ag* text)
 	{
 		control.Text = StringConverter.convert(text);
 		control.Invalidate();

@@ -35,7 +35,7 @@ internal class NWFChecklistItem : NWFViewItem
 		// Owner drawing at a fixed height is what lets drawItem grey out disabled lines.
 		control.DrawMode = DrawMode.OwnerDrawFixed;
 		control.DrawItem += new DrawItemEventHandler(this.drawItem);
-		control.Font = fontBuilder.createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
+		control.Font = fontBuilder->createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
 		// Item height is the font height rounded up, e.g. 13.3 pixels becomes 14, so text is never
 		// clipped.
 		control.ItemHeight = (int)Math.Ceiling(control.Font.GetHeight());
@@ -116,7 +116,7 @@ internal class NWFChecklistItem : NWFViewItem
 		}
 	}
 
-	public virtual unsafe int appendLine(std.@string* theLine, int lineState)
+	public virtual unsafe int appendLine(std.ag* theLine, int lineState)
 	{
 		return control.Items.Add(new ChecklistLine(StringConverter.convert(theLine), lineState));
 	}

@@ -48,7 +48,7 @@ internal unsafe class NWFComboBoxItem : NWFViewItem
 
     // The font comes from the prompt field settings, not the drop-list settings used by the popup
     // menu item.
-    this.control.Font = this.fontBuilder.build(&sti->legacyPrompt.field.fontName,
+    this.control.Font = this.fontBuilder->createFont(&sti->legacyPrompt.field.fontName,
       sti->legacyPrompt.field.fontPointSize, 
       sti->legacyPrompt.field.fontSpecifiers);
     

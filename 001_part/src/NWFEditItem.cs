@@ -122,7 +122,7 @@ internal unsafe class NWFEditItem : NWFViewItem
     this.control.ContextMenu = new ContextMenu();
     this.control.Text = text;
     this.control.AutoSize = false;
-    this.control.Font = this.fontBuilder.build(&sti->fontName, sti->fontPointSize, sti->fontSpecifiers);
+    this.control.Font = this.fontBuilder->createFont(&sti->fontName, sti->fontPointSize, sti->fontSpecifiers);
     this.control.AutoCompleteSource = AutoCompleteSource.CustomSource;
     this.control.AutoCompleteCustomSource = this.getNamesCollection();
     if (this.autoCompleteNames())
@@ -250,7 +250,7 @@ internal unsafe class NWFEditItem : NWFViewItem
       if (!this.control.Multiline || (this.screenTemplateItem->flags & 32U) != 0U)
       {
         e.Handled = true;
-        view.nwfViewfieldEnterPressed();
+        view->nwfViewfieldEnterPressed();
         return;
       }      
     }   

@@ -97,7 +97,7 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
     
     this.control.AutoSize = false;
   
-    this.control.Font = this.fontBuilder.build(&sti->fontName,
+    this.control.Font = this.fontBuilder->createFont(&sti->fontName,
       sti->fontPointSize, sti->fontSpecifiers);
     this.control.PreviewKeyDown += 
       new PreviewKeyDownEventHandler(this.previewKeyDown);
@@ -229,7 +229,7 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
       if (!this.control.Multiline || ((this.screenTemplateItem->flags & 32U) != 0U))
       {
         e.Handled = true;
-        view.nwfViewfieldEnterPressed();
+        view->nwfViewfieldEnterPressed();
       }      
     }    
   }

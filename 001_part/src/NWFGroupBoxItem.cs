@@ -24,7 +24,7 @@ internal class NWFGroupBoxItem : NWFViewItem
 	{
 		base.initializeControl();
 
-        control.Font = fontBuilder.createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
+        control.Font = fontBuilder->createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
 
 		// Empty template text leaves the group box caption at its default.
 		if (!screenTemplateItem->mText.empty())

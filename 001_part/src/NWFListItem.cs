@@ -62,7 +62,7 @@ internal partial class NWFListItem : NWFViewItem
 		return control.Width;
 	}
 
-	public override unsafe int appendLine(std.@string* theLine)
+	public override unsafe int appendLine(std.ag* theLine)
 	{
 		return control.Items.Add(StringConverter.convert(theLine));
 	}
@@ -84,7 +84,7 @@ internal partial class NWFListItem : NWFViewItem
 		return control.Items.Count;
 	}
 
-	public override unsafe void setLine(int whichLine, std.@string* text)
+	public override unsafe void setLine(int whichLine, std.ag* text)
 	{
 		if (whichLine >= 0 && whichLine < control.Items.Count)
 		{
@@ -145,7 +145,7 @@ internal partial class NWFListItem : NWFViewItem
 		return (selectedIndex != -1) ? true : false;
 	}
 
-	public override unsafe void setScreenField(std.@string* field)
+	public override unsafe void setScreenField(std.ag* field)
 	{
 		// FindString does a prefix match, so the first line starting with the field text is
 		// chosen.

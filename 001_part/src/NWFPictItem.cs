@@ -79,6 +79,26 @@ internal class NWFPictItem : NWFViewItem, ControlContainer
 		return control.Controls;
 	}
 
+	/// <summary>
+	/// Child rectangles are in view coordinates, like this item's own.
+	/// </summary>
+	public virtual unsafe void moveControl(System.Windows.Forms.Control control, tagRECT* box)
+	{
+		tagRECT own;
+		getRect(&own);
+		control.SetBounds(box->left - own.left, box->top - own.top, box->right - box->left, box->bottom - box->top);
+	}
+
+	public virtual unsafe void getControlRect(System.Windows.Forms.Control control, tagRECT* box)
+	{
+		tagRECT own;
+		getRect(&own);
+		box->left = own.left + control.Left;
+		box->top = own.top + control.Top;
+		box->right = box->left + control.Width;
+		box->bottom = box->top + control.Height;
+	}
+
 	protected virtual unsafe System.Drawing.Image getImage()
 	{
 		return imageFetcher.getImageFromBitmapResource(screenTemplateItem->mBitmapId);

@@ -44,7 +44,7 @@ internal unsafe class NWFPopupMenuItem : NWFViewItem
     this.control.AutoSize = false;
     // DropDownList forbids free text, so the value is always one of the items.
     this.control.DropDownStyle = ComboBoxStyle.DropDownList;
-    this.control.Font = this.fontBuilder.build(&sti->dropList_fontName,
+    this.control.Font = this.fontBuilder->createFont(&sti->dropList_fontName,
       sti->dropList_fontPointSize, sti->dropList_fontSpecifiers);
     
     // The no-selection entry must be added before the drop-down items so that it sits at index 0,

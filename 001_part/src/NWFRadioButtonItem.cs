@@ -36,7 +36,7 @@ internal partial class NWFRadioButtonItem : NWFViewItem
 		control.FlatStyle = System.Windows.Forms.FlatStyle.System;
 		control.CheckAlign = System.Drawing.ContentAlignment.TopLeft;
 		control.TextAlign = System.Drawing.ContentAlignment.TopLeft;
-		control.Font = fontBuilder.createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
+		control.Font = fontBuilder->createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
 		control.Checked = screenTemplateItem->mChecked ? true : false;
 		// AutoCheck is off; setState clears the other buttons in the same template group, because
 		// these groups need not match the containers.
@@ -112,7 +112,7 @@ internal partial class NWFRadioButtonItem : NWFViewItem
 		control.Checked = value;
 	}
 
-	public override unsafe void setText(std.@string* text)
+	public override unsafe void setText(std.ag* text)
 	{
 		control.Text = StringConverter.convert(text);
 		control.Invalidate();

@@ -194,7 +194,7 @@ internal partial class NWFDateWidgetItem : NWFViewItem
                 *((int*) ((byte*) dimensions + 12)) = control.normalImage.Height;
         }
 
-        public void handleClick(Object sender, EventArgs e)
+        public override void handleClick(Object sender, EventArgs e)
         {
                 // The popup and its calendar are built on the first click and reused after that.
                 // The current date is applied only at build time, so later clicks show the
@@ -409,8 +409,8 @@ internal partial class NWFFractionListItem : NWFViewItem
                 control.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
                 // The font name, size and style are read from fixed byte offsets in the screen
                 // template item. These offsets must stay in step with its layout.
-                control.Font = fontBuilder.createFromProto(
-                        (RwStd.String*) ((byte*) ( sti ) + 1344), 
+                control.Font = fontBuilder->createFont(
+                        (std.ag*) ((byte*) ( sti ) + 1344), 
                         *((float*) ((byte*) ( sti ) + 1368)), 
                         *((short*) ((byte*) ( sti ) + 1372)));
 
@@ -471,7 +471,7 @@ internal partial class NWFFractionListItem : NWFViewItem
                 return control.Width;
         }
 
-        public override unsafe int appendFractionListLine(RwStd.String *name, RwStd.String *value, int reference)
+        public override unsafe int appendFractionListLine(std.ag *name, std.ag *value, int reference)
         {
                 String[] programNames = new String[2];
                 programNames[0] = StringConverter.convert(name);
@@ -481,7 +481,7 @@ internal partial class NWFFractionListItem : NWFViewItem
                 return control.Rows.Add(programNames);
         }
 
-        public override unsafe bool setFractionListLine(int whichLine, RwStd.String *fraction)
+        public override unsafe bool setFractionListLine(int whichLine, std.ag *fraction)
         {
                 // An out-of-range line returns false and changes nothing.
                 if (whichLine >= 0 && whichLine < control.Rows.Count)
@@ -727,7 +727,7 @@ internal partial class NWFGuidebookItem : NWFViewItem
                 }
         }
 
-        unsafe void setPaigeContent(RwStd.String* pml)
+        unsafe void setPaigeContent(std.ag* pml)
         {
                 helpPaigeControl.setPaigeContent(pml, false);
         }
@@ -800,8 +800,8 @@ internal class NWFSelectListItem : NWFViewItem
 
                         // The column font comes from fixed byte offsets in the program font and
                         // colour choices.
-                        control.ColumnFonts[0] = fontBuilder.createFromProto( 
-                                (RwStd.String*) ((byte*) ( pfacc ) + 544), 
+                        control.ColumnFonts[0] = fontBuilder->createFont( 
+                                (std.ag*) ((byte*) ( pfacc ) + 544), 
                                 *((float*) ((byte*) ( pfacc ) + 568)), 
                                 *((int*) ((byte*) ( pfacc ) + 572)));
 
@@ -860,7 +860,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return control.Width;
         }
 
-        public override unsafe int appendLine(RwStd.String *theLine)
+        public override unsafe int appendLine(std.ag *theLine)
         {
                 RowItemArray items = new RowItemArray();
                 RowItem item = new RowItem();
@@ -873,7 +873,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return control.Items.Count - 1;
         }
 
-        public override unsafe int appendColumnarLine(RwStd.String *lineItems, int cntItems, int reference)
+        public override unsafe int appendColumnarLine(std.ag *lineItems, int cntItems, int reference)
         {
                 RowItemArray items = new RowItemArray();
 
@@ -909,7 +909,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return control.Items.Count;
         }
 
-        public override unsafe void setLine(int whichLine, RwStd.String *text)
+        public override unsafe void setLine(int whichLine, std.ag *text)
         {
                 if (whichLine >= 0 && whichLine < control.Items.Count)
                 {
@@ -964,7 +964,7 @@ internal class NWFSelectListItem : NWFViewItem
                 }
         }
 
-        public override unsafe void setDeleteButtonToolTip(RwStd.String *toolTip)
+        public override unsafe void setDeleteButtonToolTip(std.ag *toolTip)
         {
                 control.DeleteToolTip = StringConverter.convert(toolTip);
         }
@@ -990,7 +990,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return isSelected != 0; 
         }
 
-        public override unsafe void setScreenField(RwStd.String *field)
+        public override unsafe void setScreenField(std.ag *field)
         {
                 // A string that matches no row leaves the current selection unchanged.
                 int index = control.FindString(StringConverter.convert(field));
@@ -1070,7 +1070,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return control.Width;
         }
 
-        public virtual unsafe int appendLine(RwStd.String *theLine, int reference)
+        public virtual unsafe int appendLine(std.ag *theLine, int reference)
         {
                 RowItemArray items = new RowItemArray();
                 RowItem item = new RowItem();
@@ -1090,7 +1090,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return control.Items.Count - 1;
         }
 
-        public override unsafe int appendLine(RwStd.String *theLine)
+        public override unsafe int appendLine(std.ag *theLine)
         {
                 // A plain append stores -1, meaning no user reference.
                 return appendLine(theLine, -1);
@@ -1115,7 +1115,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return control.Items.Count;
         }
 
-        public override unsafe void setLine(int whichLine, RwStd.String *text)
+        public override unsafe void setLine(int whichLine, std.ag *text)
         {
                 if (whichLine >= 0 && whichLine < control.Items.Count)
                 {
@@ -1188,7 +1188,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return isSelected != 0; 
         }
 
-        public override unsafe void setScreenField(RwStd.String *field)
+        public override unsafe void setScreenField(std.ag *field)
         {
                 // A string that matches no row leaves the current selection unchanged.
                 int index = control.FindString(StringConverter.convert(field));
@@ -1211,7 +1211,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 control.MinimumRowCount = minimumLines;
         }
 
-        public override unsafe void setDeleteButtonToolTip(RwStd.String *toolTip)
+        public override unsafe void setDeleteButtonToolTip(std.ag *toolTip)
         {
                 control.DeleteToolTip = StringConverter.convert(toolTip);
         }

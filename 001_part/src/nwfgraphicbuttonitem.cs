@@ -99,7 +99,7 @@ internal class NWFGraphicButtonItem : NWFViewItem
     }
 
 	// Give this graphic button the ability to display a context menu...
-	public override unsafe void showPopupMenu(std._String_val *eventPrefix, std._String_val *menuItems, Int32 cntItems)
+	public override unsafe void showPopupMenu(std.ag *eventPrefix, std.ag *menuItems, Int32 cntItems)
 	{
 	    NWFContextMenuStrip contextMenu =
             new NWFContextMenuStrip(StringConverter.convert(eventPrefix));

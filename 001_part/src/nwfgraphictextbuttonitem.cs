@@ -79,7 +79,7 @@ internal class NWFGraphicTextButtonItem : NWFViewItem
         if (sti->type == (Int32)EScreenItemType.NWFGRAPHICTEXTBUTTONITEM_TYPE)
         {
             this.control.Font = fontBuilder->
-                make_font(&sti->font, sti->fontSize, sti->fontStyle);
+                createFont(&sti->font, sti->fontSize, sti->fontStyle);
         }
         this.control.Click += new EventHandler(handleClick);
     }
@@ -112,7 +112,7 @@ internal class NWFGraphicTextButtonItem : NWFViewItem
         return control.BackgroundImage.Width;
     }
 
-    public override unsafe void setText(std._String_val *text)
+    public override unsafe void setText(std.ag *text)
     {
         String t = StringConverter.convert(text);
         this.text = t;

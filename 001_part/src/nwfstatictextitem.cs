@@ -79,7 +79,7 @@ internal partial class NWFStaticTextItem : NWFViewItem
         return preferredSize.Width;
     }
 
-    public override unsafe void setText(std._String_val *text)
+    public override unsafe void setText(std.ag *text)
     {
         String t = StringConverter.convert(text);
         this.text = t;
@@ -91,7 +91,7 @@ internal partial class NWFStaticTextItem : NWFViewItem
         control.Invalidate();
     }
 
-    public override unsafe void setScreenField(std._String_val *field)
+    public override unsafe void setScreenField(std.ag *field)
     {
         this.setText(field);
     }

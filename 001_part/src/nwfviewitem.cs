@@ -213,7 +213,7 @@ internal partial class NWFViewItem : IDisposable
         }
     }
 
-    public unsafe void setItemName(std._String_val* name)
+    public unsafe void setItemName(std.ag* name)
     {
         itemName = StringConverter.convert(name);
     }
@@ -290,7 +290,7 @@ internal partial class NWFViewItem : IDisposable
         getRect(dimensions);
     }
 
-    public virtual unsafe void setText(std._String_val* text) { }
+    public virtual unsafe void setText(std.ag* text) { }
 
     //
     // Item specific behavior, overridden where supported:
@@ -306,28 +306,28 @@ internal partial class NWFViewItem : IDisposable
     public virtual void spellcheck() { }
     public virtual void spellcheckInteractively() { }
     public virtual void printPDF() { }
-    public virtual unsafe void setPML(std._String_val* pml, bool isPrintPreview) { }
+    public virtual unsafe void setPML(std.ag* pml, bool isPrintPreview) { }
     public virtual void refreshWithPrintOptions() { }
     public virtual unsafe void refreshWithTabContent(ScreenBehavior* sb) { }
-    public virtual unsafe void setTabContent(std._String_val* newContent) { }
-    public virtual unsafe void setGuideHelpTabContent(std._Vector_val* newContent) { }
-    public virtual unsafe void scrollToNamedLink(std._String_val* linkName) { }
+    public virtual unsafe void setTabContent(std.ag* newContent) { }
+    public virtual unsafe void setGuideHelpTabContent(std.pu* newContent) { }
+    public virtual unsafe void scrollToNamedLink(std.ag* linkName) { }
     public virtual bool canCopySelectedText() { return false; }
-    public virtual unsafe void setScreenField(std._String_val* field) { }
+    public virtual unsafe void setScreenField(std.ag* field) { }
     public virtual int getSelectedIndex() { return -1; }
     public virtual void clearLines(Int32 startLine, Int32 endLine) { }
     public virtual int countLines() { return 0; }
-    public virtual unsafe void setLine(Int32 whichLine, std._String_val* text) { }
+    public virtual unsafe void setLine(Int32 whichLine, std.ag* text) { }
     public virtual void selectLine(Int32 whichLine, bool onlyOne) { }
     public virtual bool isLineSelected(Int32 whichLine) { return false; }
-    public virtual unsafe int appendLine(std._String_val* theLine) { return 0; }
-    public virtual unsafe int appendColumnarLine(std._String_val* lineItems, Int32 cntItems, Int32 reference) { return 0; }
-    public virtual unsafe int appendDocChoicesLine(std._String_val* theLine, Int32 itemType, Int32 iconIndex) { return 0; }
+    public virtual unsafe int appendLine(std.ag* theLine) { return 0; }
+    public virtual unsafe int appendColumnarLine(std.ag* lineItems, Int32 cntItems, Int32 reference) { return 0; }
+    public virtual unsafe int appendDocChoicesLine(std.ag* theLine, Int32 itemType, Int32 iconIndex) { return 0; }
     public virtual bool isLineDisabled(Int32 whichLine) { return false; }
-    public virtual unsafe void setDeleteButtonToolTip(std._String_val* toolTip) { }
-    public virtual unsafe int appendFractionListLine(std._String_val* name, std._String_val* value, Int32 reference) { return 0; }
-    public virtual unsafe bool getFractionListLine(Int32 whichLine, std._String_val* rValue) { return false; }
-    public virtual unsafe bool setFractionListLine(Int32 whichLine, std._String_val* fraction) { return false; }
+    public virtual unsafe void setDeleteButtonToolTip(std.ag* toolTip) { }
+    public virtual unsafe int appendFractionListLine(std.ag* name, std.ag* value, Int32 reference) { return 0; }
+    public virtual unsafe bool getFractionListLine(Int32 whichLine, std.ag* rValue) { return false; }
+    public virtual unsafe bool setFractionListLine(Int32 whichLine, std.ag* fraction) { return false; }
 
     /// <summary>
     /// The column is set to -1 even though false is returned, so callers that read the cell without
@@ -352,7 +352,7 @@ internal partial class NWFViewItem : IDisposable
     public virtual int getVerticalScrollbarWidth() { return 0; }
     public virtual int getVerticalScrollbarValue() { return 0; }
     public virtual void setVerticalScrollbarValue(Int32 newValue) { }
-    public virtual unsafe void showPopupMenu(std._String_val* eventPrefix, std._String_val* menuItems, Int32 cntItems) { }
+    public virtual unsafe void showPopupMenu(std.ag* eventPrefix, std.ag* menuItems, Int32 cntItems) { }
 
     public virtual void setDirty(bool isDirty)
     {

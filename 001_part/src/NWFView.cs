@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+/// <summary>
+/// The NWFView members and the view builder steps that Module1 calls: construction, the item
+/// tables, window creation and the item factory.
+/// </summary>
+internal partial class Module1
+{
+  /// <summary>
+  /// Constructs a view on its 60-byte block: the GCHandle slots, the two item tables, and the null
+  /// item, which is also the current item until one is entered.
+  /// </summary>
+  internal unsafe static NWFView* bdv(NWFView* view)
+  {
+    for (int i = 0; i < 15; i++)
+    {
+      ((int*)view)[i] = 0;
+    }
+    bjn((rf*)((byte*)view + 16));
+    bji((re*)((byte*)view + 20));
+    bjd((rd*)((byte*)view + 24));
+    biy((rc*)((byte*)view + 28));
+    biy((rc*)((byte*)view + 32));
+    bjg((re*)((byte*)view + 20), new Dictionary<int, NWFViewItem>());
+    bjb((rd*)((byte*)view + 24), new Dictionary<string, NWFViewItem>());
+    biw((rc*)((byte*)view + 28), new NWFNullItem(view, null));
+    biw((rc*)((byte*)view + 32), (rc*)((byte*)view + 28));
+    return view;
+  }
+
+  internal unsafe static void bec(NWFView* view, NWFViewItem item)
+  {
+    biw((rc*)((byte*)view + 32), item);
+  }
+
+  /// <summary>Empties both item tables; the null item becomes the current item again.</summary>
+  internal unsafe static void bex(NWFView* view)
+  {
+    bjf((re*)((byte*)view + 20)).Clear();
+    bja((rd*)((byte*)view + 24)).Clear();
+    biw((rc*)((byte*)view + 32), (rc*)((byte*)view + 28));
+  }
+
+  /// <summary>Adds an item under the next id, its creation index, and under its template name.</summary>
+  internal unsafe static void bey(NWFView* view, NWFViewItem item)
+  {
+    Dictionary<int, NWFViewItem> items = bjf((re*)((byte*)view + 20));
+    item.setItemID(items.Count);
+    items.Add(items.Count, item);
+    bja((rd*)((byte*)view + 24))[StringConverter.convert(&item.getScreenTemplateItem()->name)] = item;
+  }
+
+  internal unsafe static void bui(View* view, int hwnd)
+  {
+    view->hwnd = hwnd;
+  }
+
+  /// <summary>
+  /// Creates the view's window by the template's kind, then titles and sizes it. A window without
+  /// a caption bar keeps its empty title unless the template gives one.
+  /// </summary>
+  internal unsafe static void bke(NWFViewBuilder* builder, NWFView* view, ScreenTemplate* st)
+  {
+    NWFViewSetScreenTemplate(view, st);
+    NWFMainForm form;
+    switch (st->kind)
+    {
+      case 1:
+        form = new NWFDialogForm(view);
+        break;
+      case 2:
+        form = new NWFDialogFormWithoutCaptionBar(view);
+        break;
+      default:
+        form = new NWFMainForm(view);
+        break;
+    }
+    NWFViewSetForm(view, form);
+    if (st->title._Mysize != 0)
+    {
+      NWFViewSetTitle(view, &st->title);
+    }
+    if (st->width > 0 && st->height > 0)
+    {
+      tagRECT bounds = new tagRECT();
+      bounds.right = st->width;
+      bounds.bottom = st->height;
+      NWFViewSetWindowRect(view, &bounds);
+    }
+  }
+
+  /// <summary>Takes down the items a view already holds before it is built again.</summary>
+  internal unsafe static void bkh(NWFViewBuilder* builder, NWFView* view)
+  {
+    foreach (NWFViewItem item in bjf((re*)((byte*)view + 20)).Values)
+    {
+      item.removeFromContainer();
+      item.shutdownControl();
+      item.Dispose();
+    }
+  }
+
+  /// <summary>
+  /// Puts an item into its container: the smallest pane or picture item whose template rectangle
+  /// holds the item's rectangle, otherwise the window.
+  /// </summary>
+  internal unsafe static void bkj(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti, NWFViewItem item)
+  {
+    ControlContainer container = NWFViewGetForm(view);
+    int smallestArea = int.MaxValue;
+    foreach (NWFViewItem candidate in bjf((re*)((byte*)view + 20)).Values)
+    {
+      ScreenTemplateItem* outer = candidate.getScreenTemplateItem();
+      if (candidate != item && candidate is ControlContainer && holds(&outer->rect, &sti->rect))
+      {
+        int area = (outer->rect.right - outer->rect.left) * (outer->rect.bottom - outer->rect.top);
+        if (area < smallestArea)
+        {
+          smallestArea = area;
+          container = (ControlContainer)candidate;
+        }
+      }
+    }
+    item.addToContainer(container);
+  }
+
+  private unsafe static bool holds(tagRECT* outer, tagRECT* inner)
+  {
+    return outer->left <= inner->left && outer->top <= inner->top && outer->right >= inner->right
+      && outer->bottom >= inner->bottom;
+  }
+
+  /// <summary>After layout: group boxes go behind the items drawn over them, and focus goes to
+  /// the initial item.</summary>
+  internal unsafe static void bki(NWFViewBuilder* builder, NWFView* view)
+  {
+    SendGroupBoxesToBack(NWFViewGetForm(view).Controls);
+    NWFViewSetInitialFocus(view);
+  }
+
+  /// <summary>The item factory: one item class per template type code.</summary>
+  internal unsafe static NWFViewItem bkk(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti)
+  {
+    switch ((EScreenItemType)sti->type)
+    {
+      case EScreenItemType.NWFNULLITEM_TYPE: return new NWFNullItem(view, sti);
+      case EScreenItemType.NWFGRAPHICBUTTONITEM_TYPE: return new NWFGraphicButtonItem(view, sti);
+      case EScreenItemType.NWFSTATICTEXTITEM_TYPE: return new NWFStaticTextItem(view, sti);
+      case EScreenItemType.NWFGROUPBOXITEM_TYPE: return new NWFGroupBoxItem(view, sti);
+      case EScreenItemType.NWFCHECKBOXITEM_TYPE: return new NWFCheckBoxItem(view, sti);
+      case EScreenItemType.NWFRADIOBUTTONITEM_TYPE: return new NWFRadioButtonItem(view, sti);
+      case EScreenItemType.NWFICONITEM_TYPE: return new NWFIconItem(view, sti);
+      case EScreenItemType.NWFPICTITEM_TYPE: return new NWFPictItem(view, sti);
+      case EScreenItemType.NWFLISTITEM_TYPE: return new NWFListItem(view, sti);
+      case EScreenItemType.NWFEDITITEM_TYPE: return new NWFEditItem(view, sti);
+      case EScreenItemType.NWFEDITWITHSPELLCHECKITEM_TYPE: return new NWFEditWithSpellcheckItem(view, sti);
+      case EScreenItemType.NWFCOMBOBOXITEM_TYPE: return new NWFComboBoxItem(view, sti);
+      case EScreenItemType.NWFPOPUPMENUITEM_TYPE: return new NWFPopupMenuItem(view, sti);
+      case EScreenItemType.NWFGRAPHICTEXTBUTTONITEM_TYPE: return new NWFGraphicTextButtonItem(view, sti);
+      case EScreenItemType.NWFCHECKLISTITEM_TYPE: return new NWFChecklistItem(view, sti);
+      case EScreenItemType.NWFADDRESSWIDGETITEM_TYPE: return new NWFAddressWidgetItem(view, sti);
+      case EScreenItemType.NWFDOCCHOICESITEM_TYPE: return new NWFDocChoicesItem(view, sti);
+      case EScreenItemType.NWFNAMESWIDGETITEM_TYPE: return new NWFNamesWidgetItem(view, sti);
+      case EScreenItemType.NWFSELECTLISTITEM_TYPE: return new NWFSelectListItem(view, sti);
+      case EScreenItemType.NWFADDLISTITEM_TYPE: return new NWFAddListItem(view, sti);
+      case EScreenItemType.NWFMYDOCSLISTITEM_TYPE: return new NWFMyDocsListItem(view, sti);
+      case EScreenItemType.NWFDATEWIDGETITEM_TYPE: return new NWFDateWidgetItem(view, sti);
+      case EScreenItemType.NWFFRACTIONLISTITEM_TYPE: return new NWFFractionListItem(view, sti);
+      case EScreenItemType.NWFJPEGITEM_TYPE: return new NWFJpegItem(view, sti);
+      case EScreenItemType.NWFPNGITEM_TYPE: return new NWFPngItem(view, sti);
+      case EScreenItemType.NWFPROGRESSBARITEM_TYPE: return new NWFProgressBarItem(view, sti);
+      case EScreenItemType.NWFSIMPLELINEITEM_TYPE: return new NWFSimpleLineItem(view, sti);
+      case EScreenItemType.NWFPANEITEM_TYPE: return new NWFPaneItem(view, sti);
+      case EScreenItemType.NWFSCROLLINGPANEITEM_TYPE: return new NWFScrollingPaneItem(view, sti);
+      case EScreenItemType.NWFGUIDEBOOKITEM_TYPE: return new NWFGuidebookItem(view, sti);
+      case EScreenItemType.NWFPAIGEITEM_TYPE: return new NWFPaigeItem(view, sti);
+      case EScreenItemType.NWFPAIGETEXTITEM_TYPE: return new NWFPaigeTextItem(view, sti);
+      case EScreenItemType.NWFPDFITEM_TYPE: return new NWFPDFItem(view, sti);
+    }
+    throw new ArgumentException("unknown item type " + sti->type);
+  }
+
+  private static int programFontAndColorChoices;
+
+  /// <summary>The program's list font and colour: the default font, on white.</summary>
+  internal unsafe static ProgramFontAndColorChoices* getProgramFontAndColorChoices()
+  {
+    if (programFontAndColorChoices == 0)
+    {
+      ProgramFontAndColorChoices* choices = (ProgramFontAndColorChoices*)@new((uint)sizeof(ProgramFontAndColorChoices));
+      Font font = Control.DefaultFont;
+      fixed (char* name = font.Name)
+      {
+        ayz(&choices->listFontName, name, (uint)font.Name.Length);
+      }
+      choices->listFontSize = font.SizeInPoints;
+      choices->listFontStyle = (int)font.Style;
+      choices->listBackgroundColor = 0x00FFFFFF;
+      programFontAndColorChoices = (int)choices;
+    }
+    return (ProgramFontAndColorChoices*)programFontAndColorChoices;
+  }
+}

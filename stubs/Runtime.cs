@@ -1,0 +1,393 @@
+// Stand-in for the MSVC C runtime, STL and boost pieces that Module1 calls, working on the x86
+// layouts of stubs/std.cs over the low native heap (stubs/LowHeap.cs).
+using System;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+  [DllImport("user32.dll")]
+  internal unsafe static extern int SendMessageW(HWND__* hWnd, uint Msg, uint wParam, int lParam);
+
+  internal unsafe static void* @new(uint n)
+  {
+    return LowHeap.allocate(n);
+  }
+
+  internal unsafe static void delete(void* p, uint n)
+  {
+    LowHeap.release(p);
+  }
+
+  internal unsafe static void* calloc(uint n, uint size)
+  {
+    return LowHeap.allocate(checked(n * size));
+  }
+
+  internal unsafe static void free(void* p)
+  {
+    LowHeap.release(p);
+  }
+
+  internal unsafe static void* memmove(void* d, void* s, uint n)
+  {
+    byte* dest = (byte*)d;
+    byte* src = (byte*)s;
+    if (dest < src)
+    {
+      for (uint i = 0; i < n; i++) dest[i] = src[i];
+    }
+    else
+    {
+      for (uint i = n; i > 0; i--) dest[i - 1] = src[i - 1];
+    }
+    return d;
+  }
+
+  /// <summary>A block aligned to 32 bytes, with the raw block's address in the int before it.</summary>
+  internal unsafe static void* aou(uint bytes)
+  {
+    if (bytes > uint.MaxValue - 35U)
+    {
+      throw new OutOfMemoryException("bad array new length");
+    }
+    int raw = (int)@new(bytes + 35U);
+    int aligned = (raw + 35) & ~31;
+    ((int*)aligned)[-1] = raw;
+    return (void*)aligned;
+  }
+
+  internal unsafe static void apr(void* p, uint bytes)
+  {
+    if (bytes >= 4096U)
+    {
+      p = (void*)((int*)p)[-1];
+    }
+    delete(p, bytes);
+  }
+
+  internal static void bsy()
+  {
+    throw new OutOfMemoryException("bad allocation");
+  }
+
+  internal static void ara()
+  {
+    throw new ArgumentException("vector<T> too long");
+  }
+
+  internal static void bkn()
+  {
+    throw new ArgumentOutOfRangeException(null, "invalid vector<T> subscript");
+  }
+
+  private unsafe static void* allocateBytes(uint bytes)
+  {
+    return bytes >= 4096U ? aou(bytes) : @new(bytes);
+  }
+
+  /// <summary>wstring::assign(ptr, n). The source may lie inside the string itself.</summary>
+  internal unsafe static std.ag* ayz(std.ag* s, char* p, uint n)
+  {
+    uint capacity = s->_Myres < 8U ? 7U : s->_Myres;
+    if (n > capacity)
+    {
+      uint newCapacity = n | 7U;
+      char* buffer = (char*)allocateBytes((newCapacity + 1U) * 2U);
+      memmove(buffer, p, n * 2U);
+      if (s->_Myres >= 8U)
+      {
+        apr((void*)*(int*)s, (s->_Myres + 1U) * 2U);
+      }
+      *(int*)s = (int)buffer;
+      s->_Myres = newCapacity;
+    }
+    else
+    {
+      s->_Myres = capacity;
+      memmove(WideStringData(s), p, n * 2U);
+    }
+    s->_Mysize = n;
+    WideStringData(s)[n] = '\0';
+    return s;
+  }
+
+  internal unsafe static std.ag* akw(std.ag* s, char* p, uint n)
+  {
+    return ayz(s, p, n);
+  }
+
+  /// <summary>string::assign(ptr, n), with 15 chars held inline.</summary>
+  internal unsafe static std.ez* aut(std.ez* s, sbyte* p, uint n)
+  {
+    uint capacity = s->_Myres < 16U ? 15U : s->_Myres;
+    if (n > capacity)
+    {
+      uint newCapacity = n | 15U;
+      sbyte* buffer = (sbyte*)allocateBytes(newCapacity + 1U);
+      memmove(buffer, p, n);
+      if (s->_Myres >= 16U)
+      {
+        apr((void*)*(int*)s, s->_Myres + 1U);
+      }
+      *(int*)s = (int)buffer;
+      s->_Myres = newCapacity;
+    }
+    else
+    {
+      s->_Myres = capacity;
+      memmove(StringBufferData((std.gk*)s), p, n);
+    }
+    s->_Mysize = n;
+    StringBufferData((std.gk*)s)[n] = 0;
+    return s;
+  }
+
+  internal unsafe static int ali(char* a, char* b, uint n)
+  {
+    for (uint i = 0; i < n; i++)
+    {
+      if (a[i] != b[i]) return a[i] < b[i] ? -1 : 1;
+    }
+    return 0;
+  }
+
+  internal unsafe static bool alg(std.ag* l, char* r)
+  {
+    uint length = 0;
+    while (r[length] != '\0') length++;
+    return l->_Mysize == length && ali(WideStringData(l), r, length) == 0;
+  }
+
+  internal unsafe static int bcn(sbyte* l, uint ln, sbyte* r, uint rn)
+  {
+    int result = CompareChars(l, r, ln < rn ? ln : rn);
+    if (result != 0) return result;
+    return ln < rn ? -1 : (ln > rn ? 1 : 0);
+  }
+
+  internal unsafe static std.ag* bbe(std.ag* s, char* first, char* last)
+  {
+    return ayz(s, first, (uint)(last - first));
+  }
+
+  /// <summary>wstring::replace(first, last, f2, l2).</summary>
+  internal unsafe static std.ag* bbi(std.ag* s, std.hi first, std.hi last, char* f2, char* l2, std.bp tag)
+  {
+    string text = StringConverter.convert(s);
+    int offset = (int)((char*)first.ptr - WideStringData(s));
+    string replaced = text.Substring(0, offset) + new string(f2, 0, (int)(l2 - f2))
+      + text.Substring(offset + (int)((char*)last.ptr - (char*)first.ptr));
+    fixed (char* p = replaced)
+    {
+      return ayz(s, p, (uint)replaced.Length);
+    }
+  }
+
+  internal unsafe static void tidyWideString(std.ag* s)
+  {
+    if (s->_Myres >= 8U)
+    {
+      apr((void*)*(int*)s, (s->_Myres + 1U) * 2U);
+    }
+    s->_Mysize = 0;
+    s->_Myres = 7;
+    *(char*)s = '\0';
+  }
+
+  internal unsafe static void axu(std.dl* v)
+  {
+    if (v->first == 0) return;
+    for (int element = v->first; element != v->last; element += 48)
+    {
+      tidyWideString(&((std.pq*)element)->first);
+      tidyWideString(&((std.pq*)element)->second);
+    }
+    apr((void*)v->first, (uint)(v->end - v->first) / 48U * 48U);
+    v->first = v->last = v->end = 0;
+  }
+
+  internal unsafe static std.ag* arh(std.gx* al, uint n)
+  {
+    return (std.ag*)allocateBytes(n * 24U);
+  }
+
+  /// <summary>Moves wide strings into raw storage; the sources are left empty.</summary>
+  internal unsafe static std.ag* bjw(std.ag* first, std.ag* last, std.ag* dest, std.gx* al)
+  {
+    for (; first != last; first++, dest++)
+    {
+      *dest = *first;
+      first->_Mysize = 0;
+      first->_Myres = 7;
+      *(char*)first = '\0';
+    }
+    return dest;
+  }
+
+  /// <summary>vector&lt;View*&gt;::emplace_back, growing the buffer when it is full.</summary>
+  internal unsafe static void blv(std.rr* v, View** val)
+  {
+    if (bmh(v))
+    {
+      *(int*)v->last = *(int*)val;
+      v->last += 4;
+      return;
+    }
+    uint size = bnh(v);
+    uint capacity = bnd(v, size + 1U);
+    View** buffer = bni((std.ru*)v, capacity);
+    bne(v, (View**)v->first, (View**)v->last, buffer);
+    *(int*)((byte*)buffer + size * 4U) = *(int*)val;
+    bnc(v, buffer, size + 1U, capacity);
+  }
+
+  [ThreadStatic]
+  private static IntPtr tokenContext;
+
+  /// <summary>wcstok with a context pointer; a null context uses the thread's own.</summary>
+  internal unsafe static char* wcstok(char* s, char* delim, char** ctx)
+  {
+    char* threadContext = (char*)tokenContext;
+    if (ctx == null) ctx = &threadContext;
+    if (s == null) s = *ctx;
+    char* token = null;
+    if (s != null)
+    {
+      while (*s != '\0' && isDelimiter(*s, delim)) s++;
+      if (*s != '\0')
+      {
+        token = s;
+        while (*s != '\0' && !isDelimiter(*s, delim)) s++;
+        if (*s != '\0') *s++ = '\0';
+      }
+    }
+    *ctx = s;
+    tokenContext = (IntPtr)threadContext;
+    return token;
+  }
+
+  private unsafe static bool isDelimiter(char c, char* delim)
+  {
+    for (; *delim != '\0'; delim++)
+    {
+      if (*delim == c) return true;
+    }
+    return false;
+  }
+
+  /// <summary>An exception_ptr holds a GCHandle to the exception; each copy has its own handle.</summary>
+  internal unsafe static void __ExceptionPtrDestroy(std.exception_ptr* p)
+  {
+    if (p->handle != 0)
+    {
+      GCHandle.FromIntPtr(new IntPtr(p->handle)).Free();
+      p->handle = 0;
+    }
+  }
+
+  internal unsafe static void __ExceptionPtrCopy(std.exception_ptr* d, std.exception_ptr* s)
+  {
+    if (d == s) return;
+    __ExceptionPtrDestroy(d);
+    if (s->handle != 0)
+    {
+      object target = GCHandle.FromIntPtr(new IntPtr(s->handle)).Target;
+      d->handle = GCHandle.ToIntPtr(GCHandle.Alloc(target)).ToInt32();
+    }
+  }
+
+  private static int globalLocale;
+
+  /// <summary>locale::_Init: the one global locale implementation; +4 is its reference count.</summary>
+  internal unsafe static void* btj(bool incref)
+  {
+    if (globalLocale == 0)
+    {
+      globalLocale = (int)@new(8U);
+      *(int*)(globalLocale + 4) = 1;
+    }
+    if (incref)
+    {
+      *(int*)(globalLocale + 4) += 1;
+    }
+    return (void*)globalLocale;
+  }
+
+  internal unsafe static void brf(std.eg* sb, char* first, char* next, char* last)
+  {
+    sb->first = (int)first;
+    sb->next = (int)next;
+    sb->last = (int)last;
+  }
+
+  /// <summary>lexical_cast&lt;wstring&gt;(int): the digits are written into a buffer on the low heap.</summary>
+  internal unsafe static bool azw(int* arg, std.ag* result)
+  {
+    boost.detail.qp* stream = (boost.detail.qp*)@new((uint)sizeof(boost.detail.qp));
+    boost.detail.qs range;
+    WriteInteger(stream, *arg);
+    ConstructCharRange(&range, RangeStart(stream), RangeFinish(stream));
+    AssignRangeToString(&range, result);
+    delete(stream, (uint)sizeof(boost.detail.qp));
+    return true;
+  }
+
+  internal unsafe static bool bdo(int* arg, std.ag* result)
+  {
+    boost.detail.qp* stream = (boost.detail.qp*)@new((uint)sizeof(boost.detail.qp));
+    boost.detail.qs range;
+    WriteIntegerAlternate(stream, *arg);
+    ConstructCharRange(&range, RangeStart(stream), RangeFinish(stream));
+    AssignRangeToString(&range, result);
+    delete(stream, (uint)sizeof(boost.detail.qp));
+    return true;
+  }
+
+  /// <summary>Writes n's digits backwards from the end of the inline buffer (+196), then a minus
+  /// sign when n is negative, and records start and finish.</summary>
+  internal unsafe static bool bao(boost.detail.qp* s, int n)
+  {
+    boost.detail.qu writer;
+    char* finish = (char*)((byte*)s + 196);
+    ConstructUnsignedWriter(&writer, UnsignedAbs(n), finish);
+    char* start = ConvertUnsigned(&writer);
+    if (n < 0)
+    {
+      *--start = '-';
+    }
+    s->start = (int)start;
+    s->finish = (int)finish;
+    return true;
+  }
+
+  internal unsafe static bool bdp(boost.detail.qp* s, int n)
+  {
+    boost.detail.ra writer;
+    char* finish = (char*)((byte*)s + 196);
+    ConstructUnsignedWriterAlternate(&writer, UnsignedAbsAlternate(n), finish);
+    char* start = ConvertUnsignedAlternate(&writer);
+    if (n < 0)
+    {
+      *--start = '-';
+    }
+    s->start = (int)start;
+    s->finish = (int)finish;
+    return true;
+  }
+
+  internal unsafe static bool bbb(boost.detail.qu* w)
+  {
+    w->finish -= 2;
+    *(char*)w->finish = (char)(w->zero + w->value % 10U);
+    w->value /= 10U;
+    return w->value != 0U;
+  }
+
+  internal unsafe static bool bdt(boost.detail.ra* w)
+  {
+    w->finish -= 2;
+    *(char*)w->finish = (char)(w->zero + w->value % 10U);
+    w->value /= 10U;
+    return w->value != 0U;
+  }
+}
