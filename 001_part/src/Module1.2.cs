@@ -193,9 +193,11 @@ internal partial class Module1
 		bool result = true;
 		try
 		{
-			// FontFamily throws ArgumentException for a name that is not installed. That is the
-			// only failure turned into false; any other exception passes to the caller.
+			// FontFamily throws ArgumentException for a name that is not installed, or (under Mono)
+			// substitutes another family. Those are the only failures turned into false; any other
+			// exception passes to the caller.
 			Font font = new Font(new FontFamily(name), 10f, FontStyle.Regular);
+			result = string.Equals(font.FontFamily.Name, name, StringComparison.OrdinalIgnoreCase);
 		}
 		catch (ArgumentException)
 		{

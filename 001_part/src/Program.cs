@@ -46,7 +46,7 @@ internal static unsafe class Program
     /// </summary>
     internal class ScreenFile
     {
-        private ScreenTemplate* template;
+        internal ScreenTemplate* template;
         private readonly List<string[]> itemLines = new List<string[]>();
         private readonly List<string[]> itemNames = new List<string[]>();
 
