@@ -332,15 +332,10 @@ internal partial class Module1
     return true;
   }
 
+  /// <summary>The second copy of azw.</summary>
   internal unsafe static bool bdo(int* arg, std.ag* result)
   {
-    boost.detail.qp* stream = (boost.detail.qp*)@new((uint)sizeof(boost.detail.qp));
-    boost.detail.qs range;
-    WriteIntegerAlternate(stream, *arg);
-    ConstructCharRange(&range, RangeStart(stream), RangeFinish(stream));
-    AssignRangeToString(&range, result);
-    delete(stream, (uint)sizeof(boost.detail.qp));
-    return true;
+    return azw(arg, result);
   }
 
   /// <summary>Writes n's digits backwards from the end of the inline buffer (+196), then a minus
@@ -362,17 +357,7 @@ internal partial class Module1
 
   internal unsafe static bool bdp(boost.detail.qp* s, int n)
   {
-    boost.detail.ra writer;
-    char* finish = (char*)((byte*)s + 196);
-    ConstructUnsignedWriterAlternate(&writer, UnsignedAbsAlternate(n), finish);
-    char* start = ConvertUnsignedAlternate(&writer);
-    if (n < 0)
-    {
-      *--start = '-';
-    }
-    s->start = (int)start;
-    s->finish = (int)finish;
-    return true;
+    return bao(s, n);
   }
 
   internal unsafe static bool bbb(boost.detail.qu* w)
@@ -385,9 +370,6 @@ internal partial class Module1
 
   internal unsafe static bool bdt(boost.detail.ra* w)
   {
-    w->finish -= 2;
-    *(char*)w->finish = (char)(w->zero + w->value % 10U);
-    w->value /= 10U;
-    return w->value != 0U;
+    return bbb((boost.detail.qu*)w);
   }
 }

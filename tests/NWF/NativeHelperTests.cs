@@ -71,8 +71,6 @@ public unsafe class NativeHelperTests
             int value = n;
             Assert.True(Module1.TryConvertToString(&value, s));
             Assert.Equal(n.ToString(), StringConverter.convert(s));
-            Assert.True(Module1.TryConvertToStringAlternate(&value, s));
-            Assert.Equal(n.ToString(), StringConverter.convert(s));
         }
     }
 
