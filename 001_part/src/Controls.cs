@@ -38,8 +38,32 @@ internal class TopPanel : Panel
 
 internal static class ControlCollectionExtensions
 {
-    /// <summary>Records the collection's default button (if any) with the window that holds it.</summary>
+    /// <summary>
+    /// Records the collection's default button (if any) with the window that holds it: the first
+    /// graphic text button that has a default image. It is told so, and the one it replaces is told
+    /// it no longer is.
+    /// </summary>
     public static void updateHasDefaultButton(this Control.ControlCollection controls)
     {
+        NWFMainForm form = controls.Owner as NWFMainForm;
+        if (form == null)
+        {
+            return;
+        }
+        foreach (Control control in controls)
+        {
+            GraphicTextButton button = control as GraphicTextButton;
+            if (button != null && button.defaultImage != null)
+            {
+                IButtonControl previous = form.getDefaultButton();
+                if (previous != null && previous != button)
+                {
+                    previous.NotifyDefault(false);
+                }
+                button.NotifyDefault(true);
+                form.setDefaultButton(button);
+                return;
+            }
+        }
     }
 }
