@@ -47,7 +47,7 @@ internal partial class NWFViewItem
     /// <summary>Appends the lines the application gives for this item's list.</summary>
     protected unsafe void appendDropDownItems(ScreenTemplateItem* sti)
     {
-        string[] lines = NWFMapFromCDefinitions.notify(view, "dropdown", itemID, null);
+        string[] lines = NWFMapFromCDefinitions.notify(view, "dropdown", applicationItemID(), null);
         if (lines == null)
         {
             return;
@@ -66,12 +66,21 @@ internal partial class NWFViewItem
     public unsafe AutoCompleteStringCollection getNamesCollection()
     {
         AutoCompleteStringCollection names = new AutoCompleteStringCollection();
-        string[] given = NWFMapFromCDefinitions.notify(view, "names", itemID, null);
+        string[] given = NWFMapFromCDefinitions.notify(view, "names", applicationItemID(), null);
         if (given != null)
         {
             names.AddRange(given);
         }
         return names;
+    }
+
+    /// <summary>
+    /// The id the application knows the item by. The view numbers an item only after its
+    /// initializeControl, so an item asking for its list or names from there gets the next id.
+    /// </summary>
+    private unsafe int applicationItemID()
+    {
+        return Module1.NWFViewGetItem(view, itemID) == this ? itemID : Module1.NWFViewGetItemCount(view);
     }
 
     /// <summary>Name completion is on while the application has names for the field.</summary>
