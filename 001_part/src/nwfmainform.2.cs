@@ -31,8 +31,8 @@ internal partial class NWFMainForm
     }
 
     /// <summary>
-    /// A fixed floor, small enough for any screen, that keeps the menu bar in view when the user
-    /// shrinks the main window. Dialogs have none.
+    /// A fixed floor that keeps the menu bar in view when the user shrinks the main window; a
+    /// smaller template size is raised to it. Dialogs have none.
     /// </summary>
     protected virtual void setMinimumSize()
     {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Xunit;
 
 /// <summary>Raises a control's events the way Windows Forms does, through its protected On* methods.</summary>
-internal static class Raise
+internal static class FormsHelp
 {
     public static void on(object target, string method, EventArgs e)
     {
@@ -95,8 +95,8 @@ public unsafe class FormsTests
             "item type=4 name=check rect=10,50,200,70"))
         {
             Assert.Same(s.item(0).getControl(), s.form.getDefaultButton());
-            Raise.on(s.item(2).getControl(), "OnKeyPress", new KeyPressEventArgs('x'));
-            Raise.on(s.item(2).getControl(), "OnKeyPress", new KeyPressEventArgs('\r'));
+            FormsHelp.on(s.item(2).getControl(), "OnKeyPress", new KeyPressEventArgs('x'));
+            FormsHelp.on(s.item(2).getControl(), "OnKeyPress", new KeyPressEventArgs('\r'));
             Assert.Equal("clicked 0", s.events());
         }
     }
@@ -123,8 +123,8 @@ public unsafe class FormsTests
         using (Screen s = new Screen("window kind=0 width=300 height=200"))
         {
             s.show();
-            Module1.bie(s.view, Raise.strings("Names"), Raise.strings("Ann", "Bob"), 2);
-            NWFContextMenuStrip popup = Raise.openPopup();
+            Module1.bie(s.view, FormsHelp.strings("Names"), FormsHelp.strings("Ann", "Bob"), 2);
+            NWFContextMenuStrip popup = FormsHelp.openPopup();
             Assert.Equal(new[] { "Ann", "Bob" }, popup.Items.Cast<ToolStripItem>().Select(i => i.Text));
             popup.Items[1].PerformClick();
             popup.Close();

@@ -16,7 +16,7 @@ public unsafe class ItemEventsTests
             s.show();
             s.events();
             s.form.ActiveControl = s.item(1).getControl();
-            Raise.on(s.item(1).getControl(), "OnClick", EventArgs.Empty);
+            FormsHelp.on(s.item(1).getControl(), "OnClick", EventArgs.Empty);
             Assert.Equal("entered 1\nchanged 1\nclicked 1", s.events());
             Assert.True(Module1.bij(s.view, 1));
             Assert.False(Module1.bij(s.view, 0));
@@ -35,8 +35,8 @@ public unsafe class ItemEventsTests
             "item type=4 name=plain rect=10,10,200,30",
             "item type=4 name=flagged rect=10,40,200,60 flags=4"))
         {
-            Raise.on(s.item(0).getControl(), "OnDoubleClick", EventArgs.Empty);
-            Raise.on(s.item(1).getControl(), "OnDoubleClick", EventArgs.Empty);
+            FormsHelp.on(s.item(0).getControl(), "OnDoubleClick", EventArgs.Empty);
+            FormsHelp.on(s.item(1).getControl(), "OnDoubleClick", EventArgs.Empty);
             Assert.Equal("double-clicked 1", s.events());
         }
     }
@@ -53,7 +53,7 @@ public unsafe class ItemEventsTests
             Assert.Equal(new[] { "Red", "Green", "Blue" }, colour.Items.Cast<string>());
             Assert.Equal(new[] { "Ann", "Bob" }, ((TextBox)s.item(2).getControl()).AutoCompleteCustomSource.Cast<string>());
             colour.SelectedIndex = 2;
-            Raise.on(colour, "OnSelectionChangeCommitted", EventArgs.Empty);
+            FormsHelp.on(colour, "OnSelectionChangeCommitted", EventArgs.Empty);
             Assert.Equal("selected Blue 1\nchanged 1", s.events());
         }
     }
@@ -66,8 +66,8 @@ public unsafe class ItemEventsTests
         {
             s.show();
             s.events();
-            s.item(0).showPopupMenu(Raise.strings("Doc"), Raise.strings("Open", "Print"), 2);
-            NWFContextMenuStrip popup = Raise.openPopup();
+            s.item(0).showPopupMenu(FormsHelp.strings("Doc"), FormsHelp.strings("Open", "Print"), 2);
+            NWFContextMenuStrip popup = FormsHelp.openPopup();
             popup.Items[0].PerformClick();
             popup.Close();
             Assert.Equal("popup Doc 0", s.events());

@@ -9,13 +9,13 @@ public unsafe class MenuTests
     {
         using (Screen s = new Screen("window kind=0 width=300 height=200"))
         {
-            Module1.bhv(s.view, Raise.strings("Tools"), 6000);
-            Module1.bhw(s.view, 6000, Raise.strings("Sort"), 6001);
+            Module1.bhv(s.view, FormsHelp.strings("Tools"), 6000);
+            Module1.bhw(s.view, 6000, FormsHelp.strings("Sort"), 6001);
             Module1.bhx(s.view, 6000);
-            Module1.bhw(s.view, 6000, Raise.strings("Count"), 6002);
+            Module1.bhw(s.view, 6000, FormsHelp.strings("Count"), 6002);
             Module1.bhy(s.view, 2, false);
             Module1.bhz(s.view, 6002, false);
-            Module1.bia(s.view, 6001, Raise.strings("Sort Up"));
+            Module1.bia(s.view, 6001, FormsHelp.strings("Sort Up"));
             Module1.bib(s.view, 6001, true);
             MenuStrip strip = s.form.getMenu().getMenuStrip();
             ToolStripMenuItem tools = (ToolStripMenuItem)strip.Items[2];
@@ -52,8 +52,8 @@ public unsafe class MenuTests
             NWFMenu menu = s.form.getMenu();
             ToolStripItem edit = menu.getMenuStrip().Items[1];
             MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, edit.Bounds.X + 2, edit.Bounds.Y + 2, 0);
-            Raise.on(menu.getMenuStrip(), "OnMouseMove", at);
-            Raise.on(menu.getMenuStrip(), "OnMouseDown", at);
+            FormsHelp.on(menu.getMenuStrip(), "OnMouseMove", at);
+            FormsHelp.on(menu.getMenuStrip(), "OnMouseDown", at);
             string on = string.Join(" ", Enumerable.Range(5101, 7).Where(id => ((ToolStripItem)menu.getItemById(id)).Enabled));
             ((ToolStripMenuItem)edit).HideDropDown();
             Assert.Equal(enabled, on);
