@@ -141,8 +141,18 @@ internal partial class Module1
     NWFViewSetInitialFocus(view);
   }
 
-  /// <summary>The item factory: one item class per template type code.</summary>
+  /// <summary>
+  /// The item factory: one item class per template type code. The item gets its id, its creation
+  /// index, at once, so it is known by that id while it initialises.
+  /// </summary>
   internal unsafe static NWFViewItem bkk(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti)
+  {
+    NWFViewItem item = createItem(view, sti);
+    item.setItemID(bjf((re*)((byte*)view + 20)).Count);
+    return item;
+  }
+
+  private unsafe static NWFViewItem createItem(NWFView* view, ScreenTemplateItem* sti)
   {
     switch ((EScreenItemType)sti->type)
     {
