@@ -229,6 +229,11 @@ internal unsafe class NWFEditItem : NWFViewItem
     this.setText(field);
   }
 
+  public override void setText(ag *text)
+  {
+    this.control.Text = StringConverter.convert(text);
+  }
+
   public void handlePreviewKeyDown(
     object sender, 
     PreviewKeyDownEventArgs e)

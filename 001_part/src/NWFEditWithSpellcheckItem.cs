@@ -183,6 +183,11 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
   {
     this.setText(field);
   }
+
+  public override void setText(ag *text)
+  {
+    this.control.Text = StringConverter.convert(text);
+  }
  
   public void previewKeyDown(
     object sender, 

@@ -1,7 +1,11 @@
 internal partial class NWFIconItem
 {
+	/// <summary>
+	/// Reads &lt;id&gt;.ico from the resource folder; a missing icon shows as the application icon.
+	/// </summary>
 	private System.Drawing.Icon loadIcon(int iconId)
 	{
-		throw new System.NotImplementedException();
+		string path = ImageFetcher.resourcePath(iconId, ".ico");
+		return System.IO.File.Exists(path) ? new System.Drawing.Icon(path) : System.Drawing.SystemIcons.Application;
 	}
 }

@@ -27,6 +27,12 @@ internal class NWFPictItem : NWFViewItem, ControlContainer
 		return control;
 	}
 
+	public override void initializeControl()
+	{
+		base.initializeControl();
+		control.Image = getImage();
+	}
+
 	public override void addToContainer(ControlContainer container)
 	{
 		this.container = container;

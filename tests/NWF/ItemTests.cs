@@ -1,0 +1,185 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+public unsafe class ItemTests
+{
+    internal static void Call(object o, string method, object arg)
+    {
+        Type t = o.GetType();
+        while (t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
+            t = t.BaseType;
+        t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(o, new[] { arg });
+    }
+
+    internal static std.ag* Native(string text)
+    {
+        std.ag* s = (std.ag*)Module1.calloc(1, (uint)sizeof(std.ag));
+        StringConverter.assign(s, text);
+        return s;
+    }
+
+    static int[] Rect(NWFViewItem item)
+    {
+        tagRECT r;
+        item.getRect(&r);
+        return new[] { r.left, r.top, r.right, r.bottom };
+    }
+
+    [Fact]
+    public void StaticTextShowsItsTextInTheKindOfLabelItNeeds()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=2 name=plain rect=10,10,200,50 mText=one\\rtwo mFont=Serif mFontSizeWithoutMod=14",
+            "item type=2 name=cut rect=10,60,200,80 flags=8 mText=long",
+            "item type=25 name=pic rect=10,100,200,200 mPngId=4004",
+            "item type=2 name=over rect=20,110,100,130 mText=caption"))
+        {
+            Label plain = (Label)s.item(0).getControl();
+            Assert.IsType<NoPaddingLabel>(plain);
+            Assert.Equal("one\r\ntwo", plain.Text);
+            Assert.Equal(14, plain.Font.Size);
+            Assert.Equal(new[] { 10, 10, 200, 50 }, Rect(s.item(0)));
+            Assert.IsType<AutoEllipsisLabel>(s.item(1).getControl());
+            Assert.IsType<TransparentLabel>(s.item(3).getControl());
+            Assert.Same(s.item(2).getControl(), s.item(3).getControl().Parent);
+            Assert.Equal(new[] { 20, 110, 100, 130 }, Rect(s.item(3)));
+        }
+    }
+
+    [Fact]
+    public void PicturesAndIconsShowTheirImages()
+    {
+        string file = Path.Combine(ImageFetcher.resourceFolder, "4005.png");
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=7 name=bmp rect=0,0,100,50 mBitmapId=4000",
+            "item type=24 name=jpg rect=0,60,100,110 mJpegId=4003",
+            "item type=25 name=png rect=0,120,100,170 mPngId=4004",
+            "item type=25 name=file rect=0,180,100,230 mPngFile=\"" + file.Replace("\\", "\\\\") + "\"",
+            "item type=6 name=icon rect=200,0,240,40 mIconId=4002",
+            "item type=6 name=noicon rect=200,50,240,90 mIconId=4999"))
+        {
+            int[][] sizes = { new[] { 60, 24 }, new[] { 48, 32 }, new[] { 40, 30 }, new[] { 40, 30 }, new[] { 32, 32 }, new[] { 32, 32 } };
+            for (int i = 0; i < sizes.Length; i++)
+            {
+                tagRECT r;
+                s.item(i).getTrueDimensions(&r);
+                Assert.Equal(sizes[i], new[] { r.right, r.bottom });
+            }
+            Bitmap fromFile = (Bitmap)((PictureBox)s.item(3).getControl()).Image;
+            Assert.Equal(Color.FromArgb(180, 225, 180), fromFile.GetPixel(10, 10));
+        }
+    }
+
+    [Fact]
+    public void EditFieldStartsWithItsTextAndTakesEditCommands()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=9 name=field rect=10,10,200,30 itemData=hello"))
+        {
+            NWFViewItem field = s.item(0);
+            TextBox box = (TextBox)field.getControl();
+            Assert.Equal("hello", box.Text);
+            field.setScreenField(Native("set"));
+            Assert.Equal("set", box.Text);
+            Assert.Equal("changed 0", s.events());
+            Assert.True(field.isDirty());
+            field.appendLine(Native("more"));
+            Assert.Equal(2, field.countLines());
+            field.selectAll();
+            field.cut();
+            Assert.Equal("", box.Text);
+            field.paste();
+            field.paste();
+            string twice = "set" + Environment.NewLine + "more" + "set" + Environment.NewLine + "more";
+            Assert.Equal(twice, box.Text);
+            field.selectAll();
+            field.copy();
+            field.clear();
+            Assert.Equal("", box.Text);
+            field.paste();
+            Assert.Equal(twice, box.Text);
+            field.undo();
+            Assert.Equal("", box.Text);
+        }
+    }
+
+    [Fact]
+    public void EditFieldKindsComeFromTheTemplate()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=9 name=lines rect=10,10,200,60 numLines=3",
+            "item type=9 name=secret rect=10,70,200,90 flags=262144",
+            "item type=9 name=fixed rect=10,100,200,120 flags=256"))
+        {
+            TextBox lines = (TextBox)s.item(0).getControl(), secret = (TextBox)s.item(1).getControl(), fixedBox = (TextBox)s.item(2).getControl();
+            Assert.True(lines.Multiline && lines.WordWrap);
+            Assert.Equal('*', secret.PasswordChar);
+            Assert.True(fixedBox.ReadOnly);
+            Assert.Equal(ScrollBars.Vertical, fixedBox.ScrollBars);
+        }
+    }
+
+    [Fact]
+    public void ReturnEndsASingleLineFieldOrAMultiLineOneWithFlag32()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=9 name=single rect=10,10,200,30",
+            "item type=9 name=lines rect=10,40,200,90 numLines=3",
+            "item type=9 name=ends rect=10,100,200,150 numLines=3 flags=32"))
+        {
+            for (int id = 0; id < 3; id++)
+            {
+                Control box = s.item(id).getControl();
+                Call(box, "OnEnter", EventArgs.Empty);
+                KeyEventArgs key = new KeyEventArgs(Keys.Return);
+                Call(box, "OnKeyDown", key);
+                Assert.Equal(id != 1, key.Handled);
+            }
+            Assert.Equal("entered 0\nenter-pressed 0\nentered 1\nentered 2\nenter-pressed 2", s.events());
+        }
+    }
+
+    [Fact]
+    public void FieldWithNamesCompletesThem()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=9 name=to rect=10,10,200,30 names=John|Joan"))
+        {
+            TextBox to = (TextBox)s.item(0).getControl();
+            Assert.Equal(AutoCompleteMode.Append, to.AutoCompleteMode);
+            Assert.Equal(new[] { "John", "Joan" }, new[] { to.AutoCompleteCustomSource[0], to.AutoCompleteCustomSource[1] });
+        }
+    }
+
+    [Fact]
+    public void SimpleItemsShowTheirTemplateValues()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=0 name=none rect=0,0,10,10",
+            "item type=3 name=group rect=10,10,200,100 mText=Options",
+            "item type=26 name=progress rect=10,110,200,130 progressMax=50",
+            "item type=27 name=line rect=10,140,200,143 lineThickness=3 lineColor=0x00336699"))
+        {
+            Assert.IsType<NWFNullItem>(s.item(0));
+            Assert.Equal(0, s.item(0).getType());
+            Assert.Equal("Options", s.item(1).getControl().Text);
+            Assert.Equal(new[] { 10, 10, 200, 100 }, Rect(s.item(1)));
+            s.item(2).setProgressPosition(20);
+            Assert.Equal(new[] { 50, 20 }, new[] { s.item(2).getProgressMax(), s.item(2).getProgressPosition() });
+            CoreCsharpControls.SimpleLine line = (CoreCsharpControls.SimpleLine)s.item(3).getControl();
+            Assert.Equal(Color.FromArgb(255, 0x33, 0x66, 0x99), line.LineColor);
+            Assert.Equal(3, line.LineThickness);
+        }
+    }
+}
