@@ -78,7 +78,8 @@ internal class FlatTabControl : TabControl
     }
 }
 
-/// <summary>A button drawn from its images: normal, and disabled when it is not enabled.</summary>
+/// <summary>A button drawn from its images: normal, and disabled when it is not enabled. With only
+/// the normal image, it serves both states.</summary>
 internal class GraphicButton : Button
 {
     public Image normalImage;
@@ -88,6 +89,16 @@ internal class GraphicButton : Button
     {
         FlatStyle = FlatStyle.Flat;
         FlatAppearance.BorderSize = 0;
+    }
+
+    protected override void OnPaint(PaintEventArgs e)
+    {
+        base.OnPaint(e);
+        Image image = Enabled || disabledImage == null ? normalImage : disabledImage;
+        if (image != null)
+        {
+            e.Graphics.DrawImage(image, 0, 0, image.Width, image.Height);
+        }
     }
 }
 
@@ -107,6 +118,8 @@ internal class GraphicTextButton : Control, IButtonControl
     public Image defaultImage;
     public Image defaultPressedImage;
     public Image defaultHoverImage;
+    private bool hover;
+    private bool pressed;
 
     /// <summary>The window tells its default button so, which then shows its default images.</summary>
     public void NotifyDefault(bool value)
@@ -119,5 +132,37 @@ internal class GraphicTextButton : Control, IButtonControl
     {
         OnClick(EventArgs.Empty);
     }
+
+    /// <summary>The image for the button's state: disabled, pressed, hover or plain, in the default
+    /// button's variants while it is the default; the normal image where a state has none.</summary>
+    public override Image BackgroundImage
+    {
+        get
+        {
+            Image image = !Enabled ? disabledImage
+                : pressed ? (isDefault ? defaultPressedImage : pressedImage)
+                : hover ? (isDefault ? defaultHoverImage : hoverImage)
+                : isDefault ? defaultImage : null;
+            return image ?? normalImage;
+        }
+    }
+
+    protected override void OnPaint(PaintEventArgs e)
+    {
+        Image image = BackgroundImage;
+        if (image != null)
+        {
+            e.Graphics.DrawImage(image, ClientRectangle);
+        }
+        Rectangle inside = new Rectangle(marginLeft, marginTop, Width - marginLeft - marginRight, Height - marginTop - marginBottom);
+        TextRenderer.DrawText(e.Graphics, Text, Font, inside, ForeColor,
+            TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+    }
+
+    protected override void OnMouseEnter(EventArgs e) { hover = true; Invalidate(); base.OnMouseEnter(e); }
+    protected override void OnMouseLeave(EventArgs e) { hover = false; Invalidate(); base.OnMouseLeave(e); }
+    protected override void OnMouseDown(MouseEventArgs e) { pressed = true; Invalidate(); base.OnMouseDown(e); }
+    protected override void OnMouseUp(MouseEventArgs e) { pressed = false; Invalidate(); base.OnMouseUp(e); }
+    protected override void OnTextChanged(EventArgs e) { Invalidate(); base.OnTextChanged(e); }
 }
 

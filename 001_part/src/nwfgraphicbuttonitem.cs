@@ -39,6 +39,17 @@ internal class NWFGraphicButtonItem : NWFViewItem
 	// Defined methods:
 	//
 
+    /// <summary>
+    /// The button shows bitmap resource hbitmapU, and hbitmapDisabled while disabled.
+    /// </summary>
+    public override unsafe void initializeControl()
+    {
+        base.initializeControl();
+        control.normalImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapU);
+        control.disabledImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapDisabled);
+        control.Click += new EventHandler(handleClick);
+    }
+
     public override void addToContainer(ControlContainer container)
     {
         this.container = container;
