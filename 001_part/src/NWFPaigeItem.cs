@@ -33,7 +33,7 @@ internal unsafe class NWFPaigeItem : NWFViewItem
     }
   }
 
-  private void shutdownControl()
+  public override void shutdownControl()
   {
     this.control.shutdownNativeControl();
   }

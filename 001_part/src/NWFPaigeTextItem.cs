@@ -4,8 +4,7 @@ using System.Runtime.ExceptionServices;
 using std;
 
 /// <summary>
-/// A rich-document pane that is created with mode 1 and shows text set through setText. It has no
-/// addToContainer override of its own, so the base class handles adding it.
+/// A rich-document pane that is created with mode 1 and shows text set through setText.
 /// </summary>
 internal unsafe class NWFPaigeTextItem : NWFViewItem
 {
@@ -34,7 +33,7 @@ internal unsafe class NWFPaigeTextItem : NWFViewItem
     }
   }
 
-  private void shutdownControl()
+  public override void shutdownControl()
   {
     this.control.shutdownNativeControl();
   }
@@ -44,6 +43,12 @@ internal unsafe class NWFPaigeTextItem : NWFViewItem
   public override void initializeControl()
   {
     base.initializeControl();
+  }
+
+  public override void addToContainer(ControlContainer container)
+  {
+    this.container = container;
+    container.addControl(this.control);
   }
 
   public override void removeFromContainer()
@@ -102,6 +107,12 @@ internal unsafe class NWFPaigeTextItem : NWFViewItem
     
     this.setText(field);
   }  
+
+  public override void setText(ag *text)
+  {
+    this.text = StringConverter.convert(text);
+    this.control.setPaigeContent(text, false);
+  }
  
   public override Control getControl()
   {

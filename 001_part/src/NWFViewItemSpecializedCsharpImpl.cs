@@ -22,6 +22,15 @@ internal class NWFAddressWidgetItem : NWFViewItem
         }
 
         // OVERRIDES
+        /// <summary>The button shows bitmap resource hbitmapU, and hbitmapDisabled while disabled.</summary>
+        public override unsafe void initializeControl()
+        {
+                base.initializeControl();
+                control.normalImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapU);
+                control.disabledImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapDisabled);
+                control.Click += new EventHandler(handleClick);
+        }
+
         public override void addToContainer(ControlContainer container)
         {
                 this.container = container;
@@ -87,6 +96,15 @@ internal class NWFNamesWidgetItem : NWFViewItem
         }
 
         // OVERRIDES
+        /// <summary>The button shows bitmap resource hbitmapU, and hbitmapDisabled while disabled.</summary>
+        public override unsafe void initializeControl()
+        {
+                base.initializeControl();
+                control.normalImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapU);
+                control.disabledImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapDisabled);
+                control.Click += new EventHandler(handleClick);
+        }
+
         public override void addToContainer(ControlContainer container)
         {
                 this.container = container;
@@ -1243,8 +1261,15 @@ internal class NWFMyDocsListItem : NWFAddListItem
                 graphics.DelButtonHover = imageFetcher.getImageFromPngResource(3074);
                 graphics.DelButtonClicked = imageFetcher.getImageFromPngResource(3075);
 
-                // This replaces the base graphics with the documents-list images. Only the
-                // unselected backgrounds and delete buttons are set here.
+                // A selected row looks like an unselected one.
+                graphics.SelectedNormalBackground = graphics.NormalBackground;
+                graphics.SelectedHoverBackground = graphics.HoverBackground;
+                graphics.SelectedClickedBackground = graphics.ClickedBackground;
+                graphics.DelButtonSelectedNormal = graphics.DelButtonNormal;
+                graphics.DelButtonSelectedHover = graphics.DelButtonHover;
+                graphics.DelButtonSelectedClicked = graphics.DelButtonClicked;
+
+                // This replaces the base graphics with the documents-list images.
                 control.ControlGraphics = graphics;
                 control.RowHeight = 37;
                 // Zero allows the list to shrink to no rows at all.

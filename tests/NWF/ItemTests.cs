@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -180,6 +181,65 @@ public unsafe class ItemTests
             CoreCsharpControls.SimpleLine line = (CoreCsharpControls.SimpleLine)s.item(3).getControl();
             Assert.Equal(Color.FromArgb(255, 0x33, 0x66, 0x99), line.LineColor);
             Assert.Equal(3, line.LineThickness);
+        }
+    }
+
+    static LinkLabel[] Topics(NWFViewItem guide, out TableLayoutPanel panel)
+    {
+        panel = (TableLayoutPanel)((TabControl)guide.getControl()).TabPages[0].Controls[0];
+        return panel.Controls.OfType<LinkLabel>().ToArray();
+    }
+
+    [Fact]
+    public void GuidebookOpensAndClosesTopicsFromTheirLinks()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=30 name=guide rect=10,10,300,250 lines=\"Intro=Welcome|Usage=Press keys\""))
+        {
+            NWFViewItem guide = s.item(0);
+            TableLayoutPanel panel;
+            LinkLabel[] links = Topics(guide, out panel);
+            Assert.Equal(new[] { "+ Intro", "+ Usage" }, links.Select(l => l.Text));
+            Call(links[1], "OnLinkClicked", new LinkLabelLinkClickedEventArgs(links[1].Links[0]));
+            Assert.Equal("- Usage", links[1].Text);
+            Control paige = panel.Controls[panel.Controls.GetChildIndex(links[1]) + 1];
+            RichTextBox box = paige.Controls.OfType<RichTextBox>().Single();
+            Assert.Equal("Press keys", box.Text);
+            box.SelectAll();
+            Assert.True(guide.canCopySelectedText());
+            guide.copy();
+            Assert.Equal("Press keys", Clipboard.GetText());
+            Call(links[1], "OnLinkClicked", new LinkLabelLinkClickedEventArgs(links[1].Links[0]));
+            Assert.Equal("+ Usage", links[1].Text);
+            Assert.DoesNotContain(paige, panel.Controls.Cast<Control>());
+            Assert.False(guide.canCopySelectedText());
+        }
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=30 name=guide rect=10,10,300,250 lines=\"Only=All there is\""))
+        {
+            TableLayoutPanel panel;
+            Assert.Equal("- Only", Topics(s.item(0), out panel).Single().Text);
+            Assert.Equal("All there is", panel.Controls[1].Controls.OfType<RichTextBox>().Single().Text);
+        }
+    }
+
+    [Fact]
+    public void PaigeItemsSitInTheirWindowAndShutDownTheirEngine()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=400 height=300",
+            "item type=31 name=doc rect=10,10,300,100",
+            "item type=32 name=text rect=10,110,300,200 lines=shown"))
+        {
+            Control text = s.item(1).getControl();
+            Assert.Same(s.form, text.Parent);
+            Control[] boxes = { s.item(0).getControl().Controls[0], text.Controls[0] };
+            Assert.Equal("shown", boxes[1].Text);
+            s.item(0).shutdownControl();
+            s.item(1).shutdownControl();
+            Assert.True(boxes[0].IsDisposed && boxes[1].IsDisposed);
         }
     }
 }
