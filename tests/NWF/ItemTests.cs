@@ -82,14 +82,16 @@ public unsafe class ItemTests
     {
         using (Screen s = new Screen(
             "window kind=0 width=400 height=300",
-            "item type=9 name=field rect=10,10,200,30 itemData=hello"))
+            "item type=9 name=field rect=10,10,200,30 itemData=hello",
+            "item type=10 name=checked rect=10,40,200,60"))
         {
             NWFViewItem field = s.item(0);
             TextBox box = (TextBox)field.getControl();
             Assert.Equal("hello", box.Text);
             field.setScreenField(Native("set"));
-            Assert.Equal("set", box.Text);
-            Assert.Equal("changed 0", s.events());
+            s.item(1).setScreenField(Native("also"));
+            Assert.Equal(new[] { "set", "also" }, new[] { box.Text, s.item(1).getControl().Text });
+            Assert.Equal("changed 0\nchanged 1", s.events());
             Assert.True(field.isDirty());
             field.appendLine(Native("more"));
             Assert.Equal(2, field.countLines());

@@ -57,6 +57,7 @@ public unsafe class PaneItemTests
                 pane.scrollDown(true);
             Assert.Equal(bar.Maximum - bar.LargeChange + 1, pane.getVerticalScrollbarValue());
             pane.setVerticalScrollbarValue(30);
+            Assert.Equal(30, pane.getVerticalScrollbarValue());
             s.events();
             typeof(Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(pane.getControl(), new object[] { new MouseEventArgs(MouseButtons.None, 0, 5, 5, 120) });
