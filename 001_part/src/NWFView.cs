@@ -133,11 +133,12 @@ internal partial class Module1
       && outer->bottom >= inner->bottom;
   }
 
-  /// <summary>After layout: group boxes go behind the items drawn over them, and focus goes to
-  /// the initial item.</summary>
+  /// <summary>After layout: group boxes go behind the items drawn over them (but stay over the
+  /// window's background panel), and focus goes to the initial item.</summary>
   internal unsafe static void bki(NWFViewBuilder* builder, NWFView* view)
   {
     SendGroupBoxesToBack(NWFViewGetForm(view).Controls);
+    NWFViewGetForm(view).getTopPanel().SendToBack();
     NWFViewSetInitialFocus(view);
   }
 

@@ -68,6 +68,21 @@ public unsafe class ViewBuilderTests
     }
 
     [Fact]
+    public void GroupBoxesGoBehindTheirItemsButOverTheBackground()
+    {
+        using (Screen s = new Screen(
+            "window kind=0 width=300 height=200",
+            "item type=4 name=inner rect=30,40,130,60 mText=In",
+            "item type=3 name=group rect=20,20,220,180 mText=Group"))
+        {
+            Control.ControlCollection controls = s.form.Controls;
+            int group = controls.GetChildIndex(s.item(1).getControl());
+            Assert.True(controls.GetChildIndex(s.item(0).getControl()) < group);
+            Assert.True(group < controls.GetChildIndex(s.form.getTopPanel()));
+        }
+    }
+
+    [Fact]
     public void UnknownItemTypeIsRefusedByTheFactory()
     {
         ScreenTemplateItem* sti = (ScreenTemplateItem*)Module1.calloc(1, (uint)sizeof(ScreenTemplateItem));
