@@ -19,7 +19,7 @@ public unsafe class ButtonItemTests
             Assert.Equal("Check", box.Text);
             Assert.Equal(12, box.Font.Size);
             Assert.True(s.item(0).getState());
-            ItemTests.Call(box, "OnClick", EventArgs.Empty);
+            FormsHelp.on(box, "OnClick", EventArgs.Empty);
             Assert.False(s.item(0).getState());
             Assert.Equal("changed 0\nclicked 0", s.events());
         }
@@ -69,7 +69,7 @@ public unsafe class ButtonItemTests
             std.ag* entries = (std.ag*)Module1.calloc(2, (uint)sizeof(std.ag));
             StringConverter.assign(entries, "Add");
             StringConverter.assign(entries + 1, "Remove");
-            button.showPopupMenu(ItemTests.Native("Names"), entries, 2);
+            button.showPopupMenu(FormsHelp.strings("Names"), entries, 2);
             NWFContextMenuStrip menu = ShownMenu();
             Assert.Equal(new[] { "Add", "Remove" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
             menu.Items[1].PerformClick();
@@ -92,9 +92,9 @@ public unsafe class ButtonItemTests
             Assert.Equal(12, ok.Font.Size);
             Assert.Equal(60, s.item(0).measureWidth());
             Assert.Same(ok.normalImage, ok.BackgroundImage);
-            ItemTests.Call(ok, "OnMouseEnter", EventArgs.Empty);
+            FormsHelp.on(ok, "OnMouseEnter", EventArgs.Empty);
             Assert.Same(ok.hoverImage, ok.BackgroundImage);
-            ItemTests.Call(ok, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            FormsHelp.on(ok, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
             Assert.Same(ok.normalImage, ok.BackgroundImage);
             ok.Enabled = false;
             Assert.Same(ok.disabledImage, ok.BackgroundImage);
@@ -132,7 +132,7 @@ public unsafe class ButtonItemTests
             MonthCalendar calendar = (MonthCalendar)((ToolStripControlHost)popup.Items[0]).Control;
             Assert.Equal(DateTime.Today, calendar.SelectionStart);
             DateTime day = new DateTime(2024, 3, 5);
-            ItemTests.Call(calendar, "OnDateSelected", new DateRangeEventArgs(day, day));
+            FormsHelp.on(calendar, "OnDateSelected", new DateRangeEventArgs(day, day));
             Assert.Equal("date 2024-03-05 2", s.events());
             Assert.False(popup.Visible);
         }

@@ -6,33 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-/// <summary>Raises a control's events the way Windows Forms does, through its protected On* methods.</summary>
-internal static class FormsHelp
-{
-    public static void on(object target, string method, EventArgs e)
-    {
-        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
-            .Invoke(target, new object[] { e });
-    }
-
-    /// <summary>The popup menu on screen (Mono keeps every tool strip in ToolStripManager.toolstrips).</summary>
-    public static NWFContextMenuStrip openPopup()
-    {
-        var strips = (List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        return strips.Select(w => w.Target).OfType<NWFContextMenuStrip>().Last(m => m.Visible);
-    }
-
-    public static unsafe std.ag* strings(params string[] texts)
-    {
-        std.ag* s = (std.ag*)Module1.calloc((uint)texts.Length, (uint)sizeof(std.ag));
-        for (int i = 0; i < texts.Length; i++)
-        {
-            StringConverter.assign(s + i, texts[i]);
-        }
-        return s;
-    }
-}
-
 public unsafe class FormsTests
 {
     [Fact]

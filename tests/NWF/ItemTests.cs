@@ -8,28 +8,6 @@ using Xunit;
 
 public unsafe class ItemTests
 {
-    internal static void Call(object o, string method, object arg)
-    {
-        Type t = o.GetType();
-        while (t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
-            t = t.BaseType;
-        t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(o, new[] { arg });
-    }
-
-    internal static std.ag* Native(string text)
-    {
-        std.ag* s = (std.ag*)Module1.calloc(1, (uint)sizeof(std.ag));
-        StringConverter.assign(s, text);
-        return s;
-    }
-
-    static int[] Rect(NWFViewItem item)
-    {
-        tagRECT r;
-        item.getRect(&r);
-        return new[] { r.left, r.top, r.right, r.bottom };
-    }
-
     [Fact]
     public void StaticTextShowsItsTextInTheKindOfLabelItNeeds()
     {
@@ -44,11 +22,11 @@ public unsafe class ItemTests
             Assert.IsType<NoPaddingLabel>(plain);
             Assert.Equal("one\r\ntwo", plain.Text);
             Assert.Equal(14, plain.Font.Size);
-            Assert.Equal(new[] { 10, 10, 200, 50 }, Rect(s.item(0)));
+            Assert.Equal(new[] { 10, 10, 200, 50 }, FormsHelp.rect(s.item(0)));
             Assert.IsType<AutoEllipsisLabel>(s.item(1).getControl());
             Assert.IsType<TransparentLabel>(s.item(3).getControl());
             Assert.Same(s.item(2).getControl(), s.item(3).getControl().Parent);
-            Assert.Equal(new[] { 20, 110, 100, 130 }, Rect(s.item(3)));
+            Assert.Equal(new[] { 20, 110, 100, 130 }, FormsHelp.rect(s.item(3)));
         }
     }
 
@@ -88,12 +66,12 @@ public unsafe class ItemTests
             NWFViewItem field = s.item(0);
             TextBox box = (TextBox)field.getControl();
             Assert.Equal("hello", box.Text);
-            field.setScreenField(Native("set"));
-            s.item(1).setScreenField(Native("also"));
+            field.setScreenField(FormsHelp.strings("set"));
+            s.item(1).setScreenField(FormsHelp.strings("also"));
             Assert.Equal(new[] { "set", "also" }, new[] { box.Text, s.item(1).getControl().Text });
             Assert.Equal("changed 0\nchanged 1", s.events());
             Assert.True(field.isDirty());
-            field.appendLine(Native("more"));
+            field.appendLine(FormsHelp.strings("more"));
             Assert.Equal(2, field.countLines());
             field.selectAll();
             field.cut();
@@ -142,9 +120,9 @@ public unsafe class ItemTests
             for (int id = 0; id < 3; id++)
             {
                 Control box = s.item(id).getControl();
-                Call(box, "OnEnter", EventArgs.Empty);
+                FormsHelp.on(box, "OnEnter", EventArgs.Empty);
                 KeyEventArgs key = new KeyEventArgs(Keys.Return);
-                Call(box, "OnKeyDown", key);
+                FormsHelp.on(box, "OnKeyDown", key);
                 Assert.Equal(id != 1, key.Handled);
             }
             Assert.Equal("entered 0\nenter-pressed 0\nentered 1\nentered 2\nenter-pressed 2", s.events());
@@ -177,7 +155,7 @@ public unsafe class ItemTests
             Assert.IsType<NWFNullItem>(s.item(0));
             Assert.Equal(0, s.item(0).getType());
             Assert.Equal("Options", s.item(1).getControl().Text);
-            Assert.Equal(new[] { 10, 10, 200, 100 }, Rect(s.item(1)));
+            Assert.Equal(new[] { 10, 10, 200, 100 }, FormsHelp.rect(s.item(1)));
             s.item(2).setProgressPosition(20);
             Assert.Equal(new[] { 50, 20 }, new[] { s.item(2).getProgressMax(), s.item(2).getProgressPosition() });
             CoreCsharpControls.SimpleLine line = (CoreCsharpControls.SimpleLine)s.item(3).getControl();
@@ -203,7 +181,7 @@ public unsafe class ItemTests
             TableLayoutPanel panel;
             LinkLabel[] links = Topics(guide, out panel);
             Assert.Equal(new[] { "+ Intro", "+ Usage" }, links.Select(l => l.Text));
-            Call(links[1], "OnLinkClicked", new LinkLabelLinkClickedEventArgs(links[1].Links[0]));
+            FormsHelp.on(links[1], "OnLinkClicked", new LinkLabelLinkClickedEventArgs(links[1].Links[0]));
             Assert.Equal("- Usage", links[1].Text);
             Control paige = panel.Controls[panel.Controls.GetChildIndex(links[1]) + 1];
             RichTextBox box = paige.Controls.OfType<RichTextBox>().Single();
@@ -212,7 +190,7 @@ public unsafe class ItemTests
             Assert.True(guide.canCopySelectedText());
             guide.copy();
             Assert.Equal("Press keys", Clipboard.GetText());
-            Call(links[1], "OnLinkClicked", new LinkLabelLinkClickedEventArgs(links[1].Links[0]));
+            FormsHelp.on(links[1], "OnLinkClicked", new LinkLabelLinkClickedEventArgs(links[1].Links[0]));
             Assert.Equal("+ Usage", links[1].Text);
             Assert.DoesNotContain(paige, panel.Controls.Cast<Control>());
             Assert.False(guide.canCopySelectedText());

@@ -20,19 +20,19 @@ public unsafe class ListItemTests
             s.events();
             NWFViewItem list = s.item(0);
             ListBox box = (ListBox)list.getControl();
-            list.setLine(1, ItemTests.Native("Blueberry"));
+            list.setLine(1, FormsHelp.strings("Blueberry"));
             list.selectLine(2, true);
             Cell cell;
             Assert.True(list.getSelectedCell(&cell));
             Assert.Equal(2, cell.cellRow);
-            list.setScreenField(ItemTests.Native("Blue"));
+            list.setScreenField(FormsHelp.strings("Blue"));
             Assert.True(list.isLineSelected(1));
             Assert.Equal("selected Cherry 0\nselected Blueberry 0", s.events());
             ToolTip tips = s.form.getToolTipProvider();
-            ItemTests.Call(box, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, box.GetItemRectangle(2).Top + 2, 0));
+            FormsHelp.on(box, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, box.GetItemRectangle(2).Top + 2, 0));
             Assert.Equal("Cherry", tips.GetToolTip(box));
             Control quiet = s.item(1).getControl();
-            ItemTests.Call(quiet, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 2, 0));
+            FormsHelp.on(quiet, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 2, 0));
             Assert.Equal("", tips.GetToolTip(quiet));
             list.clearLines(0, 0);
             Assert.Equal(new[] { "Blueberry", "Cherry" }, box.Items.Cast<string>());
@@ -48,12 +48,12 @@ public unsafe class ListItemTests
         {
             ComboBox box = (ComboBox)s.item(0).getControl();
             Assert.Equal(new[] { "Red", "Green" }, box.Items.Cast<string>());
-            s.item(0).setScreenField(ItemTests.Native("Blue"));
+            s.item(0).setScreenField(FormsHelp.strings("Blue"));
             Assert.Equal("Blue", box.Text);
             Assert.Equal("changed 0", s.events());
             box.SelectedIndex = 1;
             s.events();
-            ItemTests.Call(box, "OnSelectionChangeCommitted", EventArgs.Empty);
+            FormsHelp.on(box, "OnSelectionChangeCommitted", EventArgs.Empty);
             Assert.Equal("selected Green 0", s.events());
         }
     }
@@ -66,7 +66,7 @@ public unsafe class ListItemTests
             ComboBox box = (ComboBox)s.item(0).getControl();
             Assert.Equal(new[] { "(none)", "Small", "Large" }, box.Items.Cast<string>());
             Assert.Equal(0, box.SelectedIndex);
-            s.item(0).setScreenField(ItemTests.Native("large"));
+            s.item(0).setScreenField(FormsHelp.strings("large"));
             Assert.Equal(2, box.SelectedIndex);
         }
     }
@@ -86,7 +86,7 @@ public unsafe class ListItemTests
                 using (Graphics g = Graphics.FromImage(line))
                 {
                     g.Clear(Color.White);
-                    ItemTests.Call(box, "OnDrawItem", new DrawItemEventArgs(g, box.Font, new Rectangle(0, 0, 100, box.ItemHeight), i, DrawItemState.None, Color.Black, Color.White));
+                    FormsHelp.on(box, "OnDrawItem", new DrawItemEventArgs(g, box.Font, new Rectangle(0, 0, 100, box.ItemHeight), i, DrawItemState.None, Color.Black, Color.White));
                 }
                 ink[i] = Enumerable.Range(0, 100 * line.Height).Select(p => line.GetPixel(p % 100, p / 100)).OrderBy(c => c.GetBrightness()).First();
             }
@@ -117,7 +117,7 @@ public unsafe class ListItemTests
             Assert.Equal(3, s.item(0).countLines());
             Assert.Equal(new[] { true, true, false }, Enumerable.Range(0, 3).Select(i => box.Items[i].HasDeleteButton));
             Assert.Equal(3, box.Items[2].Count);
-            s.item(0).setScreenField(ItemTests.Native("Two"));
+            s.item(0).setScreenField(FormsHelp.strings("Two"));
             Cell cell;
             Assert.True(s.item(0).getSelectedCell(&cell));
             Assert.Equal(1, cell.line);
@@ -135,14 +135,14 @@ public unsafe class ListItemTests
         using (Screen s = new Screen(Window, "item type=19 name=added rect=10,10,300,200 lines=Doc=7|Other=9"))
         {
             SelListRow row = Row(s.item(0), 1);
-            ItemTests.Call(row, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-            ItemTests.Call(row, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-            ItemTests.Call(row, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+            FormsHelp.on(row, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            FormsHelp.on(row, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            FormsHelp.on(row, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
             SelListEventArgs e = new SelListEventArgs { RowIndex = 1, UserReference = 9 };
-            ItemTests.Call(row, "OnDeleted", e);
-            ItemTests.Call(row, "OnMouseHover", e);
+            FormsHelp.on(row, "OnDeleted", e);
+            FormsHelp.on(row, "OnMouseHover", e);
             Assert.Equal("row-clicked 1:9 0\nrow-right-clicked 1:9 0\ndelete-row 1:9 0\nhover 1:9 0", s.events());
-            ItemTests.Call(s.item(0).getControl(), "OnMouseLeave", EventArgs.Empty);
+            FormsHelp.on(s.item(0).getControl(), "OnMouseLeave", EventArgs.Empty);
             System.Threading.Thread.Sleep(300);
             Application.DoEvents();
             Assert.Equal("hover -1:-1 0", s.events());
@@ -167,7 +167,7 @@ public unsafe class ListItemTests
         {
             DataGridView grid = (DataGridView)s.item(0).getControl();
             Assert.Equal(new object[] { "Corn", "1/4" }, new[] { grid.Rows[1].Cells[0].Value, grid.Rows[1].Cells[1].Value });
-            s.item(0).setFractionListLine(0, ItemTests.Native("1/3"));
+            s.item(0).setFractionListLine(0, FormsHelp.strings("1/3"));
             Assert.False(s.item(0).isDirty());
             grid.CurrentCell = grid.Rows[1].Cells[1];
             grid.BeginEdit(true);

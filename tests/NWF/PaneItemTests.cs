@@ -4,13 +4,6 @@ using Xunit;
 
 public unsafe class PaneItemTests
 {
-    static int[] Rect(NWFViewItem item)
-    {
-        tagRECT r;
-        item.getRect(&r);
-        return new[] { r.left, r.top, r.right, r.bottom };
-    }
-
     [Fact]
     public void PaneHoldsItsChildrenAtTheirViewRectangles()
     {
@@ -23,7 +16,7 @@ public unsafe class PaneItemTests
             Control child = s.item(1).getControl();
             Assert.Same(pane, child.Parent);
             Assert.Equal(new[] { 10, 10 }, new[] { child.Left, child.Top });
-            Assert.Equal(new[] { 30, 40, 130, 60 }, Rect(s.item(1)));
+            Assert.Equal(new[] { 30, 40, 130, 60 }, FormsHelp.rect(s.item(1)));
             ((NWFPaneItem)s.item(0)).startListeningForLayoutEvents();
             pane.PerformLayout();
             Assert.Equal("layout 0", s.events());
@@ -48,7 +41,7 @@ public unsafe class PaneItemTests
             pane.scrollDown(true);
             Assert.Equal(bar.SmallChange + bar.LargeChange, pane.getVerticalScrollbarValue());
             // the child keeps its view rectangle while the pane is scrolled
-            Assert.Equal(new[] { 20, 20, 150, 600 }, Rect(s.item(1)));
+            Assert.Equal(new[] { 20, 20, 150, 600 }, FormsHelp.rect(s.item(1)));
             pane.scrollUp(true);
             pane.scrollUp(false);
             pane.scrollUp(false);

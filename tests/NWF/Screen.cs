@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 
 /// <summary>
 /// Opens a view from screen-file lines through the program's own start, and records the events
@@ -43,5 +47,41 @@ internal sealed unsafe class Screen : IDisposable
         Console.SetOut(previous);
         NWFMapFromCDefinitions.application = null;
         form.Dispose();
+    }
+}
+
+/// <summary>Raises a control's events the way Windows Forms does, through its protected On* methods.</summary>
+internal static class FormsHelp
+{
+    public static void on(object target, string method, object e)
+    {
+        Type t = target.GetType();
+        while (t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
+            t = t.BaseType;
+        t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(target, new[] { e });
+    }
+
+    /// <summary>The popup menu on screen (Mono keeps every tool strip in ToolStripManager.toolstrips).</summary>
+    public static NWFContextMenuStrip openPopup()
+    {
+        var strips = (List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        return strips.Select(w => w.Target).OfType<NWFContextMenuStrip>().Last(m => m.Visible);
+    }
+
+    public static unsafe std.ag* strings(params string[] texts)
+    {
+        std.ag* s = (std.ag*)Module1.calloc((uint)texts.Length, (uint)sizeof(std.ag));
+        for (int i = 0; i < texts.Length; i++)
+        {
+            StringConverter.assign(s + i, texts[i]);
+        }
+        return s;
+    }
+
+    public static unsafe int[] rect(NWFViewItem item)
+    {
+        tagRECT r;
+        item.getRect(&r);
+        return new[] { r.left, r.top, r.right, r.bottom };
     }
 }
