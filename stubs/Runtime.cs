@@ -85,18 +85,23 @@ internal partial class Module1
     return bytes >= 4096U ? aou(bytes) : @new(bytes);
   }
 
-  /// <summary>wstring::assign(ptr, n). The source may lie inside the string itself.</summary>
-  internal unsafe static std.ag* ayz(std.ag* s, char* p, uint n)
+  /// <summary>
+  /// basic_string::assign(ptr, n) for chars of charSize bytes: 16 bytes are held inline, more in a
+  /// heap block. The source may lie inside the string itself. Narrow and wide strings share the
+  /// layout of std.ag.
+  /// </summary>
+  private unsafe static void assignChars(std.ag* s, void* p, uint n, uint charSize)
   {
-    uint capacity = s->_Myres < 8U ? 7U : s->_Myres;
+    uint inlineChars = 16U / charSize;
+    uint capacity = s->_Myres < inlineChars ? inlineChars - 1U : s->_Myres;
     if (n > capacity)
     {
-      uint newCapacity = n | 7U;
-      char* buffer = (char*)allocateBytes((newCapacity + 1U) * 2U);
-      memmove(buffer, p, n * 2U);
-      if (s->_Myres >= 8U)
+      uint newCapacity = n | (inlineChars - 1U);
+      void* buffer = allocateBytes((newCapacity + 1U) * charSize);
+      memmove(buffer, p, n * charSize);
+      if (s->_Myres >= inlineChars)
       {
-        apr((void*)*(int*)s, (s->_Myres + 1U) * 2U);
+        apr((void*)*(int*)s, (s->_Myres + 1U) * charSize);
       }
       *(int*)s = (int)buffer;
       s->_Myres = newCapacity;
@@ -104,10 +109,20 @@ internal partial class Module1
     else
     {
       s->_Myres = capacity;
-      memmove(WideStringData(s), p, n * 2U);
+      memmove(s->_Myres >= inlineChars ? (void*)*(int*)s : s, p, n * charSize);
     }
     s->_Mysize = n;
-    WideStringData(s)[n] = '\0';
+    byte* end = (s->_Myres >= inlineChars ? (byte*)*(int*)s : (byte*)s) + n * charSize;
+    for (uint i = 0; i < charSize; i++)
+    {
+      end[i] = 0;
+    }
+  }
+
+  /// <summary>wstring::assign(ptr, n).</summary>
+  internal unsafe static std.ag* ayz(std.ag* s, char* p, uint n)
+  {
+    assignChars(s, p, n, 2U);
     return s;
   }
 
@@ -116,29 +131,10 @@ internal partial class Module1
     return ayz(s, p, n);
   }
 
-  /// <summary>string::assign(ptr, n), with 15 chars held inline.</summary>
+  /// <summary>string::assign(ptr, n).</summary>
   internal unsafe static std.ez* aut(std.ez* s, sbyte* p, uint n)
   {
-    uint capacity = s->_Myres < 16U ? 15U : s->_Myres;
-    if (n > capacity)
-    {
-      uint newCapacity = n | 15U;
-      sbyte* buffer = (sbyte*)allocateBytes(newCapacity + 1U);
-      memmove(buffer, p, n);
-      if (s->_Myres >= 16U)
-      {
-        apr((void*)*(int*)s, s->_Myres + 1U);
-      }
-      *(int*)s = (int)buffer;
-      s->_Myres = newCapacity;
-    }
-    else
-    {
-      s->_Myres = capacity;
-      memmove(StringBufferData((std.gk*)s), p, n);
-    }
-    s->_Mysize = n;
-    StringBufferData((std.gk*)s)[n] = 0;
+    assignChars((std.ag*)s, p, n, 1U);
     return s;
   }
 
@@ -177,10 +173,8 @@ internal partial class Module1
     int offset = (int)((char*)first.ptr - WideStringData(s));
     string replaced = text.Substring(0, offset) + new string(f2, 0, (int)(l2 - f2))
       + text.Substring(offset + (int)((char*)last.ptr - (char*)first.ptr));
-    fixed (char* p = replaced)
-    {
-      return ayz(s, p, (uint)replaced.Length);
-    }
+    StringConverter.assign(s, replaced);
+    return s;
   }
 
   internal unsafe static void tidyWideString(std.ag* s)

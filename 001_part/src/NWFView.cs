@@ -203,10 +203,7 @@ internal partial class Module1
     {
       ProgramFontAndColorChoices* choices = (ProgramFontAndColorChoices*)@new((uint)sizeof(ProgramFontAndColorChoices));
       Font font = Control.DefaultFont;
-      fixed (char* name = font.Name)
-      {
-        ayz(&choices->listFontName, name, (uint)font.Name.Length);
-      }
+      StringConverter.assign(&choices->listFontName, font.Name);
       choices->listFontSize = font.SizeInPoints;
       choices->listFontStyle = (int)font.Style;
       choices->listBackgroundColor = 0x00FFFFFF;
