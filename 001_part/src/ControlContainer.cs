@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 
 /// <summary>
@@ -11,4 +12,24 @@ internal interface ControlContainer
     unsafe void moveControl(Control control, tagRECT* box);
     unsafe void getControlRect(Control control, tagRECT* box);
     Control.ControlCollection getControlCollection();
+}
+
+/// <summary>
+/// Places the children of a pane or picture: their rectangles are in view coordinates, and
+/// origin is where the container's client area starts in view coordinates.
+/// </summary>
+internal static class ContainedControls
+{
+    public static unsafe void move(Control child, tagRECT* box, Point origin)
+    {
+        child.SetBounds(box->left - origin.X, box->top - origin.Y, box->right - box->left, box->bottom - box->top);
+    }
+
+    public static unsafe void getRect(Control child, tagRECT* box, Point origin)
+    {
+        box->left = origin.X + child.Left;
+        box->top = origin.Y + child.Top;
+        box->right = box->left + child.Width;
+        box->bottom = box->top + child.Height;
+    }
 }

@@ -91,6 +91,13 @@ internal class GraphicButton : Button
         FlatAppearance.BorderSize = 0;
     }
 
+    /// <summary>The images come from bitmap resources hbitmapU and hbitmapDisabled.</summary>
+    public unsafe void loadImages(ImageFetcher imageFetcher, ScreenTemplateItem* sti)
+    {
+        normalImage = imageFetcher.getImageFromBitmapResource(sti->hbitmapU);
+        disabledImage = imageFetcher.getImageFromBitmapResource(sti->hbitmapDisabled);
+    }
+
     protected override void OnPaint(PaintEventArgs e)
     {
         base.OnPaint(e);

@@ -8,24 +8,23 @@ internal partial class NWFPaneItem
 
 	/// <summary>
 	/// Child rectangles are in view coordinates; the pane's own rectangle and its scroll position
-	/// (AutoScrollPosition, negative once scrolled) turn them into panel coordinates.
+	/// (AutoScrollPosition, negative once scrolled) give where its client area starts.
 	/// </summary>
 	public virtual unsafe void moveControl(System.Windows.Forms.Control control, tagRECT* box)
 	{
-		tagRECT own;
-		container.getControlRect(this.control, &own);
-		System.Drawing.Point scroll = this.control.AutoScrollPosition;
-		control.SetBounds(box->left - own.left + scroll.X, box->top - own.top + scroll.Y, box->right - box->left, box->bottom - box->top);
+		ContainedControls.move(control, box, clientOrigin());
 	}
 
 	public virtual unsafe void getControlRect(System.Windows.Forms.Control control, tagRECT* box)
 	{
+		ContainedControls.getRect(control, box, clientOrigin());
+	}
+
+	private unsafe System.Drawing.Point clientOrigin()
+	{
 		tagRECT own;
 		container.getControlRect(this.control, &own);
 		System.Drawing.Point scroll = this.control.AutoScrollPosition;
-		box->left = own.left + control.Left - scroll.X;
-		box->top = own.top + control.Top - scroll.Y;
-		box->right = box->left + control.Width;
-		box->bottom = box->top + control.Height;
+		return new System.Drawing.Point(own.left - scroll.X, own.top - scroll.Y);
 	}
 }

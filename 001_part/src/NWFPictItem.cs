@@ -90,19 +90,19 @@ internal class NWFPictItem : NWFViewItem, ControlContainer
 	/// </summary>
 	public virtual unsafe void moveControl(System.Windows.Forms.Control control, tagRECT* box)
 	{
-		tagRECT own;
-		getRect(&own);
-		control.SetBounds(box->left - own.left, box->top - own.top, box->right - box->left, box->bottom - box->top);
+		ContainedControls.move(control, box, clientOrigin());
 	}
 
 	public virtual unsafe void getControlRect(System.Windows.Forms.Control control, tagRECT* box)
 	{
+		ContainedControls.getRect(control, box, clientOrigin());
+	}
+
+	private unsafe System.Drawing.Point clientOrigin()
+	{
 		tagRECT own;
 		getRect(&own);
-		box->left = own.left + control.Left;
-		box->top = own.top + control.Top;
-		box->right = box->left + control.Width;
-		box->bottom = box->top + control.Height;
+		return new System.Drawing.Point(own.left, own.top);
 	}
 
 	protected virtual unsafe System.Drawing.Image getImage()

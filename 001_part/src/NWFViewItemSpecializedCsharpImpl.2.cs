@@ -10,8 +10,7 @@ internal partial class NWFDateWidgetItem
         public override unsafe void initializeControl()
         {
                 base.initializeControl();
-                control.normalImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapU);
-                control.disabledImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapDisabled);
+                control.loadImages(imageFetcher, screenTemplateItem);
                 control.Click += new EventHandler(handleClick);
         }
 

@@ -26,8 +26,7 @@ internal class NWFAddressWidgetItem : NWFViewItem
         public override unsafe void initializeControl()
         {
                 base.initializeControl();
-                control.normalImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapU);
-                control.disabledImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapDisabled);
+                control.loadImages(imageFetcher, screenTemplateItem);
                 control.Click += new EventHandler(handleClick);
         }
 
@@ -100,8 +99,7 @@ internal class NWFNamesWidgetItem : NWFViewItem
         public override unsafe void initializeControl()
         {
                 base.initializeControl();
-                control.normalImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapU);
-                control.disabledImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapDisabled);
+                control.loadImages(imageFetcher, screenTemplateItem);
                 control.Click += new EventHandler(handleClick);
         }
 

@@ -45,8 +45,7 @@ internal class NWFGraphicButtonItem : NWFViewItem
     public override unsafe void initializeControl()
     {
         base.initializeControl();
-        control.normalImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapU);
-        control.disabledImage = imageFetcher.getImageFromBitmapResource(screenTemplateItem->hbitmapDisabled);
+        control.loadImages(imageFetcher, screenTemplateItem);
         control.Click += new EventHandler(handleClick);
     }
 

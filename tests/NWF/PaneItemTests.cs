@@ -10,11 +10,13 @@ public unsafe class PaneItemTests
         using (Screen s = new Screen(
             "window kind=0 width=400 height=300",
             "item type=28 name=pane rect=20,30,220,130",
-            "item type=9 name=inside rect=30,40,130,60"))
+            "item type=9 name=inside rect=30,40,130,60",
+            "item type=4 name=outside rect=230,40,290,60 mText=Out"))
         {
             Control pane = s.item(0).getControl();
             Control child = s.item(1).getControl();
             Assert.Same(pane, child.Parent);
+            Assert.Same(s.form, s.item(2).getControl().Parent);
             Assert.Equal(new[] { 10, 10 }, new[] { child.Left, child.Top });
             Assert.Equal(new[] { 30, 40, 130, 60 }, FormsHelp.rect(s.item(1)));
             ((NWFPaneItem)s.item(0)).startListeningForLayoutEvents();

@@ -50,24 +50,6 @@ public unsafe class ViewBuilderTests
     }
 
     [Fact]
-    public void ItemsInsideAPaneGoIntoThePaneAndKeepViewCoordinates()
-    {
-        using (Screen s = new Screen(
-            "window kind=0 width=300 height=200",
-            "item type=28 name=pane rect=20,20,220,180",
-            "item type=4 name=inner rect=30,40,130,60 mText=In",
-            "item type=4 name=outer rect=230,40,290,60 mText=Out"))
-        {
-            Assert.Same(s.item(0).getControl(), s.item(1).getControl().Parent);
-            Assert.Same(s.form, s.item(2).getControl().Parent);
-            Assert.Equal(new System.Drawing.Point(10, 20), s.item(1).getControl().Location);
-            tagRECT r;
-            Module1.NWFViewGetItemRect(s.view, 1, &r);
-            Assert.Equal(new[] { 30, 40, 130, 60 }, new[] { r.left, r.top, r.right, r.bottom });
-        }
-    }
-
-    [Fact]
     public void GroupBoxesGoBehindTheirItemsButOverTheBackground()
     {
         using (Screen s = new Screen(
