@@ -303,12 +303,15 @@ internal unsafe class NWFEditItem : NWFViewItem
         int selection_end = this.control.SelectionLength + 
           this.control.SelectionStart;
 
-        int line_begin = this.control.GetLineFromCharIndex(selection_start);
+        // Mono's TextBox.GetLineFromCharIndex counts lines from 1 (.NET's from 0, as Lines does),
+        // so the line of index 0 is taken off.
+        int first_line = this.control.GetLineFromCharIndex(0);
+        int line_begin = this.control.GetLineFromCharIndex(selection_start) - first_line;
         
         int line_start_pos = 
           this.control.GetFirstCharIndexFromLine(line_begin);
         
-        int line_end = this.control.GetLineFromCharIndex(selection_end);
+        int line_end = this.control.GetLineFromCharIndex(selection_end) - first_line;
 
         int line_end_pos = this.control.GetFirstCharIndexFromLine(line_end);
         

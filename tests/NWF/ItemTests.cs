@@ -134,11 +134,17 @@ public unsafe class ItemTests
     {
         using (Screen s = new Screen(
             "window kind=0 width=400 height=300",
-            "item type=9 name=to rect=10,10,200,30 names=John|Joan"))
+            "item type=9 name=to rect=10,10,200,30 names=John|Joan",
+            "item type=9 name=cc rect=10,40,200,90 numLines=3 names=John|Joan itemData=\"Ann\\r\\n\""))
         {
             TextBox to = (TextBox)s.item(0).getControl();
             Assert.Equal(AutoCompleteMode.Append, to.AutoCompleteMode);
             Assert.Equal(new[] { "John", "Joan" }, new[] { to.AutoCompleteCustomSource[0], to.AutoCompleteCustomSource[1] });
+            TextBox cc = (TextBox)s.item(1).getControl();
+            cc.Select(cc.TextLength, 0);
+            FormsHelp.on(cc, "OnKeyPress", new KeyPressEventArgs('J'));
+            Assert.Equal("Ann\r\nJohn", cc.Text);
+            Assert.Equal("ohn", cc.SelectedText);
         }
     }
 
