@@ -49,7 +49,9 @@ internal class PaigeControl : Control
         IntPtr handle = box.Handle;
     }
 
-    /// <summary>From the top of the first line to the bottom of the last; 0 without text.</summary>
+    /// <summary>From the top of the first line to the bottom of the last, with the box's border and
+    /// its margin of a pixel above and below the text, so that a control this high shows all of
+    /// its text; 0 without text.</summary>
     public int getTextHeight()
     {
         layOut();
@@ -57,7 +59,8 @@ internal class PaigeControl : Control
         {
             return 0;
         }
-        return box.GetPositionFromCharIndex(box.TextLength - 1).Y - box.GetPositionFromCharIndex(0).Y + box.Font.Height;
+        return box.GetPositionFromCharIndex(box.TextLength - 1).Y - box.GetPositionFromCharIndex(0).Y + box.Font.Height
+            + box.Height - box.ClientSize.Height + 2;
     }
 
     /// <summary>The lines as the box shows them, wrapped lines included; 0 without text.</summary>

@@ -192,6 +192,7 @@ public unsafe class ItemTests
             Control paige = panel.Controls[panel.Controls.GetChildIndex(links[1]) + 1];
             RichTextBox box = paige.Controls.OfType<RichTextBox>().Single();
             Assert.Equal("Press keys", box.Text);
+            Assert.True(box.GetPositionFromCharIndex(0).Y >= 0 && box.GetPositionFromCharIndex(9).Y + box.Font.Height <= box.ClientSize.Height);
             box.SelectAll();
             Assert.True(guide.canCopySelectedText());
             guide.copy();
