@@ -105,7 +105,8 @@ internal partial class Module1
 
   /// <summary>
   /// Puts an item into its container: the smallest pane or picture item whose template rectangle
-  /// holds the item's rectangle, otherwise the window.
+  /// holds the item's top-left corner (the item may run past its bottom or right edge), otherwise
+  /// the window.
   /// </summary>
   internal unsafe static void bkj(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti, NWFViewItem item)
   {
@@ -129,8 +130,8 @@ internal partial class Module1
 
   private unsafe static bool holds(tagRECT* outer, tagRECT* inner)
   {
-    return outer->left <= inner->left && outer->top <= inner->top && outer->right >= inner->right
-      && outer->bottom >= inner->bottom;
+    return outer->left <= inner->left && outer->top <= inner->top && outer->right > inner->left
+      && outer->bottom > inner->top;
   }
 
   /// <summary>After layout: group boxes go behind the items drawn over them (but stay over the

@@ -11,11 +11,13 @@ public unsafe class PaneItemTests
             "window kind=0 width=400 height=300",
             "item type=28 name=pane rect=20,30,220,130",
             "item type=9 name=inside rect=30,40,130,60",
-            "item type=4 name=outside rect=230,40,290,60 mText=Out"))
+            "item type=4 name=outside rect=230,40,290,60 mText=Out",
+            "item type=9 name=past rect=30,120,130,200"))
         {
             Control pane = s.item(0).getControl();
             Control child = s.item(1).getControl();
             Assert.Same(pane, child.Parent);
+            Assert.Same(pane, s.item(3).getControl().Parent);
             Assert.Same(s.form, s.item(2).getControl().Parent);
             Assert.Equal(new[] { 10, 10 }, new[] { child.Left, child.Top });
             Assert.Equal(new[] { 30, 40, 130, 60 }, FormsHelp.rect(s.item(1)));
