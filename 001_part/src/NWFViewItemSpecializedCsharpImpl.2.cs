@@ -30,11 +30,13 @@ internal partial class NWFDateWidgetItem
 internal partial class NWFFractionListItem
 {
         /// <summary>An edited fraction marks the list dirty and goes to the application as
-        /// row=fraction. Only the current fraction cell counts, because Mono also reports the
-        /// appended rows and the values the program sets.</summary>
+        /// row=fraction. Only the current fraction cell counts, and only when the user changed it
+        /// in its editing box, because Mono also reports the appended rows, the values the program
+        /// sets and a cell whose edit ends unchanged.</summary>
         private unsafe void textChanged(object sender, DataGridViewCellEventArgs e)
         {
-                if (e.ColumnIndex != 1 || control.CurrentCellAddress != new System.Drawing.Point(1, e.RowIndex))
+                if (e.ColumnIndex != 1 || control.CurrentCellAddress != new System.Drawing.Point(1, e.RowIndex)
+                        || control.EditingControl == null || !((IDataGridViewEditingControl)control.EditingControl).EditingControlValueChanged)
                 {
                         return;
                 }

@@ -161,7 +161,7 @@ public unsafe class ListItemTests
     }
 
     [Fact]
-    public void EditedFractionReachesTheApplication()
+    public void OnlyAFractionTheUserChangedReachesTheApplication()
     {
         using (Screen s = new Screen(Window, "item type=22 name=mix rect=10,10,300,200 lines=Wheat=1/2|Corn=1/4"))
         {
@@ -175,6 +175,10 @@ public unsafe class ListItemTests
             grid.EndEdit();
             Assert.Equal("changed 1=3/4 0", s.events());
             Assert.True(s.item(0).isDirty());
+            grid.CurrentCell = grid.Rows[0].Cells[1];
+            grid.BeginEdit(true);
+            grid.EndEdit();
+            Assert.Equal("", s.events());
         }
     }
 }
