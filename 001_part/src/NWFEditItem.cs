@@ -125,7 +125,9 @@ internal unsafe class NWFEditItem : NWFViewItem
     this.control.Font = this.fontBuilder->createFont(&sti->fontName, sti->fontPointSize, sti->fontSpecifiers);
     this.control.AutoCompleteSource = AutoCompleteSource.CustomSource;
     this.control.AutoCompleteCustomSource = this.getNamesCollection();
-    if (this.autoCompleteNames())
+    // The built-in mode stays off multi-line fields: under Mono it takes their Return key, and
+    // handleKeyPress completes names on them by hand.
+    if (this.autoCompleteNames() && !this.control.Multiline)
     {
       this.control.AutoCompleteMode = AutoCompleteMode.Append;
     }
@@ -261,8 +263,8 @@ internal unsafe class NWFEditItem : NWFViewItem
     }   
     
     // The completion mode is re-asserted on every key, so the setting follows autoCompleteNames()
-    // even if that result changes after initialisation.
-    if (this.autoCompleteNames())
+    // even if that result changes after initialisation; multi-line fields keep it off.
+    if (this.autoCompleteNames() && !this.control.Multiline)
     {      
       if (this.control.AutoCompleteMode != 
         AutoCompleteMode.Append)

@@ -145,6 +145,8 @@ public unsafe class ItemTests
             FormsHelp.on(cc, "OnKeyPress", new KeyPressEventArgs('J'));
             Assert.Equal("Ann\r\nJohn", cc.Text);
             Assert.Equal("ohn", cc.SelectedText);
+            FormsHelp.on(cc, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            Assert.Equal(AutoCompleteMode.None, cc.AutoCompleteMode);
         }
     }
 
