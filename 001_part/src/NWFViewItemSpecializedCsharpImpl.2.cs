@@ -103,7 +103,7 @@ internal partial class NWFGuidebookItem
                 closeTopicSignifier = "+ ";
                 curHelpTopics = new ArrayList();
                 helpPaigeControl = new PaigeControl(view, 0);
-                helpPaigeControl.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+                helpPaigeControl.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
                 helpLayoutPanel = new TableLayoutPanel();
                 helpLayoutPanel.ColumnCount = 1;
                 helpLayoutPanel.Dock = DockStyle.Fill;

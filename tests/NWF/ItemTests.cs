@@ -192,6 +192,7 @@ public unsafe class ItemTests
             FormsHelp.on(links[1], "OnLinkClicked", new LinkLabelLinkClickedEventArgs(links[1].Links[0]));
             Assert.Equal("- Usage", links[1].Text);
             Control paige = panel.Controls[panel.Controls.GetChildIndex(links[1]) + 1];
+            Assert.InRange(paige.Top - links[1].Bottom, 0, 10);
             RichTextBox box = paige.Controls.OfType<RichTextBox>().Single();
             Assert.Equal("Press keys", box.Text);
             Assert.True(box.GetPositionFromCharIndex(0).Y >= 0 && box.GetPositionFromCharIndex(9).Y + box.Font.Height <= box.ClientSize.Height);
