@@ -196,8 +196,11 @@ internal partial class Module1
 			// FontFamily throws ArgumentException for a name that is not installed, or (under Mono)
 			// substitutes another family. Those are the only failures turned into false; any other
 			// exception passes to the caller.
-			Font font = new Font(new FontFamily(name), 10f, FontStyle.Regular);
-			result = string.Equals(font.FontFamily.Name, name, StringComparison.OrdinalIgnoreCase);
+			using (FontFamily family = new FontFamily(name))
+			using (Font font = new Font(family, 10f, FontStyle.Regular))
+			{
+				result = string.Equals(font.FontFamily.Name, name, StringComparison.OrdinalIgnoreCase);
+			}
 		}
 		catch (ArgumentException)
 		{

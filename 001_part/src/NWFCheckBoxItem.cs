@@ -96,6 +96,7 @@ internal partial class NWFCheckBoxItem : NWFViewItem
 		System.Drawing.SizeF myMeasureF = g.MeasureString(text, control.Font, maxTextSize);
 		System.Drawing.SizeF labelSize = getLabelPadding();
 		myMeasureF = myMeasureF + labelSize;
+		g.Dispose();
 
 		return (int)myMeasureF.Height + 8;
 	}

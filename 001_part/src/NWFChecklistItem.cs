@@ -151,6 +151,11 @@ internal class NWFChecklistItem : NWFViewItem
 
 		// Draw the background of the ListBox control for each item.
 		e.DrawBackground();
+		// An empty list that takes focus is drawn with index -1: there is no line to draw.
+		if (item < 0)
+		{
+			return;
+		}
 		Brush myBrush = Brushes.Black;
 		// Draw the current item text based on the current Font and the custom brush settings.
 		if (isLineDisabled(item))

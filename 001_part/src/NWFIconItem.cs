@@ -42,6 +42,7 @@ internal partial class NWFIconItem : NWFViewItem
 		icon = loadIcon(iconId);
 		
 		control.Image = (System.Drawing.Image)convertIconToScaledBitmap(icon);
+		icon.Dispose();
 
 		control.AutoSize = false;
 	}
@@ -82,9 +83,11 @@ internal partial class NWFIconItem : NWFViewItem
 	/// </summary>
 	protected System.Drawing.Bitmap convertIconToScaledBitmap(System.Drawing.Icon icon)
 	{
-		System.Drawing.Bitmap iconBitmap = icon.ToBitmap();
-		int CY = GetSystemMetrics(SM_CYICON);
+		using (System.Drawing.Bitmap iconBitmap = icon.ToBitmap())
+		{
+			int CY = GetSystemMetrics(SM_CYICON);
 
-		return new System.Drawing.Bitmap(iconBitmap, CY, CY);
+			return new System.Drawing.Bitmap(iconBitmap, CY, CY);
+		}
 	}
 }

@@ -147,9 +147,12 @@ internal partial class NWFListItem : NWFViewItem
 
 	public override unsafe void setScreenField(std.ag* field)
 	{
-		// FindString does a prefix match, so the first line starting with the field text is
-		// chosen.
-		int index = control.FindString(StringConverter.convert(field));
+		// A line equal to the field (ignoring case) is chosen; else FindString's prefix match
+		// chooses the first line starting with the field text.
+		string text = StringConverter.convert(field);
+		int index = control.FindStringExact(text);
+		if (-1 == index)
+			index = control.FindString(text);
 		if (-1 != index)
 		{
 			if (System.Windows.Forms.SelectionMode.One == control.SelectionMode)

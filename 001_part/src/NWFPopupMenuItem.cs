@@ -114,9 +114,12 @@ internal unsafe class NWFPopupMenuItem : NWFViewItem
 
   public override void setScreenField(ag *field)
   {    
-    // FindString is a case-insensitive prefix match. When nothing matches it returns -1, which
-    // clears the selection.
-    int i = this.control.FindString(StringConverter.convert(field)); 
+    // An item equal to the field (ignoring case) wins; else FindString's case-insensitive prefix
+    // match is used. When nothing matches it returns -1, which clears the selection.
+    string text = StringConverter.convert(field);
+    int i = this.control.FindStringExact(text);
+    if (i == -1)
+      i = this.control.FindString(text); 
     this.control.SelectedIndex = i;
   }
   

@@ -83,9 +83,8 @@ internal partial class NWFStaticTextItem : NWFViewItem
     {
         String t = StringConverter.convert(text);
         this.text = t;
-        // Lone carriage returns become CRLF so the label breaks lines. Text that already has CRLF
-        // ends up with a doubled line feed.
-        t = t.Replace("\r", "\r\n");
+        // Lone carriage returns become CRLF so the label breaks lines; CRLF stays as it is.
+        t = t.Replace("\r\n", "\r").Replace("\r", "\r\n");
         this.text = t;
         control.Text = t;
         control.Invalidate();

@@ -38,6 +38,10 @@ public unsafe class ListItemTests
             Assert.Equal(new[] { "Blueberry", "Cherry" }, box.Items.Cast<string>());
             list.clearLines(0, -1);
             Assert.Equal(0, list.countLines());
+            list.appendLine(FormsHelp.strings("Plums"));
+            list.appendLine(FormsHelp.strings("Plum"));
+            list.setScreenField(FormsHelp.strings("plum"));
+            Assert.True(list.isLineSelected(1));
         }
     }
 
@@ -61,13 +65,15 @@ public unsafe class ListItemTests
     [Fact]
     public void PopupMenuStartsAtItsNoSelectionEntry()
     {
-        using (Screen s = new Screen(Window, "item type=12 name=size rect=10,10,200,30 noSelectionString=(none) legacyDisplayList.field.appendType=1 lines=Small|Large"))
+        using (Screen s = new Screen(Window, "item type=12 name=size rect=10,10,200,30 noSelectionString=(none) legacyDisplayList.field.appendType=1 lines=Small|Larger|Large"))
         {
             ComboBox box = (ComboBox)s.item(0).getControl();
-            Assert.Equal(new[] { "(none)", "Small", "Large" }, box.Items.Cast<string>());
+            Assert.Equal(new[] { "(none)", "Small", "Larger", "Large" }, box.Items.Cast<string>());
             Assert.Equal(0, box.SelectedIndex);
             s.item(0).setScreenField(FormsHelp.strings("large"));
-            Assert.Equal(2, box.SelectedIndex);
+            Assert.Equal(3, box.SelectedIndex);
+            s.item(0).setScreenField(FormsHelp.strings("sm"));
+            Assert.Equal(1, box.SelectedIndex);
         }
     }
 
@@ -92,6 +98,11 @@ public unsafe class ListItemTests
             }
             Assert.Equal(Color.Black.ToArgb(), ink[0].ToArgb());
             Assert.Equal(Color.Gray.ToArgb(), ink[1].ToArgb());
+            // an empty list that takes focus draws index -1
+            using (Graphics g = Graphics.FromImage(new Bitmap(100, box.ItemHeight)))
+            {
+                FormsHelp.on(box, "OnDrawItem", new DrawItemEventArgs(g, box.Font, new Rectangle(0, 0, 100, box.ItemHeight), -1, DrawItemState.Focus));
+            }
         }
     }
 
