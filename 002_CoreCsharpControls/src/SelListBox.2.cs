@@ -234,6 +234,8 @@ namespace CoreCsharpControls
           RectangleF layoutRectangle = new RectangleF(x, 0, w, this.Height);
 
           pe.Graphics.DrawString(rowItem.ToString(), rowItem.Font, br, layoutRectangle, drawFormat);
+          br.Dispose();
+          drawFormat.Dispose();
         }
         else if (typeof(ActionButtonItem) == rowItem.GetType())
         {
@@ -608,6 +610,13 @@ namespace CoreCsharpControls
         {
           hoverTimer.Stop();
           hoverTimer.Start();
+          // The location is updated here, so the tooltip timer's check below would not see this
+          // move: restart it too.
+          if (tooltipHoverTimer.Enabled)
+          {
+            tooltipHoverTimer.Stop();
+            tooltipHoverTimer.Start();
+          }
           lastMouseLocation = e.Location;
         }
       }
@@ -752,6 +761,9 @@ namespace CoreCsharpControls
         rse.UserReference = m_userReference;
         OnMouseRightClick(rse);
 
+        // The right press set the flags too; clear them so the next left release is judged alone.
+        clicked = false;
+        deleteButtonClicked = false;
         base.OnMouseUp(e);
         return;
       }
@@ -776,6 +788,7 @@ namespace CoreCsharpControls
             // not deselected here.
             Selected = true; // how to do if want diff select / click
           }
+          State = Selected == true ? States.SelectedHover : States.Hover;
 
           // trigger the GridClick event and pass the row index.
           SelListEventArgs rse = new SelListEventArgs();
@@ -821,7 +834,8 @@ namespace CoreCsharpControls
       }
 
       // A focused row keeps its hover look after the pointer leaves, overriding the reset above.
-      if (HasFocus == true) // if mouse left this row but focussed still
+      // A disabled row keeps its look, so it stays disabled.
+      if (HasFocus == true && State != States.Disabled) // if mouse left this row but focussed still
       {
         if (Selected == true)
         {
@@ -840,7 +854,7 @@ namespace CoreCsharpControls
           }
         }
       }
-      else
+      else if (State != States.Disabled)
       {
         State = (Selected == true) ? States.Selected : States.Normal;
         if (HasDeleteButton == true)

@@ -246,12 +246,21 @@ namespace CoreCsharpControls
             }
         }
         /// <summary>
-        /// Removes every row and line, then puts back the header and blank separators so the list
-        /// looks as it did before the first add.
+        /// Removes and disposes every row and line (rows leave the tooltip provider first), then
+        /// puts back the header and blank separators so the list looks as it did before the first
+        /// add.
         /// </summary>
         public void Clear()
         {
+            System.Windows.Forms.Control[] old = new System.Windows.Forms.Control[this.listPanel.Controls.Count];
+            this.listPanel.Controls.CopyTo(old, 0);
             this.listPanel.Controls.Clear();
+            foreach (System.Windows.Forms.Control control in old)
+            {
+                if (ToolTipProvider != null && control is SelListRow)
+                    ToolTipProvider.SetToolTip(control, null);
+                control.Dispose();
+            }
             this.rows.Clear();
             this.separators.Clear();
             m_selectedIndex = -1;
@@ -612,12 +621,14 @@ namespace CoreCsharpControls
             }
         }
         /// <summary>
-        /// Builds a fresh header panel at the top of the list and resets m_lastY so the first row
-        /// starts under it. It throws if the header has more items than ColumnCount, and it expects
-        /// header to be non-null.
+        /// Builds a fresh header panel at the top of the list, in place of any earlier one, and
+        /// resets m_lastY so the first row starts under it. It throws if the header has more items
+        /// than ColumnCount, and it expects header to be non-null.
         /// </summary>
         public void AddHeaderControls()
         {
+            if (this.m_headerPanel != null)
+                this.m_headerPanel.Dispose();
             this.m_headerPanel = new Panel();
             this.m_headerHeight = 0;
             if (this.header.Count > this.ColumnCount)
@@ -741,7 +752,7 @@ namespace CoreCsharpControls
         /// </summary>
         public bool InHeader(Point p)
         {
-            if (HasHeaderLine)
+            if (HasHeaderLine && this.m_headerPanel != null)
             {
                 return this.m_headerPanel.Bounds.Contains(p);
             }
@@ -1091,7 +1102,7 @@ namespace CoreCsharpControls
         public Rectangle ActiveBounds()
         {
             int top = this.Bounds.Top;
-            if (HasHeaderLine)
+            if (Header != null)
             {
                 top += HeaderHeight;
             }

@@ -113,6 +113,7 @@ namespace CoreCsharpControls
       // The pen is centred on y, so y = thickness / 2 puts the line's top at 0: thickness 4 gives
       // y 2 and fills rows 0 to 3. Integer division makes thickness 3 give y 1.
       pe.Graphics.DrawLine(p, 0, mLineThickness / 2, this.Width, mLineThickness / 2);
+      p.Dispose();
     }
 
     #endregion

@@ -98,7 +98,28 @@ public class SelListBoxTests
     }
 
     [Fact]
-    public void ArrowsMoveTheHighlightPastDisabledRows()
+    public void ARightClickLeavesNoPressForTheDeleteButton()
+    {
+        SelListBox list = new SelListBox { Width = 200 };
+        RowItemArray a = Row("a");
+        a.HasDeleteButton = true;
+        list.Items.Add(a);
+        var events = new List<string>();
+        list.RowClicked += (s, e) => events.Add("click " + e.RowIndex);
+        list.RowRightClicked += (s, e) => events.Add("right " + e.RowIndex);
+        list.DeleteItem += (s, e) => events.Add("delete " + e.RowIndex);
+        SelListRow row = list.Controls[0].Controls.OfType<SelListRow>().First();
+        Point button = (Point)typeof(SelListRow).GetField("m_deleteButtonLocation", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(row);
+        Call(row, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+        Call(row, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+        Call(row, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, button.X + 1, button.Y + 1, 0));
+        Call(row, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, button.X + 1, button.Y + 1, 0));
+        Assert.Equal(new[] { "right 0", "delete 0" }, events);
+        Assert.Equal(-1, list.SelectedIndex);
+    }
+
+    [Fact]
+    public void ArrowsMoveTheHighlightPastDisabledRowsThatStayDisabled()
     {
         KeyList list = Fill(new KeyList(), "a");
         RowItemArray disabled = Row("b");
@@ -113,6 +134,16 @@ public class SelListBoxTests
         list.Key(Keys.Up);
         Assert.Equal(new[] { 2, 0 }, hovers);
         Assert.Equal(0, list.FocusIndex);
+        // rows disabled under the pointer, with and without the highlight, as the pointer leaves
+        SelListRow[] rows = list.Controls[0].Controls.OfType<SelListRow>().ToArray();
+        Call(rows[2], "OnMouseEnter", EventArgs.Empty);
+        foreach (SelListRow row in new[] { rows[0], rows[2] })
+        {
+            row.State = SelListRow.States.Disabled;
+            Call(row, "OnMouseLeave", EventArgs.Empty);
+            Assert.Equal(SelListRow.States.Disabled, row.State);
+            Assert.False(row.Enabled);
+        }
     }
 
     [Fact]
@@ -202,7 +233,9 @@ public class SelListBoxTests
     {
         SelListBox list = Fill(new SelListBox(), "a", "b", "c");
         list.SetSelected(2, true);
+        SelListRow first = list.Controls[0].Controls.OfType<SelListRow>().First();
         list.Items.RemoveAt(0);
+        Assert.True(first.IsDisposed);
         Assert.Equal(-1, list.SelectedIndex);
         Assert.Equal(1, list.FindString("c"));
         list.SetSelected(1, true);
