@@ -88,9 +88,9 @@ internal partial class Module1
   /// <summary>
   /// basic_string::assign(ptr, n) for chars of charSize bytes: 16 bytes are held inline, more in a
   /// heap block. The source may lie inside the string itself. Narrow and wide strings share the
-  /// layout of std.ag.
+  /// layout of std.wstring.
   /// </summary>
-  private unsafe static void assignChars(std.ag* s, void* p, uint n, uint charSize)
+  private unsafe static void assignChars(std.wstring* s, void* p, uint n, uint charSize)
   {
     uint inlineChars = 16U / charSize;
     uint capacity = s->_Myres < inlineChars ? inlineChars - 1U : s->_Myres;
@@ -120,21 +120,21 @@ internal partial class Module1
   }
 
   /// <summary>wstring::assign(ptr, n).</summary>
-  internal unsafe static std.ag* ayz(std.ag* s, char* p, uint n)
+  internal unsafe static std.wstring* ayz(std.wstring* s, char* p, uint n)
   {
     assignChars(s, p, n, 2U);
     return s;
   }
 
-  internal unsafe static std.ag* akw(std.ag* s, char* p, uint n)
+  internal unsafe static std.wstring* akw(std.wstring* s, char* p, uint n)
   {
     return ayz(s, p, n);
   }
 
   /// <summary>string::assign(ptr, n).</summary>
-  internal unsafe static std.ez* aut(std.ez* s, sbyte* p, uint n)
+  internal unsafe static std.@string* aut(std.@string* s, sbyte* p, uint n)
   {
-    assignChars((std.ag*)s, p, n, 1U);
+    assignChars((std.wstring*)s, p, n, 1U);
     return s;
   }
 
@@ -147,7 +147,7 @@ internal partial class Module1
     return 0;
   }
 
-  internal unsafe static bool alg(std.ag* l, char* r)
+  internal unsafe static bool alg(std.wstring* l, char* r)
   {
     uint length = 0;
     while (r[length] != '\0') length++;
@@ -161,13 +161,13 @@ internal partial class Module1
     return ln < rn ? -1 : (ln > rn ? 1 : 0);
   }
 
-  internal unsafe static std.ag* bbe(std.ag* s, char* first, char* last)
+  internal unsafe static std.wstring* bbe(std.wstring* s, char* first, char* last)
   {
     return ayz(s, first, (uint)(last - first));
   }
 
   /// <summary>wstring::replace(first, last, f2, l2).</summary>
-  internal unsafe static std.ag* bbi(std.ag* s, std.hi first, std.hi last, char* f2, char* l2, std.bp tag)
+  internal unsafe static std.wstring* bbi(std.wstring* s, std.wstring_iterator first, std.wstring_iterator last, char* f2, char* l2, std.true_type tag)
   {
     string text = StringConverter.convert(s);
     int offset = (int)((char*)first.ptr - WideStringData(s));
@@ -177,7 +177,7 @@ internal partial class Module1
     return s;
   }
 
-  internal unsafe static void tidyWideString(std.ag* s)
+  internal unsafe static void tidyWideString(std.wstring* s)
   {
     if (s->_Myres >= 8U)
     {
@@ -188,25 +188,25 @@ internal partial class Module1
     *(char*)s = '\0';
   }
 
-  internal unsafe static void axu(std.dl* v)
+  internal unsafe static void axu(std.wstring_pair_vector* v)
   {
     if (v->first == 0) return;
     for (int element = v->first; element != v->last; element += 48)
     {
-      tidyWideString(&((std.pq*)element)->first);
-      tidyWideString(&((std.pq*)element)->second);
+      tidyWideString(&((std.wstring_pair*)element)->first);
+      tidyWideString(&((std.wstring_pair*)element)->second);
     }
     apr((void*)v->first, (uint)(v->end - v->first) / 48U * 48U);
     v->first = v->last = v->end = 0;
   }
 
-  internal unsafe static std.ag* arh(std.gx* al, uint n)
+  internal unsafe static std.wstring* arh(std.wstring_allocator* al, uint n)
   {
-    return (std.ag*)allocateBytes(n * 24U);
+    return (std.wstring*)allocateBytes(n * 24U);
   }
 
   /// <summary>Moves wide strings into raw storage; the sources are left empty.</summary>
-  internal unsafe static std.ag* bjw(std.ag* first, std.ag* last, std.ag* dest, std.gx* al)
+  internal unsafe static std.wstring* bjw(std.wstring* first, std.wstring* last, std.wstring* dest, std.wstring_allocator* al)
   {
     for (; first != last; first++, dest++)
     {
@@ -219,7 +219,7 @@ internal partial class Module1
   }
 
   /// <summary>vector&lt;View*&gt;::emplace_back, growing the buffer when it is full.</summary>
-  internal unsafe static void blv(std.rr* v, View** val)
+  internal unsafe static void blv(std.view_vector* v, View** val)
   {
     if (bmh(v))
     {
@@ -229,7 +229,7 @@ internal partial class Module1
     }
     uint size = bnh(v);
     uint capacity = bnd(v, size + 1U);
-    View** buffer = bni((std.ru*)v, capacity);
+    View** buffer = bni((std.view_allocator*)v, capacity);
     bne(v, (View**)v->first, (View**)v->last, buffer);
     *(int*)((byte*)buffer + size * 4U) = *(int*)val;
     bnc(v, buffer, size + 1U, capacity);
@@ -307,7 +307,7 @@ internal partial class Module1
     return (void*)globalLocale;
   }
 
-  internal unsafe static void brf(std.eg* sb, char* first, char* next, char* last)
+  internal unsafe static void brf(std.wstreambuf* sb, char* first, char* next, char* last)
   {
     sb->first = (int)first;
     sb->next = (int)next;
@@ -315,28 +315,28 @@ internal partial class Module1
   }
 
   /// <summary>lexical_cast&lt;wstring&gt;(int): the digits are written into a buffer on the low heap.</summary>
-  internal unsafe static bool azw(int* arg, std.ag* result)
+  internal unsafe static bool azw(int* arg, std.wstring* result)
   {
-    boost.detail.qp* stream = (boost.detail.qp*)@new((uint)sizeof(boost.detail.qp));
-    boost.detail.qs range;
+    boost.detail.lexical_istream_limited_src* stream = (boost.detail.lexical_istream_limited_src*)@new((uint)sizeof(boost.detail.lexical_istream_limited_src));
+    boost.detail.lexical_ostream_limited_src range;
     WriteInteger(stream, *arg);
     ConstructCharRange(&range, RangeStart(stream), RangeFinish(stream));
     AssignRangeToString(&range, result);
-    delete(stream, (uint)sizeof(boost.detail.qp));
+    delete(stream, (uint)sizeof(boost.detail.lexical_istream_limited_src));
     return true;
   }
 
   /// <summary>The second copy of azw.</summary>
-  internal unsafe static bool bdo(int* arg, std.ag* result)
+  internal unsafe static bool bdo(int* arg, std.wstring* result)
   {
     return azw(arg, result);
   }
 
   /// <summary>Writes n's digits backwards from the end of the inline buffer (+196), then a minus
   /// sign when n is negative, and records start and finish.</summary>
-  internal unsafe static bool bao(boost.detail.qp* s, int n)
+  internal unsafe static bool bao(boost.detail.lexical_istream_limited_src* s, int n)
   {
-    boost.detail.qu writer;
+    boost.detail.lcast_put_unsigned writer;
     char* finish = (char*)((byte*)s + 196);
     ConstructUnsignedWriter(&writer, UnsignedAbs(n), finish);
     char* start = ConvertUnsigned(&writer);
@@ -349,12 +349,12 @@ internal partial class Module1
     return true;
   }
 
-  internal unsafe static bool bdp(boost.detail.qp* s, int n)
+  internal unsafe static bool bdp(boost.detail.lexical_istream_limited_src* s, int n)
   {
     return bao(s, n);
   }
 
-  internal unsafe static bool bbb(boost.detail.qu* w)
+  internal unsafe static bool bbb(boost.detail.lcast_put_unsigned* w)
   {
     w->finish -= 2;
     *(char*)w->finish = (char)(w->zero + w->value % 10U);
@@ -362,8 +362,8 @@ internal partial class Module1
     return w->value != 0U;
   }
 
-  internal unsafe static bool bdt(boost.detail.ra* w)
+  internal unsafe static bool bdt(boost.detail.lcast_put_unsigned_alternate* w)
   {
-    return bbb((boost.detail.qu*)w);
+    return bbb((boost.detail.lcast_put_unsigned*)w);
   }
 }

@@ -7,7 +7,7 @@ namespace std
     /// <summary>std::wstring: +0 eight inline chars, or the data pointer once the capacity is 8 or
     /// more; +16 size; +20 capacity. All zero is a valid empty string.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
-    internal unsafe struct ag
+    internal unsafe struct wstring
     {
         [FieldOffset(16)] public uint _Mysize;
         [FieldOffset(20)] public uint _Myres;
@@ -18,64 +18,64 @@ namespace std
 
     /// <summary>std::string: +0 sixteen inline bytes or the data pointer; +16 size; +20 capacity.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
-    internal struct ez { [FieldOffset(16)] public uint _Mysize; [FieldOffset(20)] public uint _Myres; }
+    internal struct @string { [FieldOffset(16)] public uint _Mysize; [FieldOffset(20)] public uint _Myres; }
     [StructLayout(LayoutKind.Explicit, Size = 24)]
-    internal struct gk { [FieldOffset(16)] public uint _Mysize; [FieldOffset(20)] public uint _Myres; }
+    internal struct _String_val { [FieldOffset(16)] public uint _Mysize; [FieldOffset(20)] public uint _Myres; }
 
     /// <summary>A vector: first, last and end pointers at +0, +4, +8.</summary>
     [StructLayout(LayoutKind.Sequential)]
-    internal struct dl { public int first, last, end; }
+    internal struct wstring_pair_vector { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct pu { public int first, last, end; }
+    internal struct tab_info_vector { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct bm { public int first, last, end; }
+    internal struct wstring_vector { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct rl { public int first, last, end; }
+    internal struct template_item_vector { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct rr { public int first, last, end; }
+    internal struct view_vector { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct pv { public int first, last, end; }
+    internal struct wstring_pair_vector_alloc { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct pw { public int first, last, end; }
+    internal struct wstring_pair_vector_val { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct qa { public int first, last, end; }
+    internal struct wstring_pair_vector_pair { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct pz { public int first, last, end; }
+    internal struct tab_info_vector_alloc { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct qc { public int first, last, end; }
+    internal struct tab_info_vector_pair { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct gu { public int first, last, end; }
+    internal struct wstring_vector_val { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct gy { public int first, last, end; }
+    internal struct wstring_vector_pair { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct rm { public int first, last, end; }
+    internal struct template_item_vector_alloc { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct rn { public int first, last, end; }
+    internal struct template_item_vector_val { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct ro { public int first, last, end; }
+    internal struct template_item_vector_pair { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct rs { public int first, last, end; }
+    internal struct view_vector_alloc { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct rt { public int first, last, end; }
+    internal struct view_vector_val { public int first, last, end; }
     [StructLayout(LayoutKind.Sequential)]
-    internal struct rv { public int first, last, end; }
+    internal struct view_vector_pair { public int first, last, end; }
 
     /// <summary>Iterators: one pointer.</summary>
-    internal struct hi { public int ptr; }
-    internal struct iy { public int ptr; }
-    internal struct po { public int ptr; }
-    internal struct pp { public int ptr; }
-    internal struct rq { public int ptr; }
-    internal struct rp { public int ptr; }
+    internal struct wstring_iterator { public int ptr; }
+    internal struct wstring_const_iterator { public int ptr; }
+    internal struct wstring_pair_const_iterator { public int ptr; }
+    internal struct wstring_pair_iterator { public int ptr; }
+    internal struct view_iterator { public int ptr; }
+    internal struct view_const_iterator { public int ptr; }
 
     /// <summary>A 48-byte element: a pair of wide strings.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 48)]
-    internal struct pq { [FieldOffset(0)] public ag first; [FieldOffset(24)] public ag second; }
+    internal struct wstring_pair { [FieldOffset(0)] public wstring first; [FieldOffset(24)] public wstring second; }
 
     /// <summary>numpunct&lt;wchar_t&gt;: +8 grouping, +12 decimal point, +14 thousands separator,
     /// +16 false name, +20 true name.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
-    internal struct ex { [FieldOffset(8)] public int grouping; }
+    internal struct numpunct { [FieldOffset(8)] public int grouping; }
 
     [StructLayout(LayoutKind.Explicit, Size = 8)]
     internal struct locale { [FieldOffset(4)] public int _Ptr; }
@@ -86,33 +86,33 @@ namespace std
 
     /// <summary>basic_streambuf&lt;wchar_t&gt;: the get area's first, next and last at +4, +8, +12.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 16)]
-    internal struct eg { [FieldOffset(4)] public int first; [FieldOffset(8)] public int next; [FieldOffset(12)] public int last; }
+    internal struct wstreambuf { [FieldOffset(4)] public int first; [FieldOffset(8)] public int next; [FieldOffset(12)] public int last; }
     [StructLayout(LayoutKind.Explicit, Size = 16)]
-    internal struct ea { [FieldOffset(4)] public int first; }
+    internal struct wstreambuf_base { [FieldOffset(4)] public int first; }
 
     internal struct _Facet_base { public int vtable; }
-    internal struct ge { public int facet; }
-    internal struct gf { public int facet; }
-    internal struct gg { public int facet; }
+    internal struct facet_compressed_pair { public int facet; }
+    internal struct facet_unique_ptr_base { public int facet; }
+    internal struct facet_unique_ptr { public int facet; }
     internal struct _Container_base12 { public int proxy; }
     internal struct _Iterator_base12 { public int proxy; }
 
     // Allocators, tags and other empty classes.
-    internal struct py { }
-    internal struct gx { }
-    internal struct ru { }
-    internal struct qb { }
-    internal struct ff { }
-    internal struct ee { }
-    internal struct eh { }
-    internal struct ey { }
-    internal struct gh { }
-    internal struct gj { }
-    internal struct mg { }
+    internal struct wstring_pair_allocator { }
+    internal struct wstring_allocator { }
+    internal struct view_allocator { }
+    internal struct tab_info_allocator { }
+    internal struct char_allocator { }
+    internal struct wchar_allocator { }
+    internal struct wchar_allocator_alternate { }
+    internal struct wstring_alloc { }
+    internal struct facet_default_delete { }
+    internal struct string_value { }
+    internal struct empty_base { }
     internal struct exception { }
     internal struct _Container_base0 { }
-    internal struct bp { }
-    internal struct ce { }
+    internal struct true_type { }
+    internal struct false_type { }
     internal struct _One_then_variadic_args_t { }
     internal struct _Zero_then_variadic_args_t { }
     internal struct _Really_trivial_ptr_iterator_tag { }
@@ -123,16 +123,16 @@ namespace boost.detail
 {
     /// <summary>lexical_istream_limited_src: the inline buffer, then start (+196) and finish (+200).</summary>
     [StructLayout(LayoutKind.Explicit, Size = 204)]
-    internal struct qp { [FieldOffset(196)] public int start; [FieldOffset(200)] public int finish; }
+    internal struct lexical_istream_limited_src { [FieldOffset(196)] public int start; [FieldOffset(200)] public int finish; }
     [StructLayout(LayoutKind.Explicit, Size = 16)]
-    internal struct qr { [FieldOffset(4)] public int first; }
+    internal struct basic_pointerbuf { [FieldOffset(4)] public int first; }
     /// <summary>lexical_ostream_limited_src: start and finish.</summary>
-    internal struct qs { public int start, finish; }
+    internal struct lexical_ostream_limited_src { public int start, finish; }
     /// <summary>lcast_put_unsigned: +0 value, +4 finish, +8 czero, +10 zero.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 12)]
-    internal struct qu { [FieldOffset(0)] public uint value; [FieldOffset(4)] public int finish; [FieldOffset(8)] public char czero; [FieldOffset(10)] public ushort zero; }
+    internal struct lcast_put_unsigned { [FieldOffset(0)] public uint value; [FieldOffset(4)] public int finish; [FieldOffset(8)] public char czero; [FieldOffset(10)] public ushort zero; }
     [StructLayout(LayoutKind.Explicit, Size = 12)]
-    internal struct ra { [FieldOffset(0)] public uint value; [FieldOffset(4)] public int finish; [FieldOffset(8)] public char czero; [FieldOffset(10)] public ushort zero; }
+    internal struct lcast_put_unsigned_alternate { [FieldOffset(0)] public uint value; [FieldOffset(4)] public int finish; [FieldOffset(8)] public char czero; [FieldOffset(10)] public ushort zero; }
 }
 
 internal struct _Cvtvec { public int page; }

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 /// </summary>
 internal struct FontBuilder
 {
-    public unsafe Font createFont(std.ag* name, float size, int style)
+    public unsafe Font createFont(std.wstring* name, float size, int style)
     {
         string family = StringConverter.convert(name);
         return new Font(family.Length != 0 ? family : Control.DefaultFont.Name,

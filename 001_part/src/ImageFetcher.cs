@@ -30,7 +30,7 @@ internal class ImageFetcher
         return load(resourcePath(id, ".jpg"));
     }
 
-    public unsafe Image getImageFromPngFile(std.ag* path)
+    public unsafe Image getImageFromPngFile(std.wstring* path)
     {
         return load(StringConverter.convert(path));
     }

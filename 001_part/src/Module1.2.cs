@@ -32,7 +32,7 @@ internal partial class Module1
 	{
 		// Spell checks every item in dictionary enumeration order. The item dictionary is reached
 		// through the handle at offset 20, and the main form through offset 16.
-		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((re*)((byte*)a + 20)).GetEnumerator();
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
 		while (e.MoveNext())
 		{
 			KeyValuePair<int, NWFViewItem> current = e.Current;
@@ -49,9 +49,9 @@ internal partial class Module1
 	{
 		NWFView* item = (NWFView*)((byte*)a + 32);
 		// Yields the item ID only when the item at offset 32 has type 9; otherwise returns -1.
-		if (Module1.biu((rc*)item).getType() == 9)
+		if (Module1.biu((ItemRoot*)item).getType() == 9)
 		{
-			return Module1.biu((rc*)item).getItemID();
+			return Module1.biu((ItemRoot*)item).getItemID();
 		}
 		return -1;
 	}
@@ -59,18 +59,18 @@ internal partial class Module1
 	/// <summary>
 	/// Menu operations do nothing when the main form has no menu.
 	/// </summary>
-	internal static unsafe void bhv(NWFView* a, std.ag* menuName, int newMenuID)
+	internal static unsafe void bhv(NWFView* a, std.wstring* menuName, int newMenuID)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.addMenu(StringConverter.convert(menuName), newMenuID);
 		}
 	}
 
-	internal static unsafe void bhw(NWFView* a, int menuID, std.ag* menuItem, int newMenuItemID)
+	internal static unsafe void bhw(NWFView* a, int menuID, std.wstring* menuItem, int newMenuItemID)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			// An ID that is unknown, or that does not resolve to a ToolStripMenuItem, is ignored.
@@ -84,7 +84,7 @@ internal partial class Module1
 
 	internal static unsafe void bhx(NWFView* a, int menuID)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			ToolStripMenuItem toolStripMenuItem = menu.getItemById(menuID) as ToolStripMenuItem;
@@ -97,7 +97,7 @@ internal partial class Module1
 
 	internal static unsafe void bhy(NWFView* a, int subMenuPosition, [MarshalAs(UnmanagedType.U1)] bool enabled)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.enableMenu(subMenuPosition, enabled);
@@ -106,16 +106,16 @@ internal partial class Module1
 
 	internal static unsafe void bhz(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool enabled)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.enableMenuItem(subMenuItem, enabled);
 		}
 	}
 
-	internal static unsafe void bia(NWFView* a, int subMenuItem, std.ag* text)
+	internal static unsafe void bia(NWFView* a, int subMenuItem, std.wstring* text)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.changeMenuItemText(subMenuItem, text);
@@ -124,7 +124,7 @@ internal partial class Module1
 
 	internal static unsafe void bib(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool @checked)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.checkMenuItem(subMenuItem, @checked);
@@ -133,21 +133,21 @@ internal partial class Module1
 
 	internal static unsafe void bic(NWFView* a)
 	{
-		NWFMenu menu = Module1.bjj((rf*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.updateEditMenu();
 		}
 	}
 
-	internal static unsafe void bie(NWFView* a, std.ag* eventPrefix, std.ag* menuItems, int cntItems)
+	internal static unsafe void bie(NWFView* a, std.wstring* eventPrefix, std.wstring* menuItems, int cntItems)
 	{
-		Module1.bjj((rf*)((byte*)a + 16)).showPopupMenu(eventPrefix, menuItems, cntItems);
+		Module1.bjj((FormRoot*)((byte*)a + 16)).showPopupMenu(eventPrefix, menuItems, cntItems);
 	}
 
 	internal static unsafe void bif(NWFView* a)
 	{
-		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((re*)((byte*)a + 20)).GetEnumerator();
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
 		while (e.MoveNext())
 		{
 			KeyValuePair<int, NWFViewItem> current = e.Current;
@@ -158,7 +158,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool big(NWFView* a)
 	{
-		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((re*)((byte*)a + 20)).GetEnumerator();
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
 		while (e.MoveNext())
 		{
 			KeyValuePair<int, NWFViewItem> current = e.Current;
@@ -187,7 +187,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool bir(NWFView* a, std.ag* fontName)
+	internal static unsafe bool bir(NWFView* a, std.wstring* fontName)
 	{
 		string name = StringConverter.convert(fontName);
 		bool result = true;
@@ -210,11 +210,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Each rc, rd, re and rf holds a GCHandle stored as a 32-bit integer in its first four bytes,
-	/// and the handle's target is the managed object. This layout assumes 32-bit pointers.
+	/// Each ItemRoot, ItemsByNameRoot, ItemsByIdRoot and FormRoot holds a GCHandle stored as a
+	/// 32-bit integer in its first four bytes, and the handle's target is the managed object. This layout assumes 32-bit pointers.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal static unsafe NWFViewItem biu(rc* a)
+	internal static unsafe NWFViewItem biu(ItemRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -222,14 +222,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe NWFViewItem biv(rc* a)
+	internal static unsafe NWFViewItem biv(ItemRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
 		return (NWFViewItem)gchandle.Target;
 	}
 
-	internal static unsafe rc* biw(rc* a, rc* r)
+	internal static unsafe ItemRoot* biw(ItemRoot* a, ItemRoot* r)
 	{
 		NWFViewItem nwf = Module1.biv(r);
 		IntPtr value = new IntPtr(*(int*)a);
@@ -240,7 +240,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe rc* biw(rc* a, NWFViewItem t)
+	internal static unsafe ItemRoot* biw(ItemRoot* a, NWFViewItem t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -254,7 +254,7 @@ internal partial class Module1
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void bix(rc* a)
+	internal static unsafe void bix(ItemRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -264,7 +264,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe rc* biy(rc* a)
+	internal static unsafe ItemRoot* biy(ItemRoot* a)
 	{
 		// Allocates a handle with no target; the object is attached later through Target.
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
@@ -273,7 +273,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<string, NWFViewItem> biz(rd* a)
+	internal static unsafe Dictionary<string, NWFViewItem> biz(ItemsByNameRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -281,7 +281,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<string, NWFViewItem> bja(rd* a)
+	internal static unsafe Dictionary<string, NWFViewItem> bja(ItemsByNameRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -290,7 +290,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe rd* bjb(rd* a, Dictionary<string, NWFViewItem> t)
+	internal static unsafe ItemsByNameRoot* bjb(ItemsByNameRoot* a, Dictionary<string, NWFViewItem> t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -300,7 +300,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void bjc(rd* a)
+	internal static unsafe void bjc(ItemsByNameRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -310,7 +310,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe rd* bjd(rd* a)
+	internal static unsafe ItemsByNameRoot* bjd(ItemsByNameRoot* a)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)a = (int)value.ToPointer();
@@ -318,7 +318,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<int, NWFViewItem> bje(re* a)
+	internal static unsafe Dictionary<int, NWFViewItem> bje(ItemsByIdRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -326,7 +326,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<int, NWFViewItem> bjf(re* a)
+	internal static unsafe Dictionary<int, NWFViewItem> bjf(ItemsByIdRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -335,7 +335,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe re* bjg(re* a, Dictionary<int, NWFViewItem> t)
+	internal static unsafe ItemsByIdRoot* bjg(ItemsByIdRoot* a, Dictionary<int, NWFViewItem> t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -345,7 +345,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void bjh(re* a)
+	internal static unsafe void bjh(ItemsByIdRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -355,7 +355,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe re* bji(re* a)
+	internal static unsafe ItemsByIdRoot* bji(ItemsByIdRoot* a)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)a = (int)value.ToPointer();
@@ -363,7 +363,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe NWFMainForm bjj(rf* a)
+	internal static unsafe NWFMainForm bjj(FormRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -371,7 +371,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe NWFMainForm bjk(rf* a)
+	internal static unsafe NWFMainForm bjk(FormRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -380,7 +380,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe rf* bjl(rf* a, NWFMainForm t)
+	internal static unsafe FormRoot* bjl(FormRoot* a, NWFMainForm t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -390,7 +390,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void bjm(rf* a)
+	internal static unsafe void bjm(FormRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -400,25 +400,25 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe rf* bjn(rf* a)
+	internal static unsafe FormRoot* bjn(FormRoot* a)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)a = (int)value.ToPointer();
 		return a;
 	}
 
-	internal static unsafe std.ag* bjo(std.bm* a, uint _Pos)
+	internal static unsafe std.wstring* bjo(std.wstring_vector* a, uint _Pos)
 	{
 		// Element _Pos lies _Pos × 24 bytes past begin.
-		return (std.ag*)((int)(_Pos * 24u) + *(int*)a);
+		return (std.wstring*)((int)(_Pos * 24u) + *(int*)a);
 	}
 
-	internal static unsafe uint bjp(std.ag* a)
+	internal static unsafe uint bjp(std.wstring* a)
 	{
 		return (uint)(*(int*)((byte*)a + 16));
 	}
 
-	internal static unsafe std.gx* bjq(std.gx* a, std.gx* _Al)
+	internal static unsafe std.wstring_allocator* bjq(std.wstring_allocator* a, std.wstring_allocator* _Al)
 	{
 		return a;
 	}
@@ -429,7 +429,7 @@ internal partial class Module1
 	/// capacity of 3 puts end 72 bytes after begin.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool bjr(std.bm* a, uint _Newcapacity)
+	internal static unsafe bool bjr(std.wstring_vector* a, uint _Newcapacity)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -444,14 +444,14 @@ internal partial class Module1
 		{
 			Module1.ara();
 		}
-		std.ag* ptr = Module1.arh((std.gx*)a, _Newcapacity);
+		std.wstring* ptr = Module1.arh((std.wstring_allocator*)a, _Newcapacity);
 		*(int*)a = (int)ptr;
 		*(int*)((byte*)a + 4) = (int)ptr;
 		*(int*)((byte*)a + 8) = (int)((int)_Newcapacity * 24 + (byte*)ptr);
 		return true;
 	}
 
-	internal static unsafe std.gu* bjs(std.gu* a, std.gx* _Al)
+	internal static unsafe std.wstring_vector_val* bjs(std.wstring_vector_val* a, std.wstring_allocator* _Al)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -459,17 +459,17 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe std.ag* bjt(std.bm* a, std.ag* _First, std.ag* _Last, std.ag* _Dest)
+	internal static unsafe std.wstring* bjt(std.wstring_vector* a, std.wstring* _First, std.wstring* _Last, std.wstring* _Dest)
 	{
-		return Module1.bjw(_First, _Last, _Dest, (std.gx*)a);
+		return Module1.bjw(_First, _Last, _Dest, (std.wstring_allocator*)a);
 	}
 
-	internal static unsafe std.gx* bju(std.gx* _Arg)
+	internal static unsafe std.wstring_allocator* bju(std.wstring_allocator* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe std.gy* bjv(std.gy* a, std._One_then_variadic_args_t tag, std.gx* _Val1)
+	internal static unsafe std.wstring_vector_pair* bjv(std.wstring_vector_pair* a, std._One_then_variadic_args_t tag, std.wstring_allocator* _Val1)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -477,7 +477,7 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe std.ag* bka(std.ag* _Arg)
+	internal static unsafe std.wstring* bka(std.wstring* _Arg)
 	{
 		return _Arg;
 	}
@@ -572,8 +572,8 @@ internal partial class Module1
 		int num2 = 0;
 		if (0 < num)
 		{
-			std.rl* ptr = (std.rl*)((byte*)st + 208);
-			std.rl* ptr2 = (std.rl*)((byte*)ptr + 4);
+			std.template_item_vector* ptr = (std.template_item_vector*)((byte*)st + 208);
+			std.template_item_vector* ptr2 = (std.template_item_vector*)((byte*)ptr + 4);
 			int num3 = 0;
 			do
 			{
@@ -598,8 +598,8 @@ internal partial class Module1
 		int num5 = 0;
 		if (0 < num)
 		{
-			std.rl* ptr4 = (std.rl*)((byte*)st + 208);
-			std.rl* ptr5 = (std.rl*)((byte*)ptr4 + 4);
+			std.template_item_vector* ptr4 = (std.template_item_vector*)((byte*)st + 208);
+			std.template_item_vector* ptr5 = (std.template_item_vector*)((byte*)ptr4 + 4);
 			int num6 = 0;
 			do
 			{
@@ -619,8 +619,8 @@ internal partial class Module1
 		int num8 = 0;
 		if (0 < num)
 		{
-			std.rl* ptr7 = (std.rl*)((byte*)st + 208);
-			std.rl* ptr8 = (std.rl*)((byte*)ptr7 + 4);
+			std.template_item_vector* ptr7 = (std.template_item_vector*)((byte*)st + 208);
+			std.template_item_vector* ptr8 = (std.template_item_vector*)((byte*)ptr7 + 4);
 			int num9 = 0;
 			do
 			{
@@ -641,7 +641,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe ScreenTemplateItem* bkl(std.rl* a, uint _Pos)
+	internal static unsafe ScreenTemplateItem* bkl(std.template_item_vector* a, uint _Pos)
 	{
 		int num = *(int*)a;
 		// Bounds check against the vector's length, counted in 1452-byte items.
@@ -652,44 +652,44 @@ internal partial class Module1
 		return (ScreenTemplateItem*)((int)(_Pos * 1452u) + num);
 	}
 
-	internal unsafe static ScreenTemplateItem** bkm(std.rm* p0)
+	internal unsafe static ScreenTemplateItem** bkm(std.template_item_vector_alloc* p0)
 	{
 		return (ScreenTemplateItem**)p0;
 	}
 
-	internal static unsafe uint bko(std.rl* a)
+	internal static unsafe uint bko(std.template_item_vector* a)
 	{
 		return (uint)((*(int*)((byte*)a + 4) - *(int*)a) / 1452);
 	}
 
-	internal static unsafe ScreenTemplateItem** bkp(std.rm* p0)
+	internal static unsafe ScreenTemplateItem** bkp(std.template_item_vector_alloc* p0)
 	{
 		return (ScreenTemplateItem**)((byte*)p0 + 4);
 	}
 
-	internal unsafe static ScreenTemplateItem** bww(std.rm* p0)
+	internal unsafe static ScreenTemplateItem** bww(std.template_item_vector_alloc* p0)
 	{
 		return (ScreenTemplateItem**)p0;
 	}
 
-	internal unsafe static std.rn* bkq(std.rm* p0)
+	internal unsafe static std.template_item_vector_val* bkq(std.template_item_vector_alloc* p0)
 	{
-		return (std.rn*)p0;
+		return (std.template_item_vector_val*)p0;
 	}
 
-	internal unsafe static std.rn* bkr(std.ro* p0)
+	internal unsafe static std.template_item_vector_val* bkr(std.template_item_vector_pair* p0)
 	{
-		return (std.rn*)p0;
+		return (std.template_item_vector_val*)p0;
 	}
 
-	internal unsafe static std.rn* bwx(std.rm* p0)
+	internal unsafe static std.template_item_vector_val* bwx(std.template_item_vector_alloc* p0)
 	{
-		return (std.rn*)p0;
+		return (std.template_item_vector_val*)p0;
 	}
 
-	internal unsafe static std.rn* bwy(std.ro* p0)
+	internal unsafe static std.template_item_vector_val* bwy(std.template_item_vector_pair* p0)
 	{
-		return (std.rn*)p0;
+		return (std.template_item_vector_val*)p0;
 	}
 
 	internal static unsafe void bku(NWFViewManager* a)
@@ -765,24 +765,24 @@ internal partial class Module1
 	/// <summary>
 	/// Returns the slot just before last, so the vector must not be empty.
 	/// </summary>
-	internal static unsafe View** blo(std.rr* a)
+	internal static unsafe View** blo(std.view_vector* a)
 	{
 		return (View**)(*(int*)((byte*)a + 4) - 4);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool blp(std.rr* a)
+	internal static unsafe bool blp(std.view_vector* a)
 	{
 		return (byte)(*(int*)a == *(int*)((byte*)a + 4) ? 1 : 0) != 0;
 	}
 
-	internal static unsafe std.rq* blq(std.rr* a, std.rq* b)
+	internal static unsafe std.view_iterator* blq(std.view_vector* a, std.view_iterator* b)
 	{
 		*(int*)b = *(int*)((byte*)a + 4);
 		return b;
 	}
 
-	internal static unsafe std.rq* blr(std.rr* a, std.rq* b)
+	internal static unsafe std.view_iterator* blr(std.view_vector* a, std.view_iterator* b)
 	{
 		*(int*)b = *(int*)a;
 		return b;
@@ -791,22 +791,22 @@ internal partial class Module1
 	/// <summary>
 	/// Drops the last element without a check, so callers must ensure the vector is not empty.
 	/// </summary>
-	internal static unsafe void blt(std.rr* a)
+	internal static unsafe void blt(std.view_vector* a)
 	{
 		*(int*)((byte*)a + 4) = *(int*)((byte*)a + 4) + -4;
 	}
 
-	internal static unsafe void blu(std.rr* a, View** _Val)
+	internal static unsafe void blu(std.view_vector* a, View** _Val)
 	{
 		Module1.blv(a, _Val);
 	}
 
-	internal static unsafe void blx(std.rr* a)
+	internal static unsafe void blx(std.view_vector* a)
 	{
 		Module1.bmg(a);
 	}
 
-	internal static unsafe std.rr* bly(std.rr* a)
+	internal static unsafe std.view_vector* bly(std.view_vector* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -814,43 +814,43 @@ internal partial class Module1
 		return a;
 	}
 
-	internal unsafe static std.rq* blz(std.rq* a, View** _Parg, std._Container_base0* _Pvector)
+	internal unsafe static std.view_iterator* blz(std.view_iterator* a, View** _Parg, std._Container_base0* _Pvector)
 	{
 		*(int*)a = (int)_Parg;
 		return a;
 	}
 
-	internal unsafe static View*** bma(std.rs* p0)
+	internal unsafe static View*** bma(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 4);
 	}
 
-	internal unsafe static View*** bwz(std.rs* p0)
+	internal unsafe static View*** bwz(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 4);
 	}
 
-	internal unsafe static View*** bmb(std.rs* p0)
+	internal unsafe static View*** bmb(std.view_vector_alloc* p0)
 	{
 		return (View***)p0;
 	}
 
-	internal unsafe static View*** bxa(std.rs* p0)
+	internal unsafe static View*** bxa(std.view_vector_alloc* p0)
 	{
 		return (View***)p0;
 	}
 
-	internal unsafe static std.rt* bmc(std.rs* p0)
+	internal unsafe static std.view_vector_val* bmc(std.view_vector_alloc* p0)
 	{
-		return (std.rt*)p0;
+		return (std.view_vector_val*)p0;
 	}
 
-	internal unsafe static std.ru* bmd(std.rs* p0)
+	internal unsafe static std.view_allocator* bmd(std.view_vector_alloc* p0)
 	{
-		return (std.ru*)p0;
+		return (std.view_allocator*)p0;
 	}
 
-	internal static unsafe std.rs* bme(std.rs* a)
+	internal static unsafe std.view_vector_alloc* bme(std.view_vector_alloc* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -858,7 +858,7 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe void bmf(std.rr* a, View** first, View** last)
+	internal static unsafe void bmf(std.view_vector* a, View** first, View** last)
 	{
 	}
 
@@ -866,7 +866,7 @@ internal partial class Module1
 	/// Frees the buffer with its full capacity in bytes, then nulls all three pointers so a second
 	/// call does nothing.
 	/// </summary>
-	internal static unsafe void bmg(std.rr* a)
+	internal static unsafe void bmg(std.view_vector* a)
 	{
 		uint num = (uint)(*(int*)a);
 		if (num != 0u)
@@ -882,7 +882,7 @@ internal partial class Module1
 	/// True while spare capacity remains between last and end.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool bmh(std.rr* a)
+	internal static unsafe bool bmh(std.view_vector* a)
 	{
 		int result;
 		if (*(int*)((byte*)a + 8) == *(int*)((byte*)a + 4))
@@ -896,62 +896,62 @@ internal partial class Module1
 		return (byte)result != 0;
 	}
 
-	internal static unsafe std.rt* bmi(std.rv* p0)
+	internal static unsafe std.view_vector_val* bmi(std.view_vector_pair* p0)
 	{
-		return (std.rt*)p0;
+		return (std.view_vector_val*)p0;
 	}
 
-	internal static unsafe std.ru* bmj(std.rv* p0)
+	internal static unsafe std.view_allocator* bmj(std.view_vector_pair* p0)
 	{
-		return (std.ru*)p0;
+		return (std.view_allocator*)p0;
 	}
 
-	internal unsafe static std.rp* bmk(std.rp* a, View** _Parg, std._Container_base0* _Pvector)
+	internal unsafe static std.view_const_iterator* bmk(std.view_const_iterator* a, View** _Parg, std._Container_base0* _Pvector)
 	{
 		*(int*)a = (int)_Parg;
 		return a;
 	}
 
-	internal unsafe static View*** bml(std.rs* p0)
+	internal unsafe static View*** bml(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 8);
 	}
 
-	internal unsafe static View*** bxf(std.rs* p0)
+	internal unsafe static View*** bxf(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 8);
 	}
 
-	internal unsafe static std.rt* bxb(std.rs* p0)
+	internal unsafe static std.view_vector_val* bxb(std.view_vector_alloc* p0)
 	{
-		return (std.rt*)p0;
+		return (std.view_vector_val*)p0;
 	}
 
-	internal static unsafe void bmm(std.rs* a)
-	{
-	}
-
-	internal static unsafe void bmn(std.rr* a, View** _First, View** _Last)
+	internal static unsafe void bmm(std.view_vector_alloc* a)
 	{
 	}
 
-	internal static unsafe uint bmo(std.rr* a)
+	internal static unsafe void bmn(std.view_vector* a, View** _First, View** _Last)
+	{
+	}
+
+	internal static unsafe uint bmo(std.view_vector* a)
 	{
 		// Capacity in elements is the number of bytes between begin and end, divided by 4.
 		return (uint)(*(int*)((byte*)a + 8) - *(int*)a >> 2);
 	}
 
-	internal static unsafe void bmp(std.ru* a, View** _Ptr, uint _Count)
+	internal static unsafe void bmp(std.view_allocator* a, View** _Ptr, uint _Count)
 	{
 		Module1.apr((void*)_Ptr, _Count << 2);
 	}
 
-	internal unsafe static std.rt* bxd(std.rv* p0)
+	internal unsafe static std.view_vector_val* bxd(std.view_vector_pair* p0)
 	{
-		return (std.rt*)p0;
+		return (std.view_vector_val*)p0;
 	}
 
-	internal static unsafe std.rt* bmr(std.rt* _Val)
+	internal static unsafe std.view_vector_val* bmr(std.view_vector_val* _Val)
 	{
 		return _Val;
 	}
@@ -972,7 +972,7 @@ internal partial class Module1
 		return _Ptr;
 	}
 
-	internal static unsafe void bmu(std.ru* allocator, View** _Ptr)
+	internal static unsafe void bmu(std.view_allocator* allocator, View** _Ptr)
 	{
 	}
 
@@ -981,12 +981,12 @@ internal partial class Module1
 		return _Arg;
 	}
 
-	internal static unsafe void bmw(std.ru* allocator, View** _Ptr, View** a)
+	internal static unsafe void bmw(std.view_allocator* allocator, View** _Ptr, View** a)
 	{
 		*(int*)_Ptr = *(int*)a;
 	}
 
-	internal static unsafe std.rv* bmy(std.rv* a, std._Zero_then_variadic_args_t tag)
+	internal static unsafe std.view_vector_pair* bmy(std.view_vector_pair* a, std._Zero_then_variadic_args_t tag)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -994,11 +994,11 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe void bmz(View** _First, View** _Last, std.ru* _Al)
+	internal static unsafe void bmz(View** _First, View** _Last, std.view_allocator* _Al)
 	{
 	}
 
-	internal static unsafe std.rt* bna(std.rt* a)
+	internal static unsafe std.view_vector_val* bna(std.view_vector_val* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -1010,7 +1010,7 @@ internal partial class Module1
 	/// Releases the old buffer before taking the new one. A size of 3 and capacity of 6 put last 12
 	/// bytes and end 24 bytes past the new buffer.
 	/// </summary>
-	internal static unsafe void bnc(std.rr* a, View** _Newvec, uint _Newsize, uint _Newcapacity)
+	internal static unsafe void bnc(std.view_vector* a, View** _Newvec, uint _Newsize, uint _Newcapacity)
 	{
 		uint num = (uint)(*(int*)a);
 		if (num != 0u)
@@ -1027,7 +1027,7 @@ internal partial class Module1
 	/// with a request of 9 gives 12, and a request of 20 gives 20. When adding half would pass
 	/// 1073741823 elements, the requested size is returned as is.
 	/// </summary>
-	internal static unsafe uint bnd(std.rr* a, uint _Newsize)
+	internal static unsafe uint bnd(std.view_vector* a, uint _Newsize)
 	{
 		uint num = 1073741823u;
 		uint num3 = (uint)(*(int*)((byte*)a + 8) - *(int*)a >> 2);
@@ -1049,31 +1049,31 @@ internal partial class Module1
 		return _Newsize;
 	}
 
-	internal static unsafe void bne(std.rr* a, View** _First, View** _Last, View** _Dest)
+	internal static unsafe void bne(std.view_vector* a, View** _First, View** _Last, View** _Dest)
 	{
 		Module1.memmove(_Dest, _First, (uint)((byte*)_Last - (byte*)_First));
 	}
 
-	internal static unsafe View** bnf(std.rr* a, View** _First, View** _Last, View** _Dest)
+	internal static unsafe View** bnf(std.view_vector* a, View** _First, View** _Last, View** _Dest)
 	{
 		uint num = (uint)((byte*)_Last - (byte*)_First);
 		Module1.memmove(_Dest, _First, num);
 		return (View**)((byte*)_Dest + num);
 	}
 
-	internal static unsafe uint bng(std.rr* a)
+	internal static unsafe uint bng(std.view_vector* a)
 	{
 		// 1073741823 is the largest count of 4-byte elements whose byte size fits in 32 bits:
 		// 1073741823 × 4 = 4294967292.
 		return 1073741823u;
 	}
 
-	internal unsafe static uint bnh(std.rr* p0)
+	internal unsafe static uint bnh(std.view_vector* p0)
 	{
 		return (uint)(*(int*)((byte*)p0 + 4) - *(int*)p0 >> 2);
 	}
 
-	internal static unsafe View** bni(std.ru* a, uint _Count)
+	internal static unsafe View** bni(std.view_allocator* a, uint _Count)
 	{
 		uint num = _Count << 2;
 		void* result;
@@ -1100,32 +1100,32 @@ internal partial class Module1
 		return (View**)result;
 	}
 
-	internal static unsafe std.ru* bnj(std.ru* a)
+	internal static unsafe std.view_allocator* bnj(std.view_allocator* a)
 	{
 		return a;
 	}
 
-	internal static unsafe uint bnk(std.ru* allocator)
+	internal static unsafe uint bnk(std.view_allocator* allocator)
 	{
 		return 1073741823u;
 	}
 
-	internal unsafe static std.ru* bxc(std.rs* p0)
+	internal unsafe static std.view_allocator* bxc(std.view_vector_alloc* p0)
 	{
-		return (std.ru*)p0;
+		return (std.view_allocator*)p0;
 	}
 
-	internal static unsafe void bnl(std.rr* a, View** _First, View** _Last, View** _Dest, std.bp tag)
+	internal static unsafe void bnl(std.view_vector* a, View** _First, View** _Last, View** _Dest, std.true_type tag)
 	{
 		Module1.memmove(_Dest, _First, (uint)((byte*)_Last - (byte*)_First));
 	}
 
-	internal unsafe static std.ru* bxe(std.rv* p0)
+	internal unsafe static std.view_allocator* bxe(std.view_vector_pair* p0)
 	{
-		return (std.ru*)p0;
+		return (std.view_allocator*)p0;
 	}
 
-	internal static unsafe View** bnm(std.rq* _Iter)
+	internal static unsafe View** bnm(std.view_iterator* _Iter)
 	{
 		return (View**)(*(int*)_Iter);
 	}
@@ -1152,7 +1152,7 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe std.rq* bno(std.rq* _Iter, View** _Right)
+	internal static unsafe std.view_iterator* bno(std.view_iterator* _Iter, View** _Right)
 	{
 		*(int*)_Iter = (int)_Right;
 		return _Iter;
@@ -1170,7 +1170,7 @@ internal partial class Module1
 		return (View**)((byte*)_Dest + num);
 	}
 
-	internal static unsafe void bnr(View** first, View** last, std.ru* allocator, std.bp tag)
+	internal static unsafe void bnr(View** first, View** last, std.view_allocator* allocator, std.true_type tag)
 	{
 	}
 }

@@ -49,17 +49,17 @@ internal partial class Module1
     return buffer;
   }
 
-  internal unsafe static bool StringIsEmpty(std.ez* str)
+  internal unsafe static bool StringIsEmpty(std.@string* str)
   {
     return *(int*)((long)str + 16L) == 0;
   }
 
-  internal unsafe static uint StringSize(std.ez* str)
+  internal unsafe static uint StringSize(std.@string* str)
   {
     return unchecked((uint)(*(int*)((long)str + 16L)));
   }
 
-  internal unsafe static char* WideStringData(std.ag* str)
+  internal unsafe static char* WideStringData(std.wstring* str)
   {
     char* data = (char*)str;
     // A capacity of 8 or more wide chars means the text lives in a separate heap block whose
@@ -71,7 +71,7 @@ internal partial class Module1
     return data;
   }
 
-  internal unsafe static sbyte* StringBufferData(std.gk* str)
+  internal unsafe static sbyte* StringBufferData(std._String_val* str)
   {
     sbyte* data = (sbyte*)str;
     // Narrow strings keep up to 15 chars inline, so 16 or more means the data pointer in the first
@@ -102,7 +102,7 @@ internal partial class Module1
     return unchecked((uint)checked((int)((long)end - (long)_First)));
   }
 
-  internal unsafe static std.ez* AssignString(std.ez* str, sbyte* _Ptr)
+  internal unsafe static std.@string* AssignString(std.@string* str, sbyte* _Ptr)
   {
     sbyte* end = _Ptr;
     if (*_Ptr != 0)
@@ -117,15 +117,15 @@ internal partial class Module1
     return aut(str, _Ptr, unchecked((uint)count));
   }
 
-  internal unsafe static void DestroyStringValue(std.gj* value)
+  internal unsafe static void DestroyStringValue(std.string_value* value)
   {
   }
 
-  internal unsafe static void DestroyCharPointer(std.ff* allocator, sbyte** _Ptr)
+  internal unsafe static void DestroyCharPointer(std.char_allocator* allocator, sbyte** _Ptr)
   {
   }
 
-  internal unsafe static void DeallocateChars(std.ff* allocator, sbyte* _Ptr, uint _Count)
+  internal unsafe static void DeallocateChars(std.char_allocator* allocator, sbyte* _Ptr, uint _Count)
   {
     apr((void*)_Ptr, _Count);
   }
@@ -134,7 +134,7 @@ internal partial class Module1
   /// Frees the heap block only when capacity is 16 or more, then resets to the empty inline state:
   /// length 0, capacity 15, first byte zero.
   /// </summary>
-  internal unsafe static void TidyString(std.ez* str)
+  internal unsafe static void TidyString(std.@string* str)
   {
     uint capacity = unchecked((uint)(*(int*)((long)str + 20L)));
     if (16U <= capacity)
@@ -148,7 +148,7 @@ internal partial class Module1
     *(sbyte*)str = 0;
   }
 
-  internal unsafe static std.ff* ForwardCharAllocator(std.ff* allocator)
+  internal unsafe static std.char_allocator* ForwardCharAllocator(std.char_allocator* allocator)
   {
     return allocator;
   }
@@ -162,7 +162,7 @@ internal partial class Module1
   /// Same empty state TidyString leaves behind; the string must not own a heap block yet, or it is
   /// leaked.
   /// </summary>
-  internal unsafe static void InitializeString(std.ez* str)
+  internal unsafe static void InitializeString(std.@string* str)
   {
     *(int*)((long)str + 16L) = 0;
     *(int*)((long)str + 20L) = 15;
@@ -197,7 +197,7 @@ internal partial class Module1
   }
 
   [SpecialName]
-  internal unsafe static std.mg* AssignEmptyBase(std.mg* target, std.mg* other)
+  internal unsafe static std.empty_base* AssignEmptyBase(std.empty_base* target, std.empty_base* other)
   {
     return target;
   }
@@ -231,12 +231,12 @@ internal partial class Module1
     }
   }
 
-  internal unsafe static bool WideStringsEqual(std.ag* _Left, std.ag* _Right)
+  internal unsafe static bool WideStringsEqual(std.wstring* _Left, std.wstring* _Right)
   {
     return WideStringEquals(_Left, _Right);
   }
 
-  internal unsafe static bool WideStringEquals(std.ag* str, std.ag* _Right)
+  internal unsafe static bool WideStringEquals(std.wstring* str, std.wstring* _Right)
   {
     char* rightData = (char*)_Right;
     if (8U <= (uint)(*(int*)((long)_Right + 20L)))
@@ -255,17 +255,17 @@ internal partial class Module1
     return (*(int*)((long)_Right + 16L) == *(int*)((long)str + 16L) && ali(leftData, rightData, length) == 0) ? true : false;
   }
 
-  internal unsafe static bool ConstIteratorsDiffer(std.po* iterator, std.po* other)
+  internal unsafe static bool ConstIteratorsDiffer(std.wstring_pair_const_iterator* iterator, std.wstring_pair_const_iterator* other)
   {
     return (*(int*)iterator != *(int*)other) ? true : false;
   }
 
-  internal unsafe static std.pq* DereferenceIterator(std.pp* iterator)
+  internal unsafe static std.wstring_pair* DereferenceIterator(std.wstring_pair_iterator* iterator)
   {
-    return (std.pq*)*(int*)iterator;
+    return (std.wstring_pair*)*(int*)iterator;
   }
 
-  internal unsafe static GuidebookTabControlCreationInfo* TabInfoAt(std.pu* vector, uint _Pos)
+  internal unsafe static GuidebookTabControlCreationInfo* TabInfoAt(std.tab_info_vector* vector, uint _Pos)
   {
     // Each tab creation record takes 80 bytes, so position 3 is 240 bytes past the vector's first
     // element.
@@ -276,30 +276,30 @@ internal partial class Module1
   /// Elements are 48 bytes wide; position 2 lies at first plus 96. No bounds check is made against
   /// the size.
   /// </summary>
-  internal unsafe static std.pq* ElementAt(std.dl* vector, uint _Pos)
+  internal unsafe static std.wstring_pair* ElementAt(std.wstring_pair_vector* vector, uint _Pos)
   {
-    return (std.pq*)(int)(_Pos * 48U + *(int*)vector);
+    return (std.wstring_pair*)(int)(_Pos * 48U + *(int*)vector);
   }
 
-  internal unsafe static uint VectorSize(std.dl* vector)
+  internal unsafe static uint VectorSize(std.wstring_pair_vector* vector)
   {
     // Size is (last minus first) / 48; a 480-byte span holds 10 elements.
     return unchecked((uint)((*(int*)((long)vector + 4L) - *(int*)vector) / 48));
   }
 
-  internal unsafe static std.pp* VectorEnd(std.dl* vector, std.pp* result)
+  internal unsafe static std.wstring_pair_iterator* VectorEnd(std.wstring_pair_vector* vector, std.wstring_pair_iterator* result)
   {
     *(int*)result = *(int*)((long)vector + 4L);
     return result;
   }
 
-  internal unsafe static std.pp* VectorBegin(std.dl* vector, std.pp* result)
+  internal unsafe static std.wstring_pair_iterator* VectorBegin(std.wstring_pair_vector* vector, std.wstring_pair_iterator* result)
   {
     *(int*)result = *(int*)vector;
     return result;
   }
 
-  internal unsafe static void DestroyVector(std.dl* vector)
+  internal unsafe static void DestroyVector(std.wstring_pair_vector* vector)
   {
     axu(vector);
   }
@@ -309,7 +309,7 @@ internal partial class Module1
   /// free the buffer now owned by vector. Any buffer vector held before is overwritten without
   /// being freed.
   /// </summary>
-  internal unsafe static std.dl* MoveAssignVector(std.dl* vector, std.dl* _Right)
+  internal unsafe static std.wstring_pair_vector* MoveAssignVector(std.wstring_pair_vector* vector, std.wstring_pair_vector* _Right)
   {
     *(int*)vector = *(int*)_Right;
     *(int*)((long)vector + 4L) = *(int*)((long)_Right + 4L);
@@ -320,62 +320,62 @@ internal partial class Module1
     return vector;
   }
 
-  internal unsafe static bool ConstIteratorsEqual(std.po* iterator, std.po* other)
+  internal unsafe static bool ConstIteratorsEqual(std.wstring_pair_const_iterator* iterator, std.wstring_pair_const_iterator* other)
   {
     return *(int*)iterator == *(int*)other;
   }
 
-  internal unsafe static std.pq* DereferenceConstIterator(std.po* iterator)
+  internal unsafe static std.wstring_pair* DereferenceConstIterator(std.wstring_pair_const_iterator* iterator)
   {
-    return (std.pq*)*(int*)iterator;
+    return (std.wstring_pair*)*(int*)iterator;
   }
 
   /// <summary>
   /// Moves by one 48-byte element; this has to match the stride used in ElementAt and VectorSize.
   /// </summary>
-  internal unsafe static std.pp* IncrementIterator(std.pp* iterator)
+  internal unsafe static std.wstring_pair_iterator* IncrementIterator(std.wstring_pair_iterator* iterator)
   {
     *(int*)iterator = *(int*)iterator + 48;
     return iterator;
   }
 
-  internal unsafe static std.pp* ConstructIterator(std.pp* iterator, std.pq* _Parg, std._Container_base0* _Pvector)
+  internal unsafe static std.wstring_pair_iterator* ConstructIterator(std.wstring_pair_iterator* iterator, std.wstring_pair* _Parg, std._Container_base0* _Pvector)
   {
     *(int*)iterator = (int)_Parg;
     return iterator;
   }
 
-  internal unsafe static std.pq** LastPointer(std.pv* vectorData)
+  internal unsafe static std.wstring_pair** LastPointer(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pq**)((long)vectorData + 4L);
+    return (std.wstring_pair**)((long)vectorData + 4L);
   }
 
-  internal unsafe static std.pq** LastPointerConst(std.pv* vectorData)
+  internal unsafe static std.wstring_pair** LastPointerConst(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pq**)((long)vectorData + 4L);
+    return (std.wstring_pair**)((long)vectorData + 4L);
   }
 
-  internal unsafe static std.pq** FirstPointer(std.pv* vectorData)
+  internal unsafe static std.wstring_pair** FirstPointer(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pq**)vectorData;
+    return (std.wstring_pair**)vectorData;
   }
 
-  internal unsafe static std.pq** FirstPointerConst(std.pv* vectorData)
+  internal unsafe static std.wstring_pair** FirstPointerConst(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pq**)vectorData;
+    return (std.wstring_pair**)vectorData;
   }
 
-  internal unsafe static std.pw* VectorDataOf(std.pv* vectorData)
+  internal unsafe static std.wstring_pair_vector_val* VectorDataOf(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pw*)vectorData;
+    return (std.wstring_pair_vector_val*)vectorData;
   }
 
-  internal unsafe static std.py* AllocatorOf(std.pv* vectorData)
+  internal unsafe static std.wstring_pair_allocator* AllocatorOf(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.py*)vectorData;
+    return (std.wstring_pair_allocator*)vectorData;
   }
 
-  internal unsafe static GuidebookTabControlCreationInfo** FirstTabInfoPointer(std.pz* vectorData)
+  internal unsafe static GuidebookTabControlCreationInfo** FirstTabInfoPointer(std.tab_info_vector_alloc* vectorData)
   {
     return (GuidebookTabControlCreationInfo**)vectorData;
   }
@@ -383,7 +383,7 @@ internal partial class Module1
   /// <summary>
   /// Same pointer hand-off as MoveAssignVector, but vector is assumed to be uninitialised storage.
   /// </summary>
-  internal unsafe static void MoveConstructVector(std.dl* vector, std.dl* _Right, std.bp tag)
+  internal unsafe static void MoveConstructVector(std.wstring_pair_vector* vector, std.wstring_pair_vector* _Right, std.true_type tag)
   {
     *(int*)vector = *(int*)_Right;
     *(int*)((long)vector + 4L) = *(int*)((long)_Right + 4L);
@@ -393,99 +393,99 @@ internal partial class Module1
     *(int*)((long)_Right + 8L) = 0;
   }
 
-  internal unsafe static std.pw* PairSecond(std.qa* pair)
+  internal unsafe static std.wstring_pair_vector_val* PairSecond(std.wstring_pair_vector_pair* pair)
   {
-    return (std.pw*)pair;
+    return (std.wstring_pair_vector_val*)pair;
   }
 
-  internal unsafe static std.py* PairFirst(std.qa* pair)
+  internal unsafe static std.wstring_pair_allocator* PairFirst(std.wstring_pair_vector_pair* pair)
   {
-    return (std.py*)pair;
+    return (std.wstring_pair_allocator*)pair;
   }
 
-  internal unsafe static void CopyConstIterator(std.po* iterator, std.po* other)
+  internal unsafe static void CopyConstIterator(std.wstring_pair_const_iterator* iterator, std.wstring_pair_const_iterator* other)
   {
   }
 
-  internal unsafe static std.po* IncrementConstIterator(std.po* iterator)
+  internal unsafe static std.wstring_pair_const_iterator* IncrementConstIterator(std.wstring_pair_const_iterator* iterator)
   {
     *(int*)iterator = *(int*)iterator + 48;
     return iterator;
   }
 
-  internal unsafe static std.po* ConstructConstIterator(std.po* iterator, std.pq* _Parg, std._Container_base0* _Pvector)
+  internal unsafe static std.wstring_pair_const_iterator* ConstructConstIterator(std.wstring_pair_const_iterator* iterator, std.wstring_pair* _Parg, std._Container_base0* _Pvector)
   {
     *(int*)iterator = (int)_Parg;
     return iterator;
   }
 
-  internal unsafe static std.pq** EndPointer(std.pv* vectorData)
+  internal unsafe static std.wstring_pair** EndPointer(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pq**)((long)vectorData + 8L);
+    return (std.wstring_pair**)((long)vectorData + 8L);
   }
 
-  internal unsafe static std.pw* VectorDataOfConst(std.pv* vectorData)
+  internal unsafe static std.wstring_pair_vector_val* VectorDataOfConst(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pw*)vectorData;
+    return (std.wstring_pair_vector_val*)vectorData;
   }
 
-  internal unsafe static void CopyVectorData(std.pv* vectorData, std.pv* _Right)
-  {
-  }
-
-  internal unsafe static void DestroyVectorData(std.pv* vectorData)
+  internal unsafe static void CopyVectorData(std.wstring_pair_vector_alloc* vectorData, std.wstring_pair_vector_alloc* _Right)
   {
   }
 
-  internal unsafe static std.qb* TabInfoAllocatorOf(std.pz* vectorData)
+  internal unsafe static void DestroyVectorData(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.qb*)vectorData;
   }
 
-  internal unsafe static uint VectorCapacity(std.dl* vector)
+  internal unsafe static std.tab_info_allocator* TabInfoAllocatorOf(std.tab_info_vector_alloc* vectorData)
+  {
+    return (std.tab_info_allocator*)vectorData;
+  }
+
+  internal unsafe static uint VectorCapacity(std.wstring_pair_vector* vector)
   {
     // Capacity runs from first to the end-of-storage pointer at offset 8, not to last at offset 4,
     // so it is never smaller than VectorSize.
     return unchecked((uint)((*(int*)((long)vector + 8L) - *(int*)vector) / 48));
   }
 
-  internal unsafe static void DeallocateElements(std.py* allocator, std.pq* _Ptr, uint _Count)
+  internal unsafe static void DeallocateElements(std.wstring_pair_allocator* allocator, std.wstring_pair* _Ptr, uint _Count)
   {
     // Byte count is element count times 48, matching the stride used elsewhere.
     apr(_Ptr, _Count * 48U);
   }
 
-  internal unsafe static std.pw* PairSecondConst(std.qa* pair)
+  internal unsafe static std.wstring_pair_vector_val* PairSecondConst(std.wstring_pair_vector_pair* pair)
   {
-    return (std.pw*)pair;
+    return (std.wstring_pair_vector_val*)pair;
   }
 
-  internal unsafe static std.pq** EndPointerConst(std.pv* vectorData)
+  internal unsafe static std.wstring_pair** EndPointerConst(std.wstring_pair_vector_alloc* vectorData)
   {
-    return (std.pq**)((long)vectorData + 8L);
+    return (std.wstring_pair**)((long)vectorData + 8L);
   }
 
-  internal unsafe static std.qb* TabInfoAllocatorOfPair(std.qc* pair)
+  internal unsafe static std.tab_info_allocator* TabInfoAllocatorOfPair(std.tab_info_vector_pair* pair)
   {
-    return (std.qb*)pair;
+    return (std.tab_info_allocator*)pair;
   }
 
-  internal unsafe static bool WideStringNotEqual(std.ag* _Left, char* _Right)
+  internal unsafe static bool WideStringNotEqual(std.wstring* _Left, char* _Right)
   {
     return !alg(_Left, _Right);
   }
 
-  internal unsafe static std.pw* ForwardVectorValue(std.pw* _Val)
+  internal unsafe static std.wstring_pair_vector_val* ForwardVectorValue(std.wstring_pair_vector_val* _Val)
   {
     return _Val;
   }
 
-  internal unsafe static std.py* ForwardAllocator(std.py* _Arg)
+  internal unsafe static std.wstring_pair_allocator* ForwardAllocator(std.wstring_pair_allocator* _Arg)
   {
     return _Arg;
   }
 
-  internal unsafe static std.pv* ConstructVectorData(std.pv* vectorData, std.py* _Al)
+  internal unsafe static std.wstring_pair_vector_alloc* ConstructVectorData(std.wstring_pair_vector_alloc* vectorData, std.wstring_pair_allocator* _Al)
   {
     *(int*)vectorData = 0;
     *(int*)((long)vectorData + 4L) = 0;
@@ -493,17 +493,17 @@ internal partial class Module1
     return vectorData;
   }
 
-  internal unsafe static std.dl* MoveVector(std.dl* _Arg)
+  internal unsafe static std.wstring_pair_vector* MoveVector(std.wstring_pair_vector* _Arg)
   {
     return _Arg;
   }
 
-  internal unsafe static std.py* ForwardAllocatorReference(std.py* _Arg)
+  internal unsafe static std.wstring_pair_allocator* ForwardAllocatorReference(std.wstring_pair_allocator* _Arg)
   {
     return _Arg;
   }
 
-  internal unsafe static std.qa* ConstructCompressedPair(std.qa* pair, std._One_then_variadic_args_t tag, std.py* _Val1)
+  internal unsafe static std.wstring_pair_vector_pair* ConstructCompressedPair(std.wstring_pair_vector_pair* pair, std._One_then_variadic_args_t tag, std.wstring_pair_allocator* _Val1)
   {
     *(int*)pair = 0;
     *(int*)((long)pair + 4L) = 0;
@@ -511,7 +511,7 @@ internal partial class Module1
     return pair;
   }
 
-  internal unsafe static std.pw* ConstructVectorValue(std.pw* value)
+  internal unsafe static std.wstring_pair_vector_val* ConstructVectorValue(std.wstring_pair_vector_val* value)
   {
     *(int*)value = 0;
     *(int*)((long)value + 4L) = 0;
@@ -519,7 +519,7 @@ internal partial class Module1
     return value;
   }
 
-  internal unsafe static std.pq* ForwardElement(std.pq* _Ptr)
+  internal unsafe static std.wstring_pair* ForwardElement(std.wstring_pair* _Ptr)
   {
     return _Ptr;
   }
@@ -528,7 +528,7 @@ internal partial class Module1
   {
   }
 
-  internal unsafe static std.ag* AssignWideString(std.ag* str, std.ag* _Right)
+  internal unsafe static std.wstring* AssignWideString(std.wstring* str, std.wstring* _Right)
   {
     char* rightData = (char*)_Right;
     if (8U <= (uint)(*(int*)((long)_Right + 20L)))
@@ -538,29 +538,29 @@ internal partial class Module1
     return ayz(str, rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
   }
 
-  internal unsafe static std.ag* CopyAssignWideString(std.ag* str, std.ag* _Right)
+  internal unsafe static std.wstring* CopyAssignWideString(std.wstring* str, std.wstring* _Right)
   {
     return AssignWideString(str, _Right);
   }
 
-  internal unsafe static std.ag* ForwardWideString(std.ag* _Val)
+  internal unsafe static std.wstring* ForwardWideString(std.wstring* _Val)
   {
     return _Val;
   }
 
-  internal unsafe static void SwapAllocators(std.eh* left, std.eh* right, std.ce tag)
+  internal unsafe static void SwapAllocators(std.wchar_allocator_alternate* left, std.wchar_allocator_alternate* right, std.false_type tag)
   {
   }
 
-  internal unsafe static void SwapAllocators(std.eh* _Left, std.eh* _Right)
+  internal unsafe static void SwapAllocators(std.wchar_allocator_alternate* _Left, std.wchar_allocator_alternate* _Right)
   {
   }
 
-  internal unsafe static void ConstructStringAllocator(std.ey* value, std.eh* _Al)
+  internal unsafe static void ConstructStringAllocator(std.wstring_alloc* value, std.wchar_allocator_alternate* _Al)
   {
   }
 
-  internal unsafe static std.ag* AssignWideStringChecked(std.ag* str, std.ag* _Right)
+  internal unsafe static std.wstring* AssignWideStringChecked(std.wstring* str, std.wstring* _Right)
   {
     if (str != _Right)
     {
@@ -579,7 +579,7 @@ internal partial class Module1
     return wcstok(_String, _Delimiter, null);
   }
 
-  internal unsafe static std.iy* WideStringBegin(std.ag* str, std.iy* result)
+  internal unsafe static std.wstring_const_iterator* WideStringBegin(std.wstring* str, std.wstring_const_iterator* result)
   {
     char* data = (char*)str;
     if (8U <= (uint)(*(int*)((long)str + 20L)))
@@ -590,13 +590,13 @@ internal partial class Module1
     return result;
   }
 
-  internal unsafe static std.iy* ConstructStringIterator(std.iy* iterator, char* _Parg, std._Container_base0* _Pstring)
+  internal unsafe static std.wstring_const_iterator* ConstructStringIterator(std.wstring_const_iterator* iterator, char* _Parg, std._Container_base0* _Pstring)
   {
     *(int*)iterator = (int)_Parg;
     return iterator;
   }
 
-  internal unsafe static std.iy* WideStringEnd(std.ag* str, std.iy* result)
+  internal unsafe static std.wstring_const_iterator* WideStringEnd(std.wstring* str, std.wstring_const_iterator* result)
   {
     char* data = (char*)str;
     if (8U <= (uint)(*(int*)((long)str + 20L)))
@@ -607,13 +607,13 @@ internal partial class Module1
     return result;
   }
 
-  internal unsafe static std.hi* ConstructMutableStringIterator(std.hi* iterator, char* _Parg, std._Container_base0* _Pstring)
+  internal unsafe static std.wstring_iterator* ConstructMutableStringIterator(std.wstring_iterator* iterator, char* _Parg, std._Container_base0* _Pstring)
   {
     *(int*)iterator = (int)_Parg;
     return iterator;
   }
 
-  internal unsafe static void CopyMutableStringIterator(std.hi* iterator, std.hi* other)
+  internal unsafe static void CopyMutableStringIterator(std.wstring_iterator* iterator, std.wstring_iterator* other)
   {
   }
 
@@ -622,46 +622,46 @@ internal partial class Module1
     return _Ptr;
   }
 
-  internal unsafe static bool TryConvertToString(int* arg, std.ag* result)
+  internal unsafe static bool TryConvertToString(int* arg, std.wstring* result)
   {
     return azw(arg, result);
   }
 
-  internal unsafe static boost.detail.qs* ConstructCharRange(boost.detail.qs* range, char* begin, char* end)
+  internal unsafe static boost.detail.lexical_ostream_limited_src* ConstructCharRange(boost.detail.lexical_ostream_limited_src* range, char* begin, char* end)
   {
     *(int*)range = (int)begin;
     *(int*)((long)range + 4L) = (int)end;
     return range;
   }
 
-  internal unsafe static bool WriteInteger(boost.detail.qp* stream, int n)
+  internal unsafe static bool WriteInteger(boost.detail.lexical_istream_limited_src* stream, int n)
   {
     return bao(stream, n);
   }
 
-  internal unsafe static char* RangeFinish(boost.detail.qp* stream)
+  internal unsafe static char* RangeFinish(boost.detail.lexical_istream_limited_src* stream)
   {
     return (char*)*(int*)((long)stream + 200L);
   }
 
-  internal unsafe static char* RangeStart(boost.detail.qp* stream)
+  internal unsafe static char* RangeStart(boost.detail.lexical_istream_limited_src* stream)
   {
     return (char*)*(int*)((long)stream + 196L);
   }
 
-  internal unsafe static std.ea* WriteChars(boost.detail.qr* stream, char* s, long n)
+  internal unsafe static std.wstreambuf_base* WriteChars(boost.detail.basic_pointerbuf* stream, char* s, long n)
   {
-    brf((std.eg*)stream, s, s, (char*)(int)(n * 2L + (long)s));
-    return (std.ea*)stream;
+    brf((std.wstreambuf*)stream, s, s, (char*)(int)(n * 2L + (long)s));
+    return (std.wstreambuf_base*)stream;
   }
 
-  internal unsafe static bool AssignRangeToString(boost.detail.qs* range, std.ag* str)
+  internal unsafe static bool AssignRangeToString(boost.detail.lexical_ostream_limited_src* range, std.wstring* str)
   {
     bbe(str, (char*)*(int*)range, (char*)*(int*)((long)range + 4L));
     return true;
   }
 
-  internal unsafe static boost.detail.qu* ConstructUnsignedWriter(boost.detail.qu* writer, uint n_param, char* finish)
+  internal unsafe static boost.detail.lcast_put_unsigned* ConstructUnsignedWriter(boost.detail.lcast_put_unsigned* writer, uint n_param, char* finish)
   {
     *(int*)writer = unchecked((int)n_param);
     *(int*)((long)writer + 4L) = (int)finish;
@@ -670,7 +670,7 @@ internal partial class Module1
     return writer;
   }
 
-  internal unsafe static char* ConvertUnsigned(boost.detail.qu* writer)
+  internal unsafe static char* ConvertUnsigned(boost.detail.lcast_put_unsigned* writer)
   {
     // bbb writes one digit per call, moving the finish pointer backwards, and returns false once
     // done; the loop body is empty on purpose.
@@ -690,9 +690,9 @@ internal partial class Module1
     return unchecked((uint)magnitude);
   }
 
-  internal unsafe static std.ag* ReplaceRange(std.ag* str, std.hi _First, std.hi _Last, char* _First2, char* _Last2)
+  internal unsafe static std.wstring* ReplaceRange(std.wstring* str, std.wstring_iterator _First, std.wstring_iterator _Last, char* _First2, char* _Last2)
   {
-    std.bp tag = default(std.bp);
+    std.true_type tag = default(std.true_type);
     return bbi(str, _First, _Last, _First2, _Last2, tag);
   }
 
@@ -701,13 +701,13 @@ internal partial class Module1
     return _Src;
   }
 
-  internal unsafe static int IteratorDistance(std.hi* iterator, std.hi* other)
+  internal unsafe static int IteratorDistance(std.wstring_iterator* iterator, std.wstring_iterator* other)
   {
     // Byte difference shifted right by one gives a count of wide chars; 10 bytes apart is 5 chars.
     return (*(int*)iterator - *(int*)other) >> 1;
   }
 
-  internal unsafe static std.hi* WideStringMutableBegin(std.ag* str, std.hi* result)
+  internal unsafe static std.wstring_iterator* WideStringMutableBegin(std.wstring* str, std.wstring_iterator* result)
   {
     char* data = (char*)str;
     if (8U <= (uint)(*(int*)((long)str + 20L)))
@@ -718,7 +718,7 @@ internal partial class Module1
     return result;
   }
 
-  internal unsafe static std.hi* WideStringBegin(std.ag* str, std.hi* result)
+  internal unsafe static std.wstring_iterator* WideStringBegin(std.wstring* str, std.wstring_iterator* result)
   {
     char* data = (char*)str;
     if (8U <= (uint)(*(int*)((long)str + 20L)))
@@ -729,7 +729,7 @@ internal partial class Module1
     return result;
   }
 
-  internal unsafe static std.ee* ForwardStringAllocator(std.ee* _Val)
+  internal unsafe static std.wchar_allocator* ForwardStringAllocator(std.wchar_allocator* _Val)
   {
     return _Val;
   }
@@ -739,12 +739,12 @@ internal partial class Module1
     return _Ptr;
   }
 
-  internal unsafe static char GetDecimalPoint(std.ex* numpunct)
+  internal unsafe static char GetDecimalPoint(std.numpunct* numpunct)
   {
     return unchecked((char)(*(ushort*)((long)numpunct + 12L)));
   }
 
-  internal unsafe static char GetThousandsSeparator(std.ex* numpunct)
+  internal unsafe static char GetThousandsSeparator(std.numpunct* numpunct)
   {
     return unchecked((char)(*(ushort*)((long)numpunct + 14L)));
   }
@@ -753,14 +753,14 @@ internal partial class Module1
   /// Frees the three locale text buffers; each must come from malloc or calloc, MakeLocaleString
   /// being one such source.
   /// </summary>
-  internal unsafe static void FreeLocaleInfo(std.ex* numpunct)
+  internal unsafe static void FreeLocaleInfo(std.numpunct* numpunct)
   {
     free((void*)*(int*)((long)numpunct + 8L));
     free((void*)*(int*)((long)numpunct + 16L));
     free((void*)*(int*)((long)numpunct + 20L));
   }
 
-  internal unsafe static int CompareString(std.ez* str, sbyte* _Ptr)
+  internal unsafe static int CompareString(std.@string* str, sbyte* _Ptr)
   {
     sbyte* end = _Ptr;
     if (*_Ptr != 0)
@@ -807,7 +807,7 @@ internal partial class Module1
     return 0;
   }
 
-  internal unsafe static int CompareString(std.ez* str, std.ez* _Right)
+  internal unsafe static int CompareString(std.@string* str, std.@string* _Right)
   {
     sbyte* rightData = (sbyte*)_Right;
     if (16U <= (uint)(*(int*)((long)_Right + 20L)))
@@ -832,7 +832,7 @@ internal partial class Module1
     return locale;
   }
 
-  internal unsafe static sbyte* CharAt(std.ez* str, uint _Off)
+  internal unsafe static sbyte* CharAt(std.@string* str, uint _Off)
   {
     sbyte* data = (sbyte*)str;
     if (16U <= (uint)(*(int*)((long)str + 20L)))
@@ -848,55 +848,55 @@ internal partial class Module1
     return _Arg;
   }
 
-  internal unsafe static std.ge* ConstructFacetHolder(std.ge* holder, std._Zero_then_variadic_args_t tag, std._Facet_base** facet)
+  internal unsafe static std.facet_compressed_pair* ConstructFacetHolder(std.facet_compressed_pair* holder, std._Zero_then_variadic_args_t tag, std._Facet_base** facet)
   {
     *(int*)holder = *(int*)facet;
     return holder;
   }
 
-  internal unsafe static std.gf* ConstructFacetPointer(std.gf* holder, std._Facet_base* _Ptr)
+  internal unsafe static std.facet_unique_ptr_base* ConstructFacetPointer(std.facet_unique_ptr_base* holder, std._Facet_base* _Ptr)
   {
     *(int*)holder = (int)_Ptr;
     return holder;
   }
 
-  internal unsafe static std.gg* ConstructOwnedFacet(std.gg* holder, std._Facet_base* _Ptr)
+  internal unsafe static std.facet_unique_ptr* ConstructOwnedFacet(std.facet_unique_ptr* holder, std._Facet_base* _Ptr)
   {
     *(int*)holder = (int)_Ptr;
     return holder;
   }
 
-  internal unsafe static std.gh* FacetDeleterOf(std.ge* holder)
+  internal unsafe static std.facet_default_delete* FacetDeleterOf(std.facet_compressed_pair* holder)
   {
-    return (std.gh*)holder;
+    return (std.facet_default_delete*)holder;
   }
 
-  internal unsafe static std.gh* FacetDeleterOfPointer(std.gf* holder)
+  internal unsafe static std.facet_default_delete* FacetDeleterOfPointer(std.facet_unique_ptr_base* holder)
   {
-    return (std.gh*)holder;
+    return (std.facet_default_delete*)holder;
   }
 
-  internal unsafe static std._Facet_base** FacetPointerOf(std.ge* holder)
-  {
-    return (std._Facet_base**)holder;
-  }
-
-  internal unsafe static std._Facet_base** FacetPointerOfPointer(std.gf* holder)
+  internal unsafe static std._Facet_base** FacetPointerOf(std.facet_compressed_pair* holder)
   {
     return (std._Facet_base**)holder;
   }
 
-  internal unsafe static std._Facet_base* GetFacet(std.gg* holder)
+  internal unsafe static std._Facet_base** FacetPointerOfPointer(std.facet_unique_ptr_base* holder)
+  {
+    return (std._Facet_base**)holder;
+  }
+
+  internal unsafe static std._Facet_base* GetFacet(std.facet_unique_ptr* holder)
   {
     return (std._Facet_base*)*(int*)holder;
   }
 
-  internal unsafe static std._Facet_base** FacetPointerOfConst(std.ge* holder)
+  internal unsafe static std._Facet_base** FacetPointerOfConst(std.facet_compressed_pair* holder)
   {
     return (std._Facet_base**)holder;
   }
 
-  internal unsafe static std._Facet_base** FacetPointerOfPointerConst(std.gf* holder)
+  internal unsafe static std._Facet_base** FacetPointerOfPointerConst(std.facet_unique_ptr_base* holder)
   {
     return (std._Facet_base**)holder;
   }
@@ -905,24 +905,24 @@ internal partial class Module1
   /// Hands ownership to the caller and clears the holder, so the holder's later cleanup does not
   /// release the facet again.
   /// </summary>
-  internal unsafe static std._Facet_base* ReleaseFacet(std.gg* holder)
+  internal unsafe static std._Facet_base* ReleaseFacet(std.facet_unique_ptr* holder)
   {
     int result = *(int*)holder;
     *(int*)holder = 0;
     return (std._Facet_base*)result;
   }
 
-  internal unsafe static std.ff* ForwardCharAllocatorReference(std.ff* _Arg)
+  internal unsafe static std.char_allocator* ForwardCharAllocatorReference(std.char_allocator* _Arg)
   {
     return _Arg;
   }
 
-  internal unsafe static std.gk* ForwardStringBuffer(std.gk* _Val)
+  internal unsafe static std._String_val* ForwardStringBuffer(std._String_val* _Val)
   {
     return _Val;
   }
 
-  internal unsafe static std.ez* ForwardString(std.ez* _Arg)
+  internal unsafe static std.@string* ForwardString(std.@string* _Arg)
   {
     return _Arg;
   }
@@ -956,17 +956,17 @@ internal partial class Module1
     }
   }
 
-  internal unsafe static bool TryConvertToStringAlternate(int* arg, std.ag* result)
+  internal unsafe static bool TryConvertToStringAlternate(int* arg, std.wstring* result)
   {
     return bdo(arg, result);
   }
 
-  internal unsafe static bool WriteIntegerAlternate(boost.detail.qp* stream, int n)
+  internal unsafe static bool WriteIntegerAlternate(boost.detail.lexical_istream_limited_src* stream, int n)
   {
     return bdp(stream, n);
   }
 
-  internal unsafe static boost.detail.ra* ConstructUnsignedWriterAlternate(boost.detail.ra* writer, uint n_param, char* finish)
+  internal unsafe static boost.detail.lcast_put_unsigned_alternate* ConstructUnsignedWriterAlternate(boost.detail.lcast_put_unsigned_alternate* writer, uint n_param, char* finish)
   {
     *(int*)writer = unchecked((int)n_param);
     *(int*)((long)writer + 4L) = (int)finish;
@@ -975,7 +975,7 @@ internal partial class Module1
     return writer;
   }
 
-  internal unsafe static char* ConvertUnsignedAlternate(boost.detail.ra* writer)
+  internal unsafe static char* ConvertUnsignedAlternate(boost.detail.lcast_put_unsigned_alternate* writer)
   {
     while (bdt(writer))
     {
@@ -1000,7 +1000,7 @@ internal partial class Module1
   /// </summary>
   internal unsafe static void NWFViewSetForm(NWFView* view, NWFMainForm form)
   {
-    rf* formRoot = (rf*)((long)view + 16L);
+    FormRoot* formRoot = (FormRoot*)((long)view + 16L);
     bjl(formRoot, form);
     IntPtr handle = bjj(formRoot).Handle;
     bui((View*)view, handle.ToInt32());
@@ -1008,12 +1008,12 @@ internal partial class Module1
 
   internal unsafe static NWFMainForm NWFViewGetForm(NWFView* view)
   {
-    return bjk((rf*)((int*)view + 16L / 4L));
+    return bjk((FormRoot*)((int*)view + 16L / 4L));
   }
 
   internal unsafe static NWFViewItem NWFViewGetCurrentItem(NWFView* view)
   {
-    return biv((rc*)((int*)view + 32L / 4L));
+    return biv((ItemRoot*)((int*)view + 32L / 4L));
   }
 
   /// <summary>
@@ -1022,28 +1022,28 @@ internal partial class Module1
   /// </summary>
   internal unsafe static NWFViewItem NWFViewGetItem(NWFView* view, int id)
   {
-    Dictionary<int, NWFViewItem> items = bjf((re*)((int*)view + 20L / 4L));
+    Dictionary<int, NWFViewItem> items = bjf((ItemsByIdRoot*)((int*)view + 20L / 4L));
     NWFViewItem item = null;
     if (items.TryGetValue(id, out item))
     {
       return item;
     }
-    return biv((rc*)((int*)view + 28L / 4L));
+    return biv((ItemRoot*)((int*)view + 28L / 4L));
   }
 
   internal unsafe static void NWFViewShow(NWFView* view, [MarshalAs(UnmanagedType.U1)] bool showIt)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).Visible = showIt;
+    bjj((FormRoot*)((int*)view + 16L / 4L)).Visible = showIt;
   }
 
   internal unsafe static void NWFViewActivate(NWFView* view)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).Activate();
+    bjj((FormRoot*)((int*)view + 16L / 4L)).Activate();
   }
 
   internal unsafe static void NWFViewFocus(NWFView* view)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).Focus();
+    bjj((FormRoot*)((int*)view + 16L / 4L)).Focus();
   }
 
   /// <summary>
@@ -1052,7 +1052,7 @@ internal partial class Module1
   /// </summary>
   internal unsafe static void NWFViewSetInitialFocus(NWFView* view)
   {
-    Dictionary<int, NWFViewItem> items = bjf((re*)((int*)view + 20L / 4L));
+    Dictionary<int, NWFViewItem> items = bjf((ItemsByIdRoot*)((int*)view + 20L / 4L));
     NWFViewItem item = null;
     // Dictionary enumeration order is not guaranteed, so when several items carry the flag, which
     // one wins is not fixed.
@@ -1085,22 +1085,22 @@ internal partial class Module1
 
   internal unsafe static void NWFViewEnable(NWFView* view, [MarshalAs(UnmanagedType.U1)] bool enable)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).Enabled = enable;
+    bjj((FormRoot*)((int*)view + 16L / 4L)).Enabled = enable;
   }
 
   internal unsafe static void NWFViewSuspendDrawing(NWFView* view)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).suspendDrawing();
+    bjj((FormRoot*)((int*)view + 16L / 4L)).suspendDrawing();
   }
 
   internal unsafe static void NWFViewResumeDrawing(NWFView* view)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).resumeDrawing();
+    bjj((FormRoot*)((int*)view + 16L / 4L)).resumeDrawing();
   }
 
-  internal unsafe static int NWFViewGetItemId(NWFView* view, std.ag* itemName)
+  internal unsafe static int NWFViewGetItemId(NWFView* view, std.wstring* itemName)
   {
-    Dictionary<string, NWFViewItem> itemsByName = bja((rd*)((int*)view + 24L / 4L));
+    Dictionary<string, NWFViewItem> itemsByName = bja((ItemsByNameRoot*)((int*)view + 24L / 4L));
     NWFViewItem item = null;
     // Items whose name maps to null are treated like unknown names and give -1.
     if (itemsByName.TryGetValue(StringConverter.convert(itemName), out item) && item != null)
@@ -1112,7 +1112,7 @@ internal partial class Module1
 
   internal unsafe static int NWFViewGetItemCount(NWFView* view)
   {
-    return bjf((re*)((int*)view + 20L / 4L)).Count;
+    return bjf((ItemsByIdRoot*)((int*)view + 20L / 4L)).Count;
   }
 
   internal unsafe static uint NWFViewGetItemFlags(NWFView* view, int whichItem)
@@ -1125,14 +1125,14 @@ internal partial class Module1
   /// </summary>
   internal unsafe static int NWFViewRun(NWFView* view)
   {
-    NWFMainForm form = bjk((rf*)((int*)view + 16L / 4L));
+    NWFMainForm form = bjk((FormRoot*)((int*)view + 16L / 4L));
     Application.Run(form);
     return 0;
   }
 
   internal unsafe static void NWFViewShowModal(NWFView* view, View* parentView)
   {
-    rf* formRoot = (rf*)((long)view + 16L);
+    FormRoot* formRoot = (FormRoot*)((long)view + 16L);
     // ShowDialog throws when the form is already visible, so it is hidden first. parentView is not
     // used as the owner.
     bjj(formRoot).Visible = false;
@@ -1141,12 +1141,12 @@ internal partial class Module1
 
   internal unsafe static void NWFViewClose(NWFView* view)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).Close();
+    bjj((FormRoot*)((int*)view + 16L / 4L)).Close();
   }
 
-  internal unsafe static void NWFViewSetTitle(NWFView* view, std.ag* newTitle)
+  internal unsafe static void NWFViewSetTitle(NWFView* view, std.wstring* newTitle)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).Text = StringConverter.convert(newTitle);
+    bjj((FormRoot*)((int*)view + 16L / 4L)).Text = StringConverter.convert(newTitle);
   }
 
   /// <summary>
@@ -1161,12 +1161,12 @@ internal partial class Module1
 
   internal unsafe static void NWFViewGetWindowRect(NWFView* view, tagRECT* bounds)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).getWindowRect(bounds);
+    bjj((FormRoot*)((int*)view + 16L / 4L)).getWindowRect(bounds);
   }
 
   internal unsafe static void NWFViewSetWindowRect(NWFView* view, tagRECT* bounds)
   {
-    bjj((rf*)((int*)view + 16L / 4L)).setWindowRect(bounds);
+    bjj((FormRoot*)((int*)view + 16L / 4L)).setWindowRect(bounds);
   }
 
   internal unsafe static int NWFViewGetItemType(NWFView* view, int itemNum)

@@ -101,7 +101,7 @@ internal partial class NWFCheckBoxItem : NWFViewItem
 		return (int)myMeasureF.Height + 8;
 	}
 
-	public override unsafe void setText(std.ag* text)
+	public override unsafe void setText(std.wstring* text)
 	{
 		control.Text = StringConverter.convert(text);
 		control.Invalidate();

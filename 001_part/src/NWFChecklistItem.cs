@@ -116,7 +116,7 @@ internal class NWFChecklistItem : NWFViewItem
 		}
 	}
 
-	public virtual unsafe int appendLine(std.ag* theLine, int lineState)
+	public virtual unsafe int appendLine(std.wstring* theLine, int lineState)
 	{
 		return control.Items.Add(new ChecklistLine(StringConverter.convert(theLine), lineState));
 	}

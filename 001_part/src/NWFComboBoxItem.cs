@@ -86,7 +86,7 @@ internal unsafe class NWFComboBoxItem : NWFViewItem
     this.container.moveControl(this.control, box);
   }
   
-  public override void setScreenField(ag *field)
+  public override void setScreenField(wstring *field)
   {
     // Selecting everything first makes the assignment replace the whole text, and the caret is
     // then left at the end with nothing selected.
@@ -95,7 +95,7 @@ internal unsafe class NWFComboBoxItem : NWFViewItem
     this.control.Select(this.control.Text.Length, 0);
   }
 
-  public override int appendLine(ag *theLine)
+  public override int appendLine(wstring *theLine)
   {
     
     return this.control.Items.Add(StringConverter.convert(theLine));

@@ -77,7 +77,7 @@ internal unsafe class NWFDocChoicesItem : NWFViewItem
     return this.control.Width;
   }
 
-  public override int appendDocChoicesLine(ag *theLine, 
+  public override int appendDocChoicesLine(wstring *theLine, 
     int itemType, int iconIndex)
   {
     return control.Items.Add(StringConverter.convert(theLine));    

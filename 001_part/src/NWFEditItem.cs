@@ -209,7 +209,7 @@ internal unsafe class NWFEditItem : NWFViewItem
     return this.control.Lines.Length;
   }
 
-  public override int appendLine(ag *theLine)
+  public override int appendLine(wstring *theLine)
   {
     // Scroll-bar checking is suspended while the two appends run, then done once at the end.
     this.control.TextChanged -= new EventHandler(this.handleTextChanged);
@@ -226,12 +226,12 @@ internal unsafe class NWFEditItem : NWFViewItem
     return 0;
   }
 
-  public override void setScreenField(ag *field)
+  public override void setScreenField(wstring *field)
   {
     this.setText(field);
   }
 
-  public override void setText(ag *text)
+  public override void setText(wstring *text)
   {
     this.control.Text = StringConverter.convert(text);
   }

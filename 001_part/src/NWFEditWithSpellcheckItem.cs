@@ -179,12 +179,12 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
     SpellingChecker.spellcheckInteractively(this.spellingChecker, control);
   }
 
-  public override void setScreenField(ag *field)
+  public override void setScreenField(wstring *field)
   {
     this.setText(field);
   }
 
-  public override void setText(ag *text)
+  public override void setText(wstring *text)
   {
     this.control.Text = StringConverter.convert(text);
   }

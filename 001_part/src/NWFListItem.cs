@@ -62,7 +62,7 @@ internal partial class NWFListItem : NWFViewItem
 		return control.Width;
 	}
 
-	public override unsafe int appendLine(std.ag* theLine)
+	public override unsafe int appendLine(std.wstring* theLine)
 	{
 		return control.Items.Add(StringConverter.convert(theLine));
 	}
@@ -84,7 +84,7 @@ internal partial class NWFListItem : NWFViewItem
 		return control.Items.Count;
 	}
 
-	public override unsafe void setLine(int whichLine, std.ag* text)
+	public override unsafe void setLine(int whichLine, std.wstring* text)
 	{
 		if (whichLine >= 0 && whichLine < control.Items.Count)
 		{
@@ -145,7 +145,7 @@ internal partial class NWFListItem : NWFViewItem
 		return (selectedIndex != -1) ? true : false;
 	}
 
-	public override unsafe void setScreenField(std.ag* field)
+	public override unsafe void setScreenField(std.wstring* field)
 	{
 		// A line equal to the field (ignoring case) is chosen; else FindString's prefix match
 		// chooses the first line starting with the field text.

@@ -55,7 +55,7 @@ internal partial class NWFMenu
 		}
 	}
 
-	public unsafe void changeMenuItemText(int subMenuItem, std.ag* text)
+	public unsafe void changeMenuItemText(int subMenuItem, std.wstring* text)
 	{
 		ToolStripMenuItemWithId menuItem = getItemById(subMenuItem) as ToolStripMenuItemWithId;
 		if (menuItem != null)

@@ -70,7 +70,7 @@ internal unsafe class NWFPaigeItem : NWFViewItem
     this.container.moveControl(this.control, box);
   }
 
-  public override void setPML(ag *pml, 
+  public override void setPML(wstring *pml, 
     [MarshalAs(UnmanagedType.U1)]bool isPrintPreview)
   {    
     // The same content is shown either as a print preview or for normal viewing, depending on

@@ -102,13 +102,13 @@ internal unsafe class NWFPaigeTextItem : NWFViewItem
     return this.control.Width;
   }
 
-  public override void setScreenField(ag *field)
+  public override void setScreenField(wstring *field)
   {
     
     this.setText(field);
   }  
 
-  public override void setText(ag *text)
+  public override void setText(wstring *text)
   {
     this.text = StringConverter.convert(text);
     this.control.setPaigeContent(text, false);

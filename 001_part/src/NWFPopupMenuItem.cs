@@ -112,7 +112,7 @@ internal unsafe class NWFPopupMenuItem : NWFViewItem
       SystemInformation.VerticalScrollBarWidth);
   }
 
-  public override void setScreenField(ag *field)
+  public override void setScreenField(wstring *field)
   {    
     // An item equal to the field (ignoring case) wins; else FindString's case-insensitive prefix
     // match is used. When nothing matches it returns -1, which clears the selection.
@@ -123,7 +123,7 @@ internal unsafe class NWFPopupMenuItem : NWFViewItem
     this.control.SelectedIndex = i;
   }
   
-  public override int appendLine(ag *theLine)
+  public override int appendLine(wstring *theLine)
   {
     return this.control.Items.Add(StringConverter.convert(theLine));    
   }

@@ -112,7 +112,7 @@ internal partial class NWFRadioButtonItem : NWFViewItem
 		control.Checked = value;
 	}
 
-	public override unsafe void setText(std.ag* text)
+	public override unsafe void setText(std.wstring* text)
 	{
 		control.Text = StringConverter.convert(text);
 		control.Invalidate();

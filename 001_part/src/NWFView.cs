@@ -19,38 +19,38 @@ internal partial class Module1
     {
       ((int*)view)[i] = 0;
     }
-    bjn((rf*)((byte*)view + 16));
-    bji((re*)((byte*)view + 20));
-    bjd((rd*)((byte*)view + 24));
-    biy((rc*)((byte*)view + 28));
-    biy((rc*)((byte*)view + 32));
-    bjg((re*)((byte*)view + 20), new Dictionary<int, NWFViewItem>());
-    bjb((rd*)((byte*)view + 24), new Dictionary<string, NWFViewItem>());
-    biw((rc*)((byte*)view + 28), new NWFNullItem(view, null));
-    biw((rc*)((byte*)view + 32), (rc*)((byte*)view + 28));
+    bjn((FormRoot*)((byte*)view + 16));
+    bji((ItemsByIdRoot*)((byte*)view + 20));
+    bjd((ItemsByNameRoot*)((byte*)view + 24));
+    biy((ItemRoot*)((byte*)view + 28));
+    biy((ItemRoot*)((byte*)view + 32));
+    bjg((ItemsByIdRoot*)((byte*)view + 20), new Dictionary<int, NWFViewItem>());
+    bjb((ItemsByNameRoot*)((byte*)view + 24), new Dictionary<string, NWFViewItem>());
+    biw((ItemRoot*)((byte*)view + 28), new NWFNullItem(view, null));
+    biw((ItemRoot*)((byte*)view + 32), (ItemRoot*)((byte*)view + 28));
     return view;
   }
 
   internal unsafe static void bec(NWFView* view, NWFViewItem item)
   {
-    biw((rc*)((byte*)view + 32), item);
+    biw((ItemRoot*)((byte*)view + 32), item);
   }
 
   /// <summary>Empties both item tables; the null item becomes the current item again.</summary>
   internal unsafe static void bex(NWFView* view)
   {
-    bjf((re*)((byte*)view + 20)).Clear();
-    bja((rd*)((byte*)view + 24)).Clear();
-    biw((rc*)((byte*)view + 32), (rc*)((byte*)view + 28));
+    bjf((ItemsByIdRoot*)((byte*)view + 20)).Clear();
+    bja((ItemsByNameRoot*)((byte*)view + 24)).Clear();
+    biw((ItemRoot*)((byte*)view + 32), (ItemRoot*)((byte*)view + 28));
   }
 
   /// <summary>Adds an item under the next id, its creation index, and under its template name.</summary>
   internal unsafe static void bey(NWFView* view, NWFViewItem item)
   {
-    Dictionary<int, NWFViewItem> items = bjf((re*)((byte*)view + 20));
+    Dictionary<int, NWFViewItem> items = bjf((ItemsByIdRoot*)((byte*)view + 20));
     item.setItemID(items.Count);
     items.Add(items.Count, item);
-    bja((rd*)((byte*)view + 24))[StringConverter.convert(&item.getScreenTemplateItem()->name)] = item;
+    bja((ItemsByNameRoot*)((byte*)view + 24))[StringConverter.convert(&item.getScreenTemplateItem()->name)] = item;
   }
 
   internal unsafe static void bui(View* view, int hwnd)
@@ -95,7 +95,7 @@ internal partial class Module1
   /// <summary>Takes down the items a view already holds before it is built again.</summary>
   internal unsafe static void bkh(NWFViewBuilder* builder, NWFView* view)
   {
-    foreach (NWFViewItem item in bjf((re*)((byte*)view + 20)).Values)
+    foreach (NWFViewItem item in bjf((ItemsByIdRoot*)((byte*)view + 20)).Values)
     {
       item.removeFromContainer();
       item.shutdownControl();
@@ -112,7 +112,7 @@ internal partial class Module1
   {
     ControlContainer container = NWFViewGetForm(view);
     int smallestArea = int.MaxValue;
-    foreach (NWFViewItem candidate in bjf((re*)((byte*)view + 20)).Values)
+    foreach (NWFViewItem candidate in bjf((ItemsByIdRoot*)((byte*)view + 20)).Values)
     {
       ScreenTemplateItem* outer = candidate.getScreenTemplateItem();
       if (candidate != item && candidate is ControlContainer && holds(&outer->rect, &sti->rect))
@@ -150,7 +150,7 @@ internal partial class Module1
   internal unsafe static NWFViewItem bkk(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti)
   {
     NWFViewItem item = createItem(view, sti);
-    item.setItemID(bjf((re*)((byte*)view + 20)).Count);
+    item.setItemID(bjf((ItemsByIdRoot*)((byte*)view + 20)).Count);
     return item;
   }
 

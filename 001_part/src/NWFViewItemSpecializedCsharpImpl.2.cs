@@ -89,7 +89,7 @@ internal partial class NWFAddListItem
 internal partial class NWFGuidebookItem
 {
         /// <summary>The topics given by setGuideHelpTabContent: names at +0, content at +24.</summary>
-        unsafe std.pu* helpTopics;
+        unsafe std.tab_info_vector* helpTopics;
 
         /// <summary>
         /// One flat tab whose page lists the help topics as links; an open topic shows its content in
@@ -116,7 +116,7 @@ internal partial class NWFGuidebookItem
         }
 
         /// <summary>Lists the topics as links; a single topic is open from the start.</summary>
-        public override unsafe void setGuideHelpTabContent(std.pu* newContent)
+        public override unsafe void setGuideHelpTabContent(std.tab_info_vector* newContent)
         {
                 activeHelpTopic = "";
                 helpLayoutPanel.Controls.Clear();

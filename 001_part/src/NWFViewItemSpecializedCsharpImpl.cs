@@ -426,7 +426,7 @@ internal partial class NWFFractionListItem : NWFViewItem
                 // The font name, size and style are read from fixed byte offsets in the screen
                 // template item. These offsets must stay in step with its layout.
                 control.Font = fontBuilder->createFont(
-                        (std.ag*) ((byte*) ( sti ) + 1344), 
+                        (std.wstring*) ((byte*) ( sti ) + 1344), 
                         *((float*) ((byte*) ( sti ) + 1368)), 
                         *((short*) ((byte*) ( sti ) + 1372)));
 
@@ -487,7 +487,7 @@ internal partial class NWFFractionListItem : NWFViewItem
                 return control.Width;
         }
 
-        public override unsafe int appendFractionListLine(std.ag *name, std.ag *value, int reference)
+        public override unsafe int appendFractionListLine(std.wstring *name, std.wstring *value, int reference)
         {
                 String[] programNames = new String[2];
                 programNames[0] = StringConverter.convert(name);
@@ -497,7 +497,7 @@ internal partial class NWFFractionListItem : NWFViewItem
                 return control.Rows.Add(programNames);
         }
 
-        public override unsafe bool setFractionListLine(int whichLine, std.ag *fraction)
+        public override unsafe bool setFractionListLine(int whichLine, std.wstring *fraction)
         {
                 // An out-of-range line returns false and changes nothing.
                 if (whichLine >= 0 && whichLine < control.Rows.Count)
@@ -743,7 +743,7 @@ internal partial class NWFGuidebookItem : NWFViewItem
                 }
         }
 
-        unsafe void setPaigeContent(std.ag* pml)
+        unsafe void setPaigeContent(std.wstring* pml)
         {
                 helpPaigeControl.setPaigeContent(pml, false);
         }
@@ -817,7 +817,7 @@ internal class NWFSelectListItem : NWFViewItem
                         // The column font comes from fixed byte offsets in the program font and
                         // colour choices.
                         control.ColumnFonts[0] = fontBuilder->createFont( 
-                                (std.ag*) ((byte*) ( pfacc ) + 544), 
+                                (std.wstring*) ((byte*) ( pfacc ) + 544), 
                                 *((float*) ((byte*) ( pfacc ) + 568)), 
                                 *((int*) ((byte*) ( pfacc ) + 572)));
 
@@ -876,7 +876,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return control.Width;
         }
 
-        public override unsafe int appendLine(std.ag *theLine)
+        public override unsafe int appendLine(std.wstring *theLine)
         {
                 RowItemArray items = new RowItemArray();
                 RowItem item = new RowItem();
@@ -889,7 +889,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return control.Items.Count - 1;
         }
 
-        public override unsafe int appendColumnarLine(std.ag *lineItems, int cntItems, int reference)
+        public override unsafe int appendColumnarLine(std.wstring *lineItems, int cntItems, int reference)
         {
                 RowItemArray items = new RowItemArray();
 
@@ -925,7 +925,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return control.Items.Count;
         }
 
-        public override unsafe void setLine(int whichLine, std.ag *text)
+        public override unsafe void setLine(int whichLine, std.wstring *text)
         {
                 if (whichLine >= 0 && whichLine < control.Items.Count)
                 {
@@ -980,7 +980,7 @@ internal class NWFSelectListItem : NWFViewItem
                 }
         }
 
-        public override unsafe void setDeleteButtonToolTip(std.ag *toolTip)
+        public override unsafe void setDeleteButtonToolTip(std.wstring *toolTip)
         {
                 control.DeleteToolTip = StringConverter.convert(toolTip);
         }
@@ -1006,7 +1006,7 @@ internal class NWFSelectListItem : NWFViewItem
                 return isSelected != 0; 
         }
 
-        public override unsafe void setScreenField(std.ag *field)
+        public override unsafe void setScreenField(std.wstring *field)
         {
                 // A string that matches no row leaves the current selection unchanged.
                 int index = control.FindString(StringConverter.convert(field));
@@ -1086,7 +1086,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return control.Width;
         }
 
-        public virtual unsafe int appendLine(std.ag *theLine, int reference)
+        public virtual unsafe int appendLine(std.wstring *theLine, int reference)
         {
                 RowItemArray items = new RowItemArray();
                 RowItem item = new RowItem();
@@ -1106,7 +1106,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return control.Items.Count - 1;
         }
 
-        public override unsafe int appendLine(std.ag *theLine)
+        public override unsafe int appendLine(std.wstring *theLine)
         {
                 // A plain append stores -1, meaning no user reference.
                 return appendLine(theLine, -1);
@@ -1131,7 +1131,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return control.Items.Count;
         }
 
-        public override unsafe void setLine(int whichLine, std.ag *text)
+        public override unsafe void setLine(int whichLine, std.wstring *text)
         {
                 if (whichLine >= 0 && whichLine < control.Items.Count)
                 {
@@ -1204,7 +1204,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 return isSelected != 0; 
         }
 
-        public override unsafe void setScreenField(std.ag *field)
+        public override unsafe void setScreenField(std.wstring *field)
         {
                 // A string that matches no row leaves the current selection unchanged.
                 int index = control.FindString(StringConverter.convert(field));
@@ -1227,7 +1227,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 control.MinimumRowCount = minimumLines;
         }
 
-        public override unsafe void setDeleteButtonToolTip(std.ag *toolTip)
+        public override unsafe void setDeleteButtonToolTip(std.wstring *toolTip)
         {
                 control.DeleteToolTip = StringConverter.convert(toolTip);
         }

@@ -63,10 +63,10 @@ internal unsafe struct NWFView
 }
 
 /// <summary>GCHandle slots: the current or null item, items by name, items by id, the form.</summary>
-internal struct rc { public int handle; }
-internal struct rd { public int handle; }
-internal struct re { public int handle; }
-internal struct rf { public int handle; }
+internal struct ItemRoot { public int handle; }
+internal struct ItemsByNameRoot { public int handle; }
+internal struct ItemsByIdRoot { public int handle; }
+internal struct FormRoot { public int handle; }
 
 /// <summary>The builder holds no state (1 byte, freed with size 1).</summary>
 internal struct NWFViewBuilder
@@ -81,7 +81,7 @@ internal struct NWFViewBuilder
 internal struct NWFViewManager
 {
     [FieldOffset(4)] public int builder;
-    [FieldOffset(8)] public std.rr views;
+    [FieldOffset(8)] public std.view_vector views;
     [FieldOffset(20)] public bool flag;
     [FieldOffset(24)] public int percentOfNormal;
 }
@@ -94,18 +94,18 @@ internal struct NWFViewManager
 internal struct ScreenTemplate
 {
     [FieldOffset(0)] public int kind;
-    [FieldOffset(4)] public std.ag title;
+    [FieldOffset(4)] public std.wstring title;
     [FieldOffset(28)] public int width;
     [FieldOffset(32)] public int height;
     [FieldOffset(204)] public short itemCount;
-    [FieldOffset(208)] public std.rl items;
+    [FieldOffset(208)] public std.template_item_vector items;
 }
 
 /// <summary>A field reference: the font a list field is shown in and how its lines are appended.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 36)]
 internal struct ScreenFieldInfo
 {
-    [FieldOffset(0)] public std.ag fontName;
+    [FieldOffset(0)] public std.wstring fontName;
     [FieldOffset(24)] public float fontPointSize;
     [FieldOffset(28)] public int fontSpecifiers;
     [FieldOffset(32)] public uint appendType;
@@ -126,12 +126,12 @@ internal struct ScreenFieldReference
 internal struct ScreenTemplateItem
 {
     [FieldOffset(0)] public tagRECT rect;
-    [FieldOffset(16)] public std.ag name;
-    [FieldOffset(40)] public std.ag urlLink;
-    [FieldOffset(64)] public std.ag toolTip;
+    [FieldOffset(16)] public std.wstring name;
+    [FieldOffset(40)] public std.wstring urlLink;
+    [FieldOffset(64)] public std.wstring toolTip;
     [FieldOffset(88)] public int flags;
     [FieldOffset(92)] public int type;
-    [FieldOffset(96)] public std.ag content;
+    [FieldOffset(96)] public std.wstring content;
     [FieldOffset(120)] public int marginL;
     [FieldOffset(124)] public int marginR;
     [FieldOffset(128)] public int marginTop;
@@ -151,40 +151,40 @@ internal struct ScreenTemplateItem
     [FieldOffset(184)] public int idPngD;
     [FieldOffset(188)] public int idPngDP;
     [FieldOffset(192)] public int idPngDH;
-    [FieldOffset(196)] public std.ag mText;
-    [FieldOffset(220)] public std.ag mFont;
+    [FieldOffset(196)] public std.wstring mText;
+    [FieldOffset(220)] public std.wstring mFont;
     [FieldOffset(244)] public float mFontSizeWithoutMod;
     [FieldOffset(248)] public int mFontModifiers;
     [FieldOffset(252)] public bool mChecked;
-    [FieldOffset(256)] public std.ag mGroup;
+    [FieldOffset(256)] public std.wstring mGroup;
     [FieldOffset(280)] public int mIconId;
     [FieldOffset(284)] public int mJpegId;
     [FieldOffset(288)] public int mJpegFormat;
     [FieldOffset(292)] public int mBitmapId;
     [FieldOffset(296)] public int mBitmapFormat;
-    [FieldOffset(300)] public std.ag mPngFile;
+    [FieldOffset(300)] public std.wstring mPngFile;
     [FieldOffset(324)] public int mPngId;
     [FieldOffset(328)] public int mPngFormat;
     [FieldOffset(332)] public int mFlags;
-    [FieldOffset(336)] public std.ag itemData;
+    [FieldOffset(336)] public std.wstring itemData;
     [FieldOffset(360)] public int numLines;
     [FieldOffset(364)] public int entryType;
-    [FieldOffset(368)] public std.ag fontName;
+    [FieldOffset(368)] public std.wstring fontName;
     [FieldOffset(392)] public float fontPointSize;
     [FieldOffset(396)] public int fontSpecifiers;
     [FieldOffset(400)] public ScreenFieldReference legacyPrompt;
     [FieldOffset(436)] public ScreenFieldReference popupUserEntryList;
     [FieldOffset(472)] public ScreenFieldReference legacyDisplayList;
-    [FieldOffset(508)] public std.ag dropList_fontName;
+    [FieldOffset(508)] public std.wstring dropList_fontName;
     [FieldOffset(532)] public float dropList_fontPointSize;
     [FieldOffset(536)] public int dropList_fontSpecifiers;
-    [FieldOffset(540)] public std.ag noSelectionString;
+    [FieldOffset(540)] public std.wstring noSelectionString;
     [FieldOffset(564)] public int data2;
     [FieldOffset(568)] public int multiple_selection;
     [FieldOffset(572)] public int begin_nav;
     [FieldOffset(576)] public int end_nav;
     [FieldOffset(1270)] public short progressMax;
-    [FieldOffset(1344)] public std.ag font;
+    [FieldOffset(1344)] public std.wstring font;
     [FieldOffset(1368)] public float fontSize;
     [FieldOffset(1372)] public short fontStyle;
     [FieldOffset(1376)] public int colorTextFG;
@@ -215,15 +215,15 @@ internal struct TabContentSource
 [StructLayout(LayoutKind.Explicit, Size = 80)]
 internal struct GuidebookTabControlCreationInfo
 {
-    [FieldOffset(0)] public std.ag name;
-    [FieldOffset(24)] public std.ag content;
+    [FieldOffset(0)] public std.wstring name;
+    [FieldOffset(24)] public std.wstring content;
 }
 
 /// <summary>The program's list font (+544 name, +568 size, +572 style) and colour (+808).</summary>
 [StructLayout(LayoutKind.Explicit, Size = 812)]
 internal struct ProgramFontAndColorChoices
 {
-    [FieldOffset(544)] public std.ag listFontName;
+    [FieldOffset(544)] public std.wstring listFontName;
     [FieldOffset(568)] public float listFontSize;
     [FieldOffset(572)] public int listFontStyle;
     [FieldOffset(808)] public int listBackgroundColor;

@@ -25,7 +25,7 @@ internal class PaigeControl : Control
     public void setPaigeProperties() { }
 
     /// <summary>Shows the content; a print preview shows the same text.</summary>
-    public unsafe void setPaigeContent(std.ag* pml, bool isPrintPreview)
+    public unsafe void setPaigeContent(std.wstring* pml, bool isPrintPreview)
     {
         box.Text = StringConverter.convert(pml);
     }

@@ -140,7 +140,7 @@ internal static unsafe class Program
             View* created = Module1.bli(manager, template, &error);
             Module1.blu(&manager->views, &created);
             NWFView* view = (NWFView*)created;
-            std.ag* text = (std.ag*)Module1.calloc(2, (uint)sizeof(std.ag));
+            std.wstring* text = (std.wstring*)Module1.calloc(2, (uint)sizeof(std.wstring));
             Module1.bhv(view, native(text, "File"), FileMenu);
             Module1.bhw(view, FileMenu, native(text, "Quit"), Quit);
             Module1.bhv(view, native(text, "Edit"), EditMenu);
@@ -165,12 +165,12 @@ internal static unsafe class Program
         }
 
         /// <summary>Gives an item its lines the way the application would for its kind.</summary>
-        private static void appendLines(NWFViewItem item, string[] lines, std.ag* text)
+        private static void appendLines(NWFViewItem item, string[] lines, std.wstring* text)
         {
-            std.ag* second = text + 1;
+            std.wstring* second = text + 1;
             if (item is NWFGuidebookItem)
             {
-                std.pu* topics = (std.pu*)Module1.calloc(1, (uint)sizeof(std.pu));
+                std.tab_info_vector* topics = (std.tab_info_vector*)Module1.calloc(1, (uint)sizeof(std.tab_info_vector));
                 GuidebookTabControlCreationInfo* info = (GuidebookTabControlCreationInfo*)Module1.calloc((uint)lines.Length, (uint)sizeof(GuidebookTabControlCreationInfo));
                 topics->first = (int)info;
                 topics->last = topics->end = (int)(info + lines.Length);
@@ -219,7 +219,7 @@ internal static unsafe class Program
                 else if (item is NWFSelectListItem && line.Contains(";"))
                 {
                     string[] columns = line.Split(';');
-                    std.ag* cells = (std.ag*)Module1.calloc((uint)columns.Length, (uint)sizeof(std.ag));
+                    std.wstring* cells = (std.wstring*)Module1.calloc((uint)columns.Length, (uint)sizeof(std.wstring));
                     for (int c = 0; c < columns.Length; c++)
                     {
                         native(cells + c, columns[c]);
@@ -264,7 +264,7 @@ internal static unsafe class Program
             return null;
         }
 
-        private static std.ag* native(std.ag* s, string text)
+        private static std.wstring* native(std.wstring* s, string text)
         {
             StringConverter.assign(s, text);
             return s;
@@ -285,9 +285,9 @@ internal static unsafe class Program
             }
             try
             {
-                if (type == typeof(std.ag))
+                if (type == typeof(std.wstring))
                 {
-                    native((std.ag*)p, value);
+                    native((std.wstring*)p, value);
                 }
                 else if (type == typeof(tagRECT))
                 {

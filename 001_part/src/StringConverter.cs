@@ -3,13 +3,13 @@
 /// </summary>
 internal static class StringConverter
 {
-    public static unsafe string convert(std.ag* s)
+    public static unsafe string convert(std.wstring* s)
     {
         return new string(Module1.WideStringData(s), 0, (int)s->_Mysize);
     }
 
     /// <summary>Assigns text to a native wide string (which must lie in the low native heap).</summary>
-    public static unsafe void assign(std.ag* s, string text)
+    public static unsafe void assign(std.wstring* s, string text)
     {
         fixed (char* p = text)
         {

@@ -109,7 +109,7 @@ internal class NWFGraphicButtonItem : NWFViewItem
     }
 
 	// Give this graphic button the ability to display a context menu...
-	public override unsafe void showPopupMenu(std.ag *eventPrefix, std.ag *menuItems, Int32 cntItems)
+	public override unsafe void showPopupMenu(std.wstring *eventPrefix, std.wstring *menuItems, Int32 cntItems)
 	{
 	    NWFContextMenuStrip contextMenu =
             new NWFContextMenuStrip(StringConverter.convert(eventPrefix));

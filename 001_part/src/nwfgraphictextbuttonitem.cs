@@ -112,7 +112,7 @@ internal class NWFGraphicTextButtonItem : NWFViewItem
         return control.BackgroundImage.Width;
     }
 
-    public override unsafe void setText(std.ag *text)
+    public override unsafe void setText(std.wstring *text)
     {
         String t = StringConverter.convert(text);
         this.text = t;

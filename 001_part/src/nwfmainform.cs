@@ -157,7 +157,7 @@ internal partial class NWFMainForm : Form, ControlContainer
 	// Semi-Public methods:
 	//
 
-    public unsafe void showPopupMenu(std.ag* eventPrefix, std.ag* menuItems, Int32 cntItems)
+    public unsafe void showPopupMenu(std.wstring* eventPrefix, std.wstring* menuItems, Int32 cntItems)
     {
         // Each popup item gets its position in the list as its index, and a selection raises an
         // event with the prefix passed in.

@@ -20,7 +20,7 @@ internal partial class NWFNullItem : NWFViewItem
     public override int measureHeight(Int32 desiredLines) { return 0; }
     public override int measureWidth() { return 0; }
     public override unsafe void getTrueDimensions(tagRECT *dimensions) { }
-    public override unsafe void setText(std.ag *text) { }
+    public override unsafe void setText(std.wstring *text) { }
 
     /// <summary>
     /// Each call returns a new, unparented control, so nothing done through getControl persists.

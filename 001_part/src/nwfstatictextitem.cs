@@ -79,7 +79,7 @@ internal partial class NWFStaticTextItem : NWFViewItem
         return preferredSize.Width;
     }
 
-    public override unsafe void setText(std.ag *text)
+    public override unsafe void setText(std.wstring *text)
     {
         String t = StringConverter.convert(text);
         this.text = t;
@@ -90,7 +90,7 @@ internal partial class NWFStaticTextItem : NWFViewItem
         control.Invalidate();
     }
 
-    public override unsafe void setScreenField(std.ag *field)
+    public override unsafe void setScreenField(std.wstring *field)
     {
         this.setText(field);
     }

@@ -52,14 +52,14 @@ internal partial class NWFViewItem
         {
             return;
         }
-        std.ag* line = (std.ag*)Module1.@new((uint)sizeof(std.ag));
+        std.wstring* line = (std.wstring*)Module1.@new((uint)sizeof(std.wstring));
         foreach (string text in lines)
         {
             StringConverter.assign(line, text);
             appendLine(line);
         }
         Module1.tidyWideString(line);
-        Module1.delete(line, (uint)sizeof(std.ag));
+        Module1.delete(line, (uint)sizeof(std.wstring));
     }
 
     /// <summary>The names the application offers to complete in this field.</summary>

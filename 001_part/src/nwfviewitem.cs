@@ -213,7 +213,7 @@ internal partial class NWFViewItem : IDisposable
         }
     }
 
-    public unsafe void setItemName(std.ag* name)
+    public unsafe void setItemName(std.wstring* name)
     {
         itemName = StringConverter.convert(name);
     }
@@ -290,7 +290,7 @@ internal partial class NWFViewItem : IDisposable
         getRect(dimensions);
     }
 
-    public virtual unsafe void setText(std.ag* text) { }
+    public virtual unsafe void setText(std.wstring* text) { }
 
     //
     // Item specific behavior, overridden where supported:
@@ -306,28 +306,28 @@ internal partial class NWFViewItem : IDisposable
     public virtual void spellcheck() { }
     public virtual void spellcheckInteractively() { }
     public virtual void printPDF() { }
-    public virtual unsafe void setPML(std.ag* pml, bool isPrintPreview) { }
+    public virtual unsafe void setPML(std.wstring* pml, bool isPrintPreview) { }
     public virtual void refreshWithPrintOptions() { }
     public virtual unsafe void refreshWithTabContent(ScreenBehavior* sb) { }
-    public virtual unsafe void setTabContent(std.ag* newContent) { }
-    public virtual unsafe void setGuideHelpTabContent(std.pu* newContent) { }
-    public virtual unsafe void scrollToNamedLink(std.ag* linkName) { }
+    public virtual unsafe void setTabContent(std.wstring* newContent) { }
+    public virtual unsafe void setGuideHelpTabContent(std.tab_info_vector* newContent) { }
+    public virtual unsafe void scrollToNamedLink(std.wstring* linkName) { }
     public virtual bool canCopySelectedText() { return false; }
-    public virtual unsafe void setScreenField(std.ag* field) { }
+    public virtual unsafe void setScreenField(std.wstring* field) { }
     public virtual int getSelectedIndex() { return -1; }
     public virtual void clearLines(Int32 startLine, Int32 endLine) { }
     public virtual int countLines() { return 0; }
-    public virtual unsafe void setLine(Int32 whichLine, std.ag* text) { }
+    public virtual unsafe void setLine(Int32 whichLine, std.wstring* text) { }
     public virtual void selectLine(Int32 whichLine, bool onlyOne) { }
     public virtual bool isLineSelected(Int32 whichLine) { return false; }
-    public virtual unsafe int appendLine(std.ag* theLine) { return 0; }
-    public virtual unsafe int appendColumnarLine(std.ag* lineItems, Int32 cntItems, Int32 reference) { return 0; }
-    public virtual unsafe int appendDocChoicesLine(std.ag* theLine, Int32 itemType, Int32 iconIndex) { return 0; }
+    public virtual unsafe int appendLine(std.wstring* theLine) { return 0; }
+    public virtual unsafe int appendColumnarLine(std.wstring* lineItems, Int32 cntItems, Int32 reference) { return 0; }
+    public virtual unsafe int appendDocChoicesLine(std.wstring* theLine, Int32 itemType, Int32 iconIndex) { return 0; }
     public virtual bool isLineDisabled(Int32 whichLine) { return false; }
-    public virtual unsafe void setDeleteButtonToolTip(std.ag* toolTip) { }
-    public virtual unsafe int appendFractionListLine(std.ag* name, std.ag* value, Int32 reference) { return 0; }
-    public virtual unsafe bool getFractionListLine(Int32 whichLine, std.ag* rValue) { return false; }
-    public virtual unsafe bool setFractionListLine(Int32 whichLine, std.ag* fraction) { return false; }
+    public virtual unsafe void setDeleteButtonToolTip(std.wstring* toolTip) { }
+    public virtual unsafe int appendFractionListLine(std.wstring* name, std.wstring* value, Int32 reference) { return 0; }
+    public virtual unsafe bool getFractionListLine(Int32 whichLine, std.wstring* rValue) { return false; }
+    public virtual unsafe bool setFractionListLine(Int32 whichLine, std.wstring* fraction) { return false; }
 
     /// <summary>
     /// The column is set to -1 even though false is returned, so callers that read the cell without
@@ -352,7 +352,7 @@ internal partial class NWFViewItem : IDisposable
     public virtual int getVerticalScrollbarWidth() { return 0; }
     public virtual int getVerticalScrollbarValue() { return 0; }
     public virtual void setVerticalScrollbarValue(Int32 newValue) { }
-    public virtual unsafe void showPopupMenu(std.ag* eventPrefix, std.ag* menuItems, Int32 cntItems) { }
+    public virtual unsafe void showPopupMenu(std.wstring* eventPrefix, std.wstring* menuItems, Int32 cntItems) { }
 
     public virtual void setDirty(bool isDirty)
     {

@@ -66,7 +66,7 @@ public unsafe class ButtonItemTests
             button.activate();
             ((Button)button.getControl()).PerformClick();
             Assert.Equal("clicked 0", s.events());
-            std.ag* entries = (std.ag*)Module1.calloc(2, (uint)sizeof(std.ag));
+            std.wstring* entries = (std.wstring*)Module1.calloc(2, (uint)sizeof(std.wstring));
             StringConverter.assign(entries, "Add");
             StringConverter.assign(entries + 1, "Remove");
             button.showPopupMenu(FormsHelp.strings("Names"), entries, 2);

@@ -12,7 +12,7 @@ public unsafe class DocumentTests
         {
             RichTextBox box = (RichTextBox)s.item(0).getControl().Controls[0];
             Assert.Equal("<p>one</p>\ntwo", box.Text);
-            std.ag* pml = (std.ag*)Module1.@new((uint)sizeof(std.ag));
+            std.wstring* pml = (std.wstring*)Module1.@new((uint)sizeof(std.wstring));
             StringConverter.assign(pml, "preview");
             s.item(0).setPML(pml, true);
             Assert.Equal("preview", box.Text);

@@ -19,7 +19,7 @@ public unsafe class NativeHelperTests
     [Fact]
     public void NarrowStringsAssignCompareAndTidy()
     {
-        std.ez* s = allocate<std.ez>();
+        std.@string* s = allocate<std.@string>();
         Module1.InitializeString(s);
         Module1.AssignString(s, ascii("short"));
         Assert.Equal(0, Module1.CompareString(s, ascii("short")));
@@ -28,7 +28,7 @@ public unsafe class NativeHelperTests
         Module1.AssignString(s, ascii("a string longer than fifteen"));
         Assert.True(s->_Myres >= 28 && Module1.StringSize(s) == 28);
         Assert.Equal((sbyte)'l', *Module1.CharAt(s, 9));
-        std.ez* other = allocate<std.ez>();
+        std.@string* other = allocate<std.@string>();
         Module1.AssignString(other, ascii("a string longer than fifteen!"));
         Assert.Equal(-1, Module1.CompareString(s, other));
         Module1.TidyString(s);
@@ -39,7 +39,7 @@ public unsafe class NativeHelperTests
     [Fact]
     public void WideStringsAssignCompareAndReplace()
     {
-        std.ag* a = allocate<std.ag>(2);
+        std.wstring* a = allocate<std.wstring>(2);
         StringConverter.assign(a, "seven c");
         StringConverter.assign(a + 1, "a longer wide string");
         Assert.False(Module1.WideStringsEqual(a, a + 1));
@@ -49,7 +49,7 @@ public unsafe class NativeHelperTests
         {
             Assert.False(Module1.WideStringNotEqual(a, p));
         }
-        std.hi first, last;
+        std.wstring_iterator first, last;
         Module1.WideStringBegin(a, &first);
         last.ptr = first.ptr + 16;
         fixed (char* word = "short")
@@ -57,15 +57,15 @@ public unsafe class NativeHelperTests
             Module1.ReplaceRange(a, first, last, word, word + 5);
         }
         Assert.Equal("short wide string", StringConverter.convert(a));
-        std.iy end;
+        std.wstring_const_iterator end;
         Module1.WideStringEnd(a, &end);
-        Assert.Equal(17, Module1.IteratorDistance((std.hi*)&end, &first));
+        Assert.Equal(17, Module1.IteratorDistance((std.wstring_iterator*)&end, &first));
     }
 
     [Fact]
     public void IntegersBecomeDecimalText()
     {
-        std.ag* s = allocate<std.ag>();
+        std.wstring* s = allocate<std.wstring>();
         foreach (int n in new[] { -42, 0, int.MinValue })
         {
             int value = n;
@@ -77,15 +77,15 @@ public unsafe class NativeHelperTests
     [Fact]
     public void PairVectorsIndexCountAndFree()
     {
-        std.dl* v = allocate<std.dl>();
-        std.pq* elements = (std.pq*)Module1.@new(3 * 48);
+        std.wstring_pair_vector* v = allocate<std.wstring_pair_vector>();
+        std.wstring_pair* elements = (std.wstring_pair*)Module1.@new(3 * 48);
         v->first = (int)elements;
         v->last = (int)(elements + 2);
         v->end = (int)(elements + 3);
         StringConverter.assign(&Module1.ElementAt(v, 1)->second, "a value long enough for the heap");
         Assert.Equal(2u, Module1.VectorSize(v));
         Assert.Equal(3u, Module1.VectorCapacity(v));
-        std.pp it;
+        std.wstring_pair_iterator it;
         Module1.VectorBegin(v, &it);
         Module1.IncrementIterator(&it);
         Assert.True(Module1.DereferenceIterator(&it) == elements + 1);
@@ -96,7 +96,7 @@ public unsafe class NativeHelperTests
     [Fact]
     public void WideStringVectorReservesAndRefusesTooLong()
     {
-        std.bm* v = allocate<std.bm>();
+        std.wstring_vector* v = allocate<std.wstring_vector>();
         Assert.False(Module1.bjr(v, 0));
         Assert.True(Module1.bjr(v, 3));
         Assert.Equal(72, v->end - v->first);
@@ -106,7 +106,7 @@ public unsafe class NativeHelperTests
     [Fact]
     public void LocaleTextIsCopiedAndFreed()
     {
-        std.ex* numpunct = allocate<std.ex>();
+        std.numpunct* numpunct = allocate<std.numpunct>();
         sbyte* copy = Module1.MakeLocaleString(ascii("3;2"), null, null);
         Assert.Equal(3u, Module1.CharLength(copy));
         *(int*)((byte*)numpunct + 8) = (int)copy;

@@ -68,9 +68,9 @@ internal static class FormsHelp
         return strips.Select(w => w.Target).OfType<NWFContextMenuStrip>().Last(m => m.Visible);
     }
 
-    public static unsafe std.ag* strings(params string[] texts)
+    public static unsafe std.wstring* strings(params string[] texts)
     {
-        std.ag* s = (std.ag*)Module1.calloc((uint)texts.Length, (uint)sizeof(std.ag));
+        std.wstring* s = (std.wstring*)Module1.calloc((uint)texts.Length, (uint)sizeof(std.wstring));
         for (int i = 0; i < texts.Length; i++)
         {
             StringConverter.assign(s + i, texts[i]);

@@ -35,7 +35,7 @@ public unsafe class ViewBuilderTests
     {
         using (Screen s = twoItems())
         {
-            std.ag* name = (std.ag*)Module1.@new((uint)sizeof(std.ag));
+            std.wstring* name = (std.wstring*)Module1.@new((uint)sizeof(std.wstring));
             StringConverter.assign(name, "check");
             Assert.Equal(1, Module1.NWFViewGetItemId(s.view, name));
             StringConverter.assign(name, "nothing");
@@ -107,7 +107,7 @@ public unsafe class ViewBuilderTests
             Assert.True(s.form.Visible);
             Module1.NWFViewEnable(s.view, false);
             Assert.False(s.form.Enabled);
-            std.ag* title = (std.ag*)Module1.@new((uint)sizeof(std.ag));
+            std.wstring* title = (std.wstring*)Module1.@new((uint)sizeof(std.wstring));
             StringConverter.assign(title, "Renamed");
             Module1.NWFViewSetTitle(s.view, title);
             Assert.Equal("Renamed", s.form.Text);
@@ -175,7 +175,7 @@ public unsafe class ViewBuilderTests
     [Fact]
     public void FontCheckKnowsInstalledFamilies()
     {
-        std.ag* name = (std.ag*)Module1.@new((uint)sizeof(std.ag));
+        std.wstring* name = (std.wstring*)Module1.@new((uint)sizeof(std.wstring));
         StringConverter.assign(name, System.Drawing.FontFamily.GenericSansSerif.Name);
         Assert.True(Module1.bir(null, name));
         StringConverter.assign(name, "No Such Family Qx");
