@@ -44,7 +44,7 @@ internal partial class Module1
   }
 
   /// <summary>A block aligned to 32 bytes, with the raw block's address in the int before it.</summary>
-  internal unsafe static void* aou(uint bytes)
+  internal unsafe static void* AllocateAligned(uint bytes)
   {
     if (bytes > uint.MaxValue - 35U)
     {
@@ -56,7 +56,7 @@ internal partial class Module1
     return (void*)aligned;
   }
 
-  internal unsafe static void apr(void* p, uint bytes)
+  internal unsafe static void Deallocate(void* p, uint bytes)
   {
     if (bytes >= 4096U)
     {
@@ -65,24 +65,24 @@ internal partial class Module1
     delete(p, bytes);
   }
 
-  internal static void bsy()
+  internal static void ThrowBadAlloc()
   {
     throw new OutOfMemoryException("bad allocation");
   }
 
-  internal static void ara()
+  internal static void ThrowVectorTooLong()
   {
     throw new ArgumentException("vector<T> too long");
   }
 
-  internal static void bkn()
+  internal static void ThrowVectorSubscriptOutOfRange()
   {
     throw new ArgumentOutOfRangeException(null, "invalid vector<T> subscript");
   }
 
   private unsafe static void* allocateBytes(uint bytes)
   {
-    return bytes >= 4096U ? aou(bytes) : @new(bytes);
+    return bytes >= 4096U ? AllocateAligned(bytes) : @new(bytes);
   }
 
   /// <summary>
@@ -101,7 +101,7 @@ internal partial class Module1
       memmove(buffer, p, n * charSize);
       if (s->_Myres >= inlineChars)
       {
-        apr((void*)*(int*)s, (s->_Myres + 1U) * charSize);
+        Deallocate((void*)*(int*)s, (s->_Myres + 1U) * charSize);
       }
       *(int*)s = (int)buffer;
       s->_Myres = newCapacity;
@@ -120,25 +120,25 @@ internal partial class Module1
   }
 
   /// <summary>wstring::assign(ptr, n).</summary>
-  internal unsafe static std.wstring* ayz(std.wstring* s, char* p, uint n)
+  internal unsafe static std.wstring* AssignWideStringChars(std.wstring* s, char* p, uint n)
   {
     assignChars(s, p, n, 2U);
     return s;
   }
 
-  internal unsafe static std.wstring* akw(std.wstring* s, char* p, uint n)
+  internal unsafe static std.wstring* AssignWideStringCharsAlternate(std.wstring* s, char* p, uint n)
   {
-    return ayz(s, p, n);
+    return AssignWideStringChars(s, p, n);
   }
 
   /// <summary>string::assign(ptr, n).</summary>
-  internal unsafe static std.@string* aut(std.@string* s, sbyte* p, uint n)
+  internal unsafe static std.@string* AssignStringChars(std.@string* s, sbyte* p, uint n)
   {
     assignChars((std.wstring*)s, p, n, 1U);
     return s;
   }
 
-  internal unsafe static int ali(char* a, char* b, uint n)
+  internal unsafe static int CompareWideChars(char* a, char* b, uint n)
   {
     for (uint i = 0; i < n; i++)
     {
@@ -147,27 +147,27 @@ internal partial class Module1
     return 0;
   }
 
-  internal unsafe static bool alg(std.wstring* l, char* r)
+  internal unsafe static bool WideStringEqualsChars(std.wstring* l, char* r)
   {
     uint length = 0;
     while (r[length] != '\0') length++;
-    return l->_Mysize == length && ali(WideStringData(l), r, length) == 0;
+    return l->_Mysize == length && CompareWideChars(WideStringData(l), r, length) == 0;
   }
 
-  internal unsafe static int bcn(sbyte* l, uint ln, sbyte* r, uint rn)
+  internal unsafe static int CompareCharRanges(sbyte* l, uint ln, sbyte* r, uint rn)
   {
     int result = CompareChars(l, r, ln < rn ? ln : rn);
     if (result != 0) return result;
     return ln < rn ? -1 : (ln > rn ? 1 : 0);
   }
 
-  internal unsafe static std.wstring* bbe(std.wstring* s, char* first, char* last)
+  internal unsafe static std.wstring* AssignWideStringRange(std.wstring* s, char* first, char* last)
   {
-    return ayz(s, first, (uint)(last - first));
+    return AssignWideStringChars(s, first, (uint)(last - first));
   }
 
   /// <summary>wstring::replace(first, last, f2, l2).</summary>
-  internal unsafe static std.wstring* bbi(std.wstring* s, std.wstring_iterator first, std.wstring_iterator last, char* f2, char* l2, std.true_type tag)
+  internal unsafe static std.wstring* ReplaceWideStringRange(std.wstring* s, std.wstring_iterator first, std.wstring_iterator last, char* f2, char* l2, std.true_type tag)
   {
     string text = StringConverter.convert(s);
     int offset = (int)((char*)first.ptr - WideStringData(s));
@@ -181,14 +181,14 @@ internal partial class Module1
   {
     if (s->_Myres >= 8U)
     {
-      apr((void*)*(int*)s, (s->_Myres + 1U) * 2U);
+      Deallocate((void*)*(int*)s, (s->_Myres + 1U) * 2U);
     }
     s->_Mysize = 0;
     s->_Myres = 7;
     *(char*)s = '\0';
   }
 
-  internal unsafe static void axu(std.wstring_pair_vector* v)
+  internal unsafe static void TidyPairVector(std.wstring_pair_vector* v)
   {
     if (v->first == 0) return;
     for (int element = v->first; element != v->last; element += 48)
@@ -196,17 +196,17 @@ internal partial class Module1
       tidyWideString(&((std.wstring_pair*)element)->first);
       tidyWideString(&((std.wstring_pair*)element)->second);
     }
-    apr((void*)v->first, (uint)(v->end - v->first) / 48U * 48U);
+    Deallocate((void*)v->first, (uint)(v->end - v->first) / 48U * 48U);
     v->first = v->last = v->end = 0;
   }
 
-  internal unsafe static std.wstring* arh(std.wstring_allocator* al, uint n)
+  internal unsafe static std.wstring* AllocateWideStrings(std.wstring_allocator* al, uint n)
   {
     return (std.wstring*)allocateBytes(n * 24U);
   }
 
   /// <summary>Moves wide strings into raw storage; the sources are left empty.</summary>
-  internal unsafe static std.wstring* bjw(std.wstring* first, std.wstring* last, std.wstring* dest, std.wstring_allocator* al)
+  internal unsafe static std.wstring* UninitializedMoveWideStrings(std.wstring* first, std.wstring* last, std.wstring* dest, std.wstring_allocator* al)
   {
     for (; first != last; first++, dest++)
     {
@@ -219,20 +219,20 @@ internal partial class Module1
   }
 
   /// <summary>vector&lt;View*&gt;::emplace_back, growing the buffer when it is full.</summary>
-  internal unsafe static void blv(std.view_vector* v, View** val)
+  internal unsafe static void ViewVectorEmplaceBack(std.view_vector* v, View** val)
   {
-    if (bmh(v))
+    if (ViewVectorHasUnusedCapacity(v))
     {
       *(int*)v->last = *(int*)val;
       v->last += 4;
       return;
     }
-    uint size = bnh(v);
-    uint capacity = bnd(v, size + 1U);
-    View** buffer = bni((std.view_allocator*)v, capacity);
-    bne(v, (View**)v->first, (View**)v->last, buffer);
+    uint size = ViewVectorSize(v);
+    uint capacity = ViewVectorCalculateGrowth(v, size + 1U);
+    View** buffer = AllocateViews((std.view_allocator*)v, capacity);
+    ViewVectorMoveIfNoexcept(v, (View**)v->first, (View**)v->last, buffer);
     *(int*)((byte*)buffer + size * 4U) = *(int*)val;
-    bnc(v, buffer, size + 1U, capacity);
+    ViewVectorChangeArray(v, buffer, size + 1U, capacity);
   }
 
   [ThreadStatic]
@@ -293,7 +293,7 @@ internal partial class Module1
   private static int globalLocale;
 
   /// <summary>locale::_Init: the one global locale implementation; +4 is its reference count.</summary>
-  internal unsafe static void* btj(bool incref)
+  internal unsafe static void* InitializeLocale(bool incref)
   {
     if (globalLocale == 0)
     {
@@ -307,7 +307,7 @@ internal partial class Module1
     return (void*)globalLocale;
   }
 
-  internal unsafe static void brf(std.wstreambuf* sb, char* first, char* next, char* last)
+  internal unsafe static void SetGetArea(std.wstreambuf* sb, char* first, char* next, char* last)
   {
     sb->first = (int)first;
     sb->next = (int)next;
@@ -315,7 +315,7 @@ internal partial class Module1
   }
 
   /// <summary>lexical_cast&lt;wstring&gt;(int): the digits are written into a buffer on the low heap.</summary>
-  internal unsafe static bool azw(int* arg, std.wstring* result)
+  internal unsafe static bool TryConvertIntToString(int* arg, std.wstring* result)
   {
     boost.detail.lexical_istream_limited_src* stream = (boost.detail.lexical_istream_limited_src*)@new((uint)sizeof(boost.detail.lexical_istream_limited_src));
     boost.detail.lexical_ostream_limited_src range;
@@ -326,15 +326,15 @@ internal partial class Module1
     return true;
   }
 
-  /// <summary>The second copy of azw.</summary>
-  internal unsafe static bool bdo(int* arg, std.wstring* result)
+  /// <summary>The second copy of TryConvertIntToString.</summary>
+  internal unsafe static bool TryConvertIntToStringAlternate(int* arg, std.wstring* result)
   {
-    return azw(arg, result);
+    return TryConvertIntToString(arg, result);
   }
 
   /// <summary>Writes n's digits backwards from the end of the inline buffer (+196), then a minus
   /// sign when n is negative, and records start and finish.</summary>
-  internal unsafe static bool bao(boost.detail.lexical_istream_limited_src* s, int n)
+  internal unsafe static bool WriteSignedInteger(boost.detail.lexical_istream_limited_src* s, int n)
   {
     boost.detail.lcast_put_unsigned writer;
     char* finish = (char*)((byte*)s + 196);
@@ -349,12 +349,12 @@ internal partial class Module1
     return true;
   }
 
-  internal unsafe static bool bdp(boost.detail.lexical_istream_limited_src* s, int n)
+  internal unsafe static bool WriteSignedIntegerAlternate(boost.detail.lexical_istream_limited_src* s, int n)
   {
-    return bao(s, n);
+    return WriteSignedInteger(s, n);
   }
 
-  internal unsafe static bool bbb(boost.detail.lcast_put_unsigned* w)
+  internal unsafe static bool ConvertUnsignedDigit(boost.detail.lcast_put_unsigned* w)
   {
     w->finish -= 2;
     *(char*)w->finish = (char)(w->zero + w->value % 10U);
@@ -362,8 +362,8 @@ internal partial class Module1
     return w->value != 0U;
   }
 
-  internal unsafe static bool bdt(boost.detail.lcast_put_unsigned_alternate* w)
+  internal unsafe static bool ConvertUnsignedDigitAlternate(boost.detail.lcast_put_unsigned_alternate* w)
   {
-    return bbb((boost.detail.lcast_put_unsigned*)w);
+    return ConvertUnsignedDigit((boost.detail.lcast_put_unsigned*)w);
   }
 }

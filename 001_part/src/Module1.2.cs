@@ -8,31 +8,31 @@ using System.Windows.Forms;
 
 internal partial class Module1
 {
-	internal static unsafe int bfu(NWFView* a, int itemNum, int desiredLines)
+	internal static unsafe int NWFViewMeasureItemHeight(NWFView* a, int itemNum, int desiredLines)
 	{
 		return Module1.NWFViewGetItem(a, itemNum).measureHeight(desiredLines);
 	}
 
-	internal static unsafe int bfv(NWFView* a, int itemNum)
+	internal static unsafe int NWFViewMeasureItemWidth(NWFView* a, int itemNum)
 	{
 		return Module1.NWFViewGetItem(a, itemNum).measureWidth();
 	}
 
-	internal static unsafe void bfw(NWFView* a, int itemNum, tagRECT* dimensions)
+	internal static unsafe void NWFViewGetItemTrueDimensions(NWFView* a, int itemNum, tagRECT* dimensions)
 	{
 		Module1.NWFViewGetItem(a, itemNum).getTrueDimensions(dimensions);
 	}
 
-	internal static unsafe int bfz(NWFView* a, int itemNum)
+	internal static unsafe int NWFViewGetItemEntryType(NWFView* a, int itemNum)
 	{
 		return Module1.NWFViewGetItem(a, itemNum).getEntryType();
 	}
 
-	internal static unsafe void bga(NWFView* a)
+	internal static unsafe void NWFViewSpellcheck(NWFView* a)
 	{
 		// Spell checks every item in dictionary enumeration order. The item dictionary is reached
 		// through the handle at offset 20, and the main form through offset 16.
-		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.GetItemsByIdRoot((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
 		while (e.MoveNext())
 		{
 			KeyValuePair<int, NWFViewItem> current = e.Current;
@@ -40,18 +40,18 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void bgb(NWFView* a, int itemNum)
+	internal static unsafe void NWFViewSpellcheckItemInteractively(NWFView* a, int itemNum)
 	{
 		Module1.NWFViewGetItem(a, itemNum).spellcheckInteractively();
 	}
 
-	internal static unsafe int bgj(NWFView* a)
+	internal static unsafe int NWFViewGetCurrentEditItemId(NWFView* a)
 	{
 		NWFView* item = (NWFView*)((byte*)a + 32);
 		// Yields the item ID only when the item at offset 32 has type 9; otherwise returns -1.
-		if (Module1.biu((ItemRoot*)item).getType() == 9)
+		if (Module1.DereferenceItemRoot((ItemRoot*)item).getType() == 9)
 		{
-			return Module1.biu((ItemRoot*)item).getItemID();
+			return Module1.DereferenceItemRoot((ItemRoot*)item).getItemID();
 		}
 		return -1;
 	}
@@ -59,18 +59,18 @@ internal partial class Module1
 	/// <summary>
 	/// Menu operations do nothing when the main form has no menu.
 	/// </summary>
-	internal static unsafe void bhv(NWFView* a, std.wstring* menuName, int newMenuID)
+	internal static unsafe void NWFViewAddMenu(NWFView* a, std.wstring* menuName, int newMenuID)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.addMenu(StringConverter.convert(menuName), newMenuID);
 		}
 	}
 
-	internal static unsafe void bhw(NWFView* a, int menuID, std.wstring* menuItem, int newMenuItemID)
+	internal static unsafe void NWFViewAddMenuItem(NWFView* a, int menuID, std.wstring* menuItem, int newMenuItemID)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			// An ID that is unknown, or that does not resolve to a ToolStripMenuItem, is ignored.
@@ -82,9 +82,9 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void bhx(NWFView* a, int menuID)
+	internal static unsafe void NWFViewAddMenuSeparator(NWFView* a, int menuID)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			ToolStripMenuItem toolStripMenuItem = menu.getItemById(menuID) as ToolStripMenuItem;
@@ -95,59 +95,59 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void bhy(NWFView* a, int subMenuPosition, [MarshalAs(UnmanagedType.U1)] bool enabled)
+	internal static unsafe void NWFViewEnableMenu(NWFView* a, int subMenuPosition, [MarshalAs(UnmanagedType.U1)] bool enabled)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.enableMenu(subMenuPosition, enabled);
 		}
 	}
 
-	internal static unsafe void bhz(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool enabled)
+	internal static unsafe void NWFViewEnableMenuItem(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool enabled)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.enableMenuItem(subMenuItem, enabled);
 		}
 	}
 
-	internal static unsafe void bia(NWFView* a, int subMenuItem, std.wstring* text)
+	internal static unsafe void NWFViewChangeMenuItemText(NWFView* a, int subMenuItem, std.wstring* text)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.changeMenuItemText(subMenuItem, text);
 		}
 	}
 
-	internal static unsafe void bib(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool @checked)
+	internal static unsafe void NWFViewCheckMenuItem(NWFView* a, int subMenuItem, [MarshalAs(UnmanagedType.U1)] bool @checked)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.checkMenuItem(subMenuItem, @checked);
 		}
 	}
 
-	internal static unsafe void bic(NWFView* a)
+	internal static unsafe void NWFViewUpdateEditMenu(NWFView* a)
 	{
-		NWFMenu menu = Module1.bjj((FormRoot*)((byte*)a + 16)).getMenu();
+		NWFMenu menu = Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).getMenu();
 		if (menu != null)
 		{
 			menu.updateEditMenu();
 		}
 	}
 
-	internal static unsafe void bie(NWFView* a, std.wstring* eventPrefix, std.wstring* menuItems, int cntItems)
+	internal static unsafe void NWFViewShowPopupMenu(NWFView* a, std.wstring* eventPrefix, std.wstring* menuItems, int cntItems)
 	{
-		Module1.bjj((FormRoot*)((byte*)a + 16)).showPopupMenu(eventPrefix, menuItems, cntItems);
+		Module1.DereferenceFormRoot((FormRoot*)((byte*)a + 16)).showPopupMenu(eventPrefix, menuItems, cntItems);
 	}
 
-	internal static unsafe void bif(NWFView* a)
+	internal static unsafe void NWFViewClearAllDirty(NWFView* a)
 	{
-		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.GetItemsByIdRoot((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
 		while (e.MoveNext())
 		{
 			KeyValuePair<int, NWFViewItem> current = e.Current;
@@ -156,9 +156,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool big(NWFView* a)
+	internal static unsafe bool NWFViewIsDirty(NWFView* a)
 	{
-		Dictionary<int, NWFViewItem>.Enumerator e = Module1.bjf((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
+		Dictionary<int, NWFViewItem>.Enumerator e = Module1.GetItemsByIdRoot((ItemsByIdRoot*)((byte*)a + 20)).GetEnumerator();
 		while (e.MoveNext())
 		{
 			KeyValuePair<int, NWFViewItem> current = e.Current;
@@ -170,24 +170,24 @@ internal partial class Module1
 		return false;
 	}
 
-	internal static unsafe void bih(NWFView* a, int whichItem)
+	internal static unsafe void NWFViewSetItemDirty(NWFView* a, int whichItem)
 	{
 		Module1.NWFViewGetItem(a, whichItem).setDirty(true);
 	}
 
-	internal static unsafe void bii(NWFView* a, int whichItem)
+	internal static unsafe void NWFViewClearItemDirty(NWFView* a, int whichItem)
 	{
 		Module1.NWFViewGetItem(a, whichItem).setDirty(false);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool bij(NWFView* a, int whichItem)
+	internal static unsafe bool NWFViewIsItemDirty(NWFView* a, int whichItem)
 	{
 		return Module1.NWFViewGetItem(a, whichItem).isDirty();
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool bir(NWFView* a, std.wstring* fontName)
+	internal static unsafe bool NWFViewIsFontInstalled(NWFView* a, std.wstring* fontName)
 	{
 		string name = StringConverter.convert(fontName);
 		bool result = true;
@@ -214,7 +214,7 @@ internal partial class Module1
 	/// 32-bit integer in its first four bytes, and the handle's target is the managed object. This layout assumes 32-bit pointers.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal static unsafe NWFViewItem biu(ItemRoot* a)
+	internal static unsafe NWFViewItem DereferenceItemRoot(ItemRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -222,16 +222,16 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe NWFViewItem biv(ItemRoot* a)
+	internal static unsafe NWFViewItem GetItemRoot(ItemRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
 		return (NWFViewItem)gchandle.Target;
 	}
 
-	internal static unsafe ItemRoot* biw(ItemRoot* a, ItemRoot* r)
+	internal static unsafe ItemRoot* AssignItemRoot(ItemRoot* a, ItemRoot* r)
 	{
-		NWFViewItem nwf = Module1.biv(r);
+		NWFViewItem nwf = Module1.GetItemRoot(r);
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
 		gchandle.Target = nwf;
@@ -240,7 +240,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ItemRoot* biw(ItemRoot* a, NWFViewItem t)
+	internal static unsafe ItemRoot* AssignItemRoot(ItemRoot* a, NWFViewItem t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -254,7 +254,7 @@ internal partial class Module1
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void bix(ItemRoot* a)
+	internal static unsafe void FreeItemRoot(ItemRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -264,7 +264,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ItemRoot* biy(ItemRoot* a)
+	internal static unsafe ItemRoot* AllocateItemRoot(ItemRoot* a)
 	{
 		// Allocates a handle with no target; the object is attached later through Target.
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
@@ -273,7 +273,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<string, NWFViewItem> biz(ItemsByNameRoot* a)
+	internal static unsafe Dictionary<string, NWFViewItem> DereferenceItemsByNameRoot(ItemsByNameRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -281,7 +281,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<string, NWFViewItem> bja(ItemsByNameRoot* a)
+	internal static unsafe Dictionary<string, NWFViewItem> GetItemsByNameRoot(ItemsByNameRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -290,7 +290,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ItemsByNameRoot* bjb(ItemsByNameRoot* a, Dictionary<string, NWFViewItem> t)
+	internal static unsafe ItemsByNameRoot* AssignItemsByNameRoot(ItemsByNameRoot* a, Dictionary<string, NWFViewItem> t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -300,7 +300,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void bjc(ItemsByNameRoot* a)
+	internal static unsafe void FreeItemsByNameRoot(ItemsByNameRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -310,7 +310,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ItemsByNameRoot* bjd(ItemsByNameRoot* a)
+	internal static unsafe ItemsByNameRoot* AllocateItemsByNameRoot(ItemsByNameRoot* a)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)a = (int)value.ToPointer();
@@ -318,7 +318,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<int, NWFViewItem> bje(ItemsByIdRoot* a)
+	internal static unsafe Dictionary<int, NWFViewItem> DereferenceItemsByIdRoot(ItemsByIdRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -326,7 +326,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<int, NWFViewItem> bjf(ItemsByIdRoot* a)
+	internal static unsafe Dictionary<int, NWFViewItem> GetItemsByIdRoot(ItemsByIdRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -335,7 +335,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ItemsByIdRoot* bjg(ItemsByIdRoot* a, Dictionary<int, NWFViewItem> t)
+	internal static unsafe ItemsByIdRoot* AssignItemsByIdRoot(ItemsByIdRoot* a, Dictionary<int, NWFViewItem> t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -345,7 +345,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void bjh(ItemsByIdRoot* a)
+	internal static unsafe void FreeItemsByIdRoot(ItemsByIdRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -355,7 +355,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ItemsByIdRoot* bji(ItemsByIdRoot* a)
+	internal static unsafe ItemsByIdRoot* AllocateItemsByIdRoot(ItemsByIdRoot* a)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)a = (int)value.ToPointer();
@@ -363,7 +363,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe NWFMainForm bjj(FormRoot* a)
+	internal static unsafe NWFMainForm DereferenceFormRoot(FormRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -371,7 +371,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe NWFMainForm bjk(FormRoot* a)
+	internal static unsafe NWFMainForm GetFormRoot(FormRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -380,7 +380,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe FormRoot* bjl(FormRoot* a, NWFMainForm t)
+	internal static unsafe FormRoot* AssignFormRoot(FormRoot* a, NWFMainForm t)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -390,7 +390,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void bjm(FormRoot* a)
+	internal static unsafe void FreeFormRoot(FormRoot* a)
 	{
 		IntPtr value = new IntPtr(*(int*)a);
 		GCHandle gchandle = (GCHandle)value;
@@ -400,25 +400,25 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe FormRoot* bjn(FormRoot* a)
+	internal static unsafe FormRoot* AllocateFormRoot(FormRoot* a)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)a = (int)value.ToPointer();
 		return a;
 	}
 
-	internal static unsafe std.wstring* bjo(std.wstring_vector* a, uint _Pos)
+	internal static unsafe std.wstring* WideStringVectorAt(std.wstring_vector* a, uint _Pos)
 	{
 		// Element _Pos lies _Pos × 24 bytes past begin.
 		return (std.wstring*)((int)(_Pos * 24u) + *(int*)a);
 	}
 
-	internal static unsafe uint bjp(std.wstring* a)
+	internal static unsafe uint WideStringSize(std.wstring* a)
 	{
 		return (uint)(*(int*)((byte*)a + 16));
 	}
 
-	internal static unsafe std.wstring_allocator* bjq(std.wstring_allocator* a, std.wstring_allocator* _Al)
+	internal static unsafe std.wstring_allocator* CopyWideStringAllocator(std.wstring_allocator* a, std.wstring_allocator* _Al)
 	{
 		return a;
 	}
@@ -429,7 +429,7 @@ internal partial class Module1
 	/// capacity of 3 puts end 72 bytes after begin.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool bjr(std.wstring_vector* a, uint _Newcapacity)
+	internal static unsafe bool AllocateWideStringVector(std.wstring_vector* a, uint _Newcapacity)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -442,16 +442,16 @@ internal partial class Module1
 		// × 24 = 4294967280.
 		if (_Newcapacity > 178956970u)
 		{
-			Module1.ara();
+			Module1.ThrowVectorTooLong();
 		}
-		std.wstring* ptr = Module1.arh((std.wstring_allocator*)a, _Newcapacity);
+		std.wstring* ptr = Module1.AllocateWideStrings((std.wstring_allocator*)a, _Newcapacity);
 		*(int*)a = (int)ptr;
 		*(int*)((byte*)a + 4) = (int)ptr;
 		*(int*)((byte*)a + 8) = (int)((int)_Newcapacity * 24 + (byte*)ptr);
 		return true;
 	}
 
-	internal static unsafe std.wstring_vector_val* bjs(std.wstring_vector_val* a, std.wstring_allocator* _Al)
+	internal static unsafe std.wstring_vector_val* ConstructWideStringVectorVal(std.wstring_vector_val* a, std.wstring_allocator* _Al)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -459,17 +459,17 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe std.wstring* bjt(std.wstring_vector* a, std.wstring* _First, std.wstring* _Last, std.wstring* _Dest)
+	internal static unsafe std.wstring* WideStringVectorMove(std.wstring_vector* a, std.wstring* _First, std.wstring* _Last, std.wstring* _Dest)
 	{
-		return Module1.bjw(_First, _Last, _Dest, (std.wstring_allocator*)a);
+		return Module1.UninitializedMoveWideStrings(_First, _Last, _Dest, (std.wstring_allocator*)a);
 	}
 
-	internal static unsafe std.wstring_allocator* bju(std.wstring_allocator* _Arg)
+	internal static unsafe std.wstring_allocator* ForwardWideStringAllocator(std.wstring_allocator* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe std.wstring_vector_pair* bjv(std.wstring_vector_pair* a, std._One_then_variadic_args_t tag, std.wstring_allocator* _Val1)
+	internal static unsafe std.wstring_vector_pair* ConstructWideStringVectorPair(std.wstring_vector_pair* a, std._One_then_variadic_args_t tag, std.wstring_allocator* _Val1)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -477,16 +477,16 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe std.wstring* bka(std.wstring* _Arg)
+	internal static unsafe std.wstring* MoveWideString(std.wstring* _Arg)
 	{
 		return _Arg;
 	}
 
 	/// <summary>
-	/// The 60-byte block is freed only if bdv throws. On success, ownership passes to the returned
-	/// view.
+	/// The 60-byte block is freed only if NWFViewConstruct throws. On success, ownership passes to
+	/// the returned view.
 	/// </summary>
-	internal static unsafe NWFView* bkd(NWFViewBuilder* a)
+	internal static unsafe NWFView* NWFViewBuilderCreateView(NWFViewBuilder* a)
 	{
 		NWFView* ptr = (NWFView*)Module1.@new(60u);
 		bool flag = false;
@@ -495,7 +495,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = Module1.bdv(ptr);
+				result = Module1.NWFViewConstruct(ptr);
 				flag = true;
 				return result;
 			}
@@ -512,7 +512,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe NWFView* bkd(NWFViewBuilder* a, ScreenTemplate* st)
+	internal static unsafe NWFView* NWFViewBuilderCreateView(NWFViewBuilder* a, ScreenTemplate* st)
 	{
 		NWFView* ptr = (NWFView*)Module1.@new(60u);
 		bool flag = false;
@@ -521,7 +521,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = Module1.bdv(ptr);
+				ptr2 = Module1.NWFViewConstruct(ptr);
 				flag = true;
 			}
 			else
@@ -538,33 +538,34 @@ internal partial class Module1
 			}
 		}
 		// Template items are added and laid out only after the view is constructed.
-		Module1.bke(a, ptr2, st);
-		Module1.bkf(a, ptr2, st);
+		Module1.NWFViewBuilderCreateForm(a, ptr2, st);
+		Module1.NWFViewBuilderBuildView(a, ptr2, st);
 		return ptr2;
 	}
 
 	/// <summary>
 	/// Layout is suspended while items are created and placed, so the form is not laid out once per
-	/// added control. ActiveControl is cleared before bkh touches the existing contents, and bki
-	/// runs only after ResumeLayout.
+	/// added control. ActiveControl is cleared before NWFViewBuilderDestroyItems touches the
+	/// existing contents, and NWFViewBuilderFinishView runs only after ResumeLayout.
 	/// </summary>
-	internal static unsafe void bkf(NWFViewBuilder* a, NWFView* view, ScreenTemplate* st)
+	internal static unsafe void NWFViewBuilderBuildView(NWFViewBuilder* a, NWFView* view, ScreenTemplate* st)
 	{
 		Module1.NWFViewGetForm(view).ActiveControl = null;
 		Module1.NWFViewGetForm(view).SuspendLayout();
-		Module1.bkh(a, view);
-		Module1.bex(view);
-		Module1.bkg(a, view, st);
+		Module1.NWFViewBuilderDestroyItems(a, view);
+		Module1.NWFViewClearItems(view);
+		Module1.NWFViewBuilderCreateItems(a, view, st);
 		Module1.NWFViewGetForm(view).ResumeLayout();
-		Module1.bki(a, view);
+		Module1.NWFViewBuilderFinishView(a, view);
 	}
 
 	/// <summary>
 	/// Builds the view's items in three separate passes over the template's 1452-byte items. Every
 	/// item is created and added before the second pass, because that pass fetches items by index
-	/// through bef. Positions are applied last, after each item has been through bkj.
+	/// through NWFViewGetItem. Positions are applied last, after each item has been through
+	/// NWFViewBuilderPlaceItem.
 	/// </summary>
-	internal static unsafe void bkg(NWFViewBuilder* a, NWFView* view, ScreenTemplate* st)
+	internal static unsafe void NWFViewBuilderCreateItems(NWFViewBuilder* a, NWFView* view, ScreenTemplate* st)
 	{
 		// The item count is a 16-bit value at offset 204. The item vector's begin and end pointers
 		// sit at offsets 208 and 212.
@@ -580,16 +581,16 @@ internal partial class Module1
 				int num4 = *(int*)ptr;
 				// Stops when the index reaches the vector's real length, so a count larger than
 				// the vector is cut short. For example, a span of 2904 bytes holds two items, so a
-				// count of 3 stops at index 2 after calling bkn.
+				// count of 3 stops at index 2 after calling ThrowVectorSubscriptOutOfRange.
 				if ((uint)((*(int*)ptr2 - num4) / 1452) <= (uint)num2)
 				{
-					Module1.bkn();
+					Module1.ThrowVectorSubscriptOutOfRange();
 					break;
 				}
 				ScreenTemplateItem* ptr3 = (ScreenTemplateItem*)(num3 + num4);
-				NWFViewItem nwfviewItem = Module1.bkk(a, view, ptr3);
+				NWFViewItem nwfviewItem = Module1.NWFViewBuilderCreateItem(a, view, ptr3);
 				nwfviewItem.initializeControl();
-				Module1.bey(view, nwfviewItem);
+				Module1.NWFViewAddItem(view, nwfviewItem);
 				num2++;
 				num3 += 1452;
 			}
@@ -606,11 +607,11 @@ internal partial class Module1
 				int num7 = *(int*)ptr4;
 				if ((uint)((*(int*)ptr5 - num7) / 1452) <= (uint)num5)
 				{
-					Module1.bkn();
+					Module1.ThrowVectorSubscriptOutOfRange();
 					break;
 				}
 				ScreenTemplateItem* ptr6 = (ScreenTemplateItem*)(num6 + num7);
-				Module1.bkj(a, view, ptr6, Module1.NWFViewGetItem(view, num5));
+				Module1.NWFViewBuilderPlaceItem(a, view, ptr6, Module1.NWFViewGetItem(view, num5));
 				num5++;
 				num6 += 1452;
 			}
@@ -627,7 +628,7 @@ internal partial class Module1
 				int num10 = *(int*)ptr7;
 				if ((uint)((*(int*)ptr8 - num10) / 1452) <= (uint)num8)
 				{
-					Module1.bkn();
+					Module1.ThrowVectorSubscriptOutOfRange();
 					break;
 				}
 				ScreenTemplateItem* ptr9 = (ScreenTemplateItem*)(num9 + num10);
@@ -641,58 +642,58 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe ScreenTemplateItem* bkl(std.template_item_vector* a, uint _Pos)
+	internal static unsafe ScreenTemplateItem* TemplateItemAt(std.template_item_vector* a, uint _Pos)
 	{
 		int num = *(int*)a;
 		// Bounds check against the vector's length, counted in 1452-byte items.
 		if ((uint)((*(int*)((byte*)a + 4) - num) / 1452) <= _Pos)
 		{
-			Module1.bkn();
+			Module1.ThrowVectorSubscriptOutOfRange();
 		}
 		return (ScreenTemplateItem*)((int)(_Pos * 1452u) + num);
 	}
 
-	internal unsafe static ScreenTemplateItem** bkm(std.template_item_vector_alloc* p0)
+	internal unsafe static ScreenTemplateItem** TemplateItemsFirstPointer(std.template_item_vector_alloc* p0)
 	{
 		return (ScreenTemplateItem**)p0;
 	}
 
-	internal static unsafe uint bko(std.template_item_vector* a)
+	internal static unsafe uint TemplateItemCount(std.template_item_vector* a)
 	{
 		return (uint)((*(int*)((byte*)a + 4) - *(int*)a) / 1452);
 	}
 
-	internal static unsafe ScreenTemplateItem** bkp(std.template_item_vector_alloc* p0)
+	internal static unsafe ScreenTemplateItem** TemplateItemsLastPointer(std.template_item_vector_alloc* p0)
 	{
 		return (ScreenTemplateItem**)((byte*)p0 + 4);
 	}
 
-	internal unsafe static ScreenTemplateItem** bww(std.template_item_vector_alloc* p0)
+	internal unsafe static ScreenTemplateItem** TemplateItemsFirstPointerConst(std.template_item_vector_alloc* p0)
 	{
 		return (ScreenTemplateItem**)p0;
 	}
 
-	internal unsafe static std.template_item_vector_val* bkq(std.template_item_vector_alloc* p0)
+	internal unsafe static std.template_item_vector_val* TemplateItemsDataOf(std.template_item_vector_alloc* p0)
 	{
 		return (std.template_item_vector_val*)p0;
 	}
 
-	internal unsafe static std.template_item_vector_val* bkr(std.template_item_vector_pair* p0)
+	internal unsafe static std.template_item_vector_val* TemplateItemsPairSecond(std.template_item_vector_pair* p0)
 	{
 		return (std.template_item_vector_val*)p0;
 	}
 
-	internal unsafe static std.template_item_vector_val* bwx(std.template_item_vector_alloc* p0)
+	internal unsafe static std.template_item_vector_val* TemplateItemsDataOfConst(std.template_item_vector_alloc* p0)
 	{
 		return (std.template_item_vector_val*)p0;
 	}
 
-	internal unsafe static std.template_item_vector_val* bwy(std.template_item_vector_pair* p0)
+	internal unsafe static std.template_item_vector_val* TemplateItemsPairSecondConst(std.template_item_vector_pair* p0)
 	{
 		return (std.template_item_vector_val*)p0;
 	}
 
-	internal static unsafe void bku(NWFViewManager* a)
+	internal static unsafe void NWFViewManagerDestroy(NWFViewManager* a)
 	{
 		Module1.delete((void*)(*(int*)((byte*)a + 4)), 1u);
 	}
@@ -703,18 +704,18 @@ internal partial class Module1
 		return false;
 	}
 
-	internal static unsafe void blh(NWFViewManager* a)
+	internal static unsafe void NWFViewManagerPopView(NWFViewManager* a)
 	{
 		*(int*)((byte*)a + 12) = *(int*)((byte*)a + 12) + -4;
 	}
 
-	internal static unsafe View* bli(NWFViewManager* a, ScreenTemplate* scrTemplate, short* rError)
+	internal static unsafe View* NWFViewManagerCreateView(NWFViewManager* a, ScreenTemplate* scrTemplate, short* rError)
 	{
-		return (View*)Module1.bkd((NWFViewBuilder*)(*(int*)((byte*)a + 4)), scrTemplate);
+		return (View*)Module1.NWFViewBuilderCreateView((NWFViewBuilder*)(*(int*)((byte*)a + 4)), scrTemplate);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool blk(NWFViewManager* a, int* rPercentOfNormal)
+	internal static unsafe bool NWFViewManagerGetPercentOfNormal(NWFViewManager* a, int* rPercentOfNormal)
 	{
 		*rPercentOfNormal = *(int*)((byte*)a + 24);
 		// Writes the percentage stored at offset 24 and returns whether the flag byte at offset 20
@@ -732,7 +733,7 @@ internal partial class Module1
 	/// Looks for another process with the same name whose executable path matches, ignoring case.
 	/// The current process is skipped, and the last match found wins.
 	/// </summary>
-	internal static unsafe HWND__* bln(NWFViewManager* a)
+	internal static unsafe HWND__* NWFViewManagerFindOtherInstance(NWFViewManager* a)
 	{
 		Process currentProcess = Process.GetCurrentProcess();
 		Process process = null;
@@ -765,24 +766,24 @@ internal partial class Module1
 	/// <summary>
 	/// Returns the slot just before last, so the vector must not be empty.
 	/// </summary>
-	internal static unsafe View** blo(std.view_vector* a)
+	internal static unsafe View** ViewVectorBack(std.view_vector* a)
 	{
 		return (View**)(*(int*)((byte*)a + 4) - 4);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool blp(std.view_vector* a)
+	internal static unsafe bool ViewVectorEmpty(std.view_vector* a)
 	{
 		return (byte)(*(int*)a == *(int*)((byte*)a + 4) ? 1 : 0) != 0;
 	}
 
-	internal static unsafe std.view_iterator* blq(std.view_vector* a, std.view_iterator* b)
+	internal static unsafe std.view_iterator* ViewVectorEnd(std.view_vector* a, std.view_iterator* b)
 	{
 		*(int*)b = *(int*)((byte*)a + 4);
 		return b;
 	}
 
-	internal static unsafe std.view_iterator* blr(std.view_vector* a, std.view_iterator* b)
+	internal static unsafe std.view_iterator* ViewVectorBegin(std.view_vector* a, std.view_iterator* b)
 	{
 		*(int*)b = *(int*)a;
 		return b;
@@ -791,22 +792,22 @@ internal partial class Module1
 	/// <summary>
 	/// Drops the last element without a check, so callers must ensure the vector is not empty.
 	/// </summary>
-	internal static unsafe void blt(std.view_vector* a)
+	internal static unsafe void ViewVectorPopBack(std.view_vector* a)
 	{
 		*(int*)((byte*)a + 4) = *(int*)((byte*)a + 4) + -4;
 	}
 
-	internal static unsafe void blu(std.view_vector* a, View** _Val)
+	internal static unsafe void ViewVectorPushBack(std.view_vector* a, View** _Val)
 	{
-		Module1.blv(a, _Val);
+		Module1.ViewVectorEmplaceBack(a, _Val);
 	}
 
-	internal static unsafe void blx(std.view_vector* a)
+	internal static unsafe void DestroyViewVector(std.view_vector* a)
 	{
-		Module1.bmg(a);
+		Module1.TidyViewVector(a);
 	}
 
-	internal static unsafe std.view_vector* bly(std.view_vector* a)
+	internal static unsafe std.view_vector* ConstructViewVector(std.view_vector* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -814,43 +815,43 @@ internal partial class Module1
 		return a;
 	}
 
-	internal unsafe static std.view_iterator* blz(std.view_iterator* a, View** _Parg, std._Container_base0* _Pvector)
+	internal unsafe static std.view_iterator* ConstructViewIterator(std.view_iterator* a, View** _Parg, std._Container_base0* _Pvector)
 	{
 		*(int*)a = (int)_Parg;
 		return a;
 	}
 
-	internal unsafe static View*** bma(std.view_vector_alloc* p0)
+	internal unsafe static View*** ViewVectorLastPointer(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 4);
 	}
 
-	internal unsafe static View*** bwz(std.view_vector_alloc* p0)
+	internal unsafe static View*** ViewVectorLastPointerConst(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 4);
 	}
 
-	internal unsafe static View*** bmb(std.view_vector_alloc* p0)
+	internal unsafe static View*** ViewVectorFirstPointer(std.view_vector_alloc* p0)
 	{
 		return (View***)p0;
 	}
 
-	internal unsafe static View*** bxa(std.view_vector_alloc* p0)
+	internal unsafe static View*** ViewVectorFirstPointerConst(std.view_vector_alloc* p0)
 	{
 		return (View***)p0;
 	}
 
-	internal unsafe static std.view_vector_val* bmc(std.view_vector_alloc* p0)
+	internal unsafe static std.view_vector_val* ViewVectorDataOf(std.view_vector_alloc* p0)
 	{
 		return (std.view_vector_val*)p0;
 	}
 
-	internal unsafe static std.view_allocator* bmd(std.view_vector_alloc* p0)
+	internal unsafe static std.view_allocator* ViewAllocatorOf(std.view_vector_alloc* p0)
 	{
 		return (std.view_allocator*)p0;
 	}
 
-	internal static unsafe std.view_vector_alloc* bme(std.view_vector_alloc* a)
+	internal static unsafe std.view_vector_alloc* ConstructViewVectorAlloc(std.view_vector_alloc* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -858,7 +859,7 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe void bmf(std.view_vector* a, View** first, View** last)
+	internal static unsafe void OrphanViewRange(std.view_vector* a, View** first, View** last)
 	{
 	}
 
@@ -866,12 +867,12 @@ internal partial class Module1
 	/// Frees the buffer with its full capacity in bytes, then nulls all three pointers so a second
 	/// call does nothing.
 	/// </summary>
-	internal static unsafe void bmg(std.view_vector* a)
+	internal static unsafe void TidyViewVector(std.view_vector* a)
 	{
 		uint num = (uint)(*(int*)a);
 		if (num != 0u)
 		{
-			Module1.apr((void*)num, (uint)((int)((uint)(*(int*)((byte*)a + 8)) - num) >> 2 << 2));
+			Module1.Deallocate((void*)num, (uint)((int)((uint)(*(int*)((byte*)a + 8)) - num) >> 2 << 2));
 			*(int*)a = 0;
 			*(int*)((byte*)a + 4) = 0;
 			*(int*)((byte*)a + 8) = 0;
@@ -882,7 +883,7 @@ internal partial class Module1
 	/// True while spare capacity remains between last and end.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool bmh(std.view_vector* a)
+	internal static unsafe bool ViewVectorHasUnusedCapacity(std.view_vector* a)
 	{
 		int result;
 		if (*(int*)((byte*)a + 8) == *(int*)((byte*)a + 4))
@@ -896,62 +897,62 @@ internal partial class Module1
 		return (byte)result != 0;
 	}
 
-	internal static unsafe std.view_vector_val* bmi(std.view_vector_pair* p0)
+	internal static unsafe std.view_vector_val* ViewPairSecond(std.view_vector_pair* p0)
 	{
 		return (std.view_vector_val*)p0;
 	}
 
-	internal static unsafe std.view_allocator* bmj(std.view_vector_pair* p0)
+	internal static unsafe std.view_allocator* ViewPairFirst(std.view_vector_pair* p0)
 	{
 		return (std.view_allocator*)p0;
 	}
 
-	internal unsafe static std.view_const_iterator* bmk(std.view_const_iterator* a, View** _Parg, std._Container_base0* _Pvector)
+	internal unsafe static std.view_const_iterator* ConstructViewConstIterator(std.view_const_iterator* a, View** _Parg, std._Container_base0* _Pvector)
 	{
 		*(int*)a = (int)_Parg;
 		return a;
 	}
 
-	internal unsafe static View*** bml(std.view_vector_alloc* p0)
+	internal unsafe static View*** ViewVectorEndPointer(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 8);
 	}
 
-	internal unsafe static View*** bxf(std.view_vector_alloc* p0)
+	internal unsafe static View*** ViewVectorEndPointerConst(std.view_vector_alloc* p0)
 	{
 		return (View***)((byte*)p0 + 8);
 	}
 
-	internal unsafe static std.view_vector_val* bxb(std.view_vector_alloc* p0)
+	internal unsafe static std.view_vector_val* ViewVectorDataOfConst(std.view_vector_alloc* p0)
 	{
 		return (std.view_vector_val*)p0;
 	}
 
-	internal static unsafe void bmm(std.view_vector_alloc* a)
+	internal static unsafe void DestroyViewVectorAlloc(std.view_vector_alloc* a)
 	{
 	}
 
-	internal static unsafe void bmn(std.view_vector* a, View** _First, View** _Last)
+	internal static unsafe void DestroyViewRange(std.view_vector* a, View** _First, View** _Last)
 	{
 	}
 
-	internal static unsafe uint bmo(std.view_vector* a)
+	internal static unsafe uint ViewVectorCapacity(std.view_vector* a)
 	{
 		// Capacity in elements is the number of bytes between begin and end, divided by 4.
 		return (uint)(*(int*)((byte*)a + 8) - *(int*)a >> 2);
 	}
 
-	internal static unsafe void bmp(std.view_allocator* a, View** _Ptr, uint _Count)
+	internal static unsafe void DeallocateViews(std.view_allocator* a, View** _Ptr, uint _Count)
 	{
-		Module1.apr((void*)_Ptr, _Count << 2);
+		Module1.Deallocate((void*)_Ptr, _Count << 2);
 	}
 
-	internal unsafe static std.view_vector_val* bxd(std.view_vector_pair* p0)
+	internal unsafe static std.view_vector_val* ViewPairSecondConst(std.view_vector_pair* p0)
 	{
 		return (std.view_vector_val*)p0;
 	}
 
-	internal static unsafe std.view_vector_val* bmr(std.view_vector_val* _Val)
+	internal static unsafe std.view_vector_val* ForwardViewVectorVal(std.view_vector_val* _Val)
 	{
 		return _Val;
 	}
@@ -960,33 +961,33 @@ internal partial class Module1
 	/// memmove keeps overlapping ranges correct. The result points just past the last element
 	/// written.
 	/// </summary>
-	internal static unsafe View** bms(View** _First, View** _Last, View** _Dest)
+	internal static unsafe View** CopyMemmoveViews(View** _First, View** _Last, View** _Dest)
 	{
 		uint num = (uint)((byte*)_Last - (byte*)_First);
 		Module1.memmove(_Dest, _First, num);
 		return (View**)((byte*)_Dest + num);
 	}
 
-	internal static unsafe View** bmt(View** _Ptr)
+	internal static unsafe View** UnfancyViewPointer(View** _Ptr)
 	{
 		return _Ptr;
 	}
 
-	internal static unsafe void bmu(std.view_allocator* allocator, View** _Ptr)
+	internal static unsafe void DestroyView(std.view_allocator* allocator, View** _Ptr)
 	{
 	}
 
-	internal static unsafe View** bmv(View** _Arg)
+	internal static unsafe View** ForwardViewPointer(View** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe void bmw(std.view_allocator* allocator, View** _Ptr, View** a)
+	internal static unsafe void ConstructView(std.view_allocator* allocator, View** _Ptr, View** a)
 	{
 		*(int*)_Ptr = *(int*)a;
 	}
 
-	internal static unsafe std.view_vector_pair* bmy(std.view_vector_pair* a, std._Zero_then_variadic_args_t tag)
+	internal static unsafe std.view_vector_pair* ConstructViewVectorPair(std.view_vector_pair* a, std._Zero_then_variadic_args_t tag)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -994,11 +995,11 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe void bmz(View** _First, View** _Last, std.view_allocator* _Al)
+	internal static unsafe void DestroyViewRangeWithAllocator(View** _First, View** _Last, std.view_allocator* _Al)
 	{
 	}
 
-	internal static unsafe std.view_vector_val* bna(std.view_vector_val* a)
+	internal static unsafe std.view_vector_val* ConstructViewVectorVal(std.view_vector_val* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -1010,12 +1011,12 @@ internal partial class Module1
 	/// Releases the old buffer before taking the new one. A size of 3 and capacity of 6 put last 12
 	/// bytes and end 24 bytes past the new buffer.
 	/// </summary>
-	internal static unsafe void bnc(std.view_vector* a, View** _Newvec, uint _Newsize, uint _Newcapacity)
+	internal static unsafe void ViewVectorChangeArray(std.view_vector* a, View** _Newvec, uint _Newsize, uint _Newcapacity)
 	{
 		uint num = (uint)(*(int*)a);
 		if (num != 0u)
 		{
-			Module1.apr((void*)num, (uint)((int)((uint)(*(int*)((byte*)a + 8)) - num) >> 2 << 2));
+			Module1.Deallocate((void*)num, (uint)((int)((uint)(*(int*)((byte*)a + 8)) - num) >> 2 << 2));
 		}
 		*(int*)a = (int)_Newvec;
 		*(int*)((byte*)a + 4) = (int)((int)_Newsize * 4 + (byte*)_Newvec);
@@ -1027,7 +1028,7 @@ internal partial class Module1
 	/// with a request of 9 gives 12, and a request of 20 gives 20. When adding half would pass
 	/// 1073741823 elements, the requested size is returned as is.
 	/// </summary>
-	internal static unsafe uint bnd(std.view_vector* a, uint _Newsize)
+	internal static unsafe uint ViewVectorCalculateGrowth(std.view_vector* a, uint _Newsize)
 	{
 		uint num = 1073741823u;
 		uint num3 = (uint)(*(int*)((byte*)a + 8) - *(int*)a >> 2);
@@ -1049,31 +1050,31 @@ internal partial class Module1
 		return _Newsize;
 	}
 
-	internal static unsafe void bne(std.view_vector* a, View** _First, View** _Last, View** _Dest)
+	internal static unsafe void ViewVectorMoveIfNoexcept(std.view_vector* a, View** _First, View** _Last, View** _Dest)
 	{
 		Module1.memmove(_Dest, _First, (uint)((byte*)_Last - (byte*)_First));
 	}
 
-	internal static unsafe View** bnf(std.view_vector* a, View** _First, View** _Last, View** _Dest)
+	internal static unsafe View** ViewVectorUninitializedMove(std.view_vector* a, View** _First, View** _Last, View** _Dest)
 	{
 		uint num = (uint)((byte*)_Last - (byte*)_First);
 		Module1.memmove(_Dest, _First, num);
 		return (View**)((byte*)_Dest + num);
 	}
 
-	internal static unsafe uint bng(std.view_vector* a)
+	internal static unsafe uint ViewVectorMaxSize(std.view_vector* a)
 	{
 		// 1073741823 is the largest count of 4-byte elements whose byte size fits in 32 bits:
 		// 1073741823 × 4 = 4294967292.
 		return 1073741823u;
 	}
 
-	internal unsafe static uint bnh(std.view_vector* p0)
+	internal unsafe static uint ViewVectorSize(std.view_vector* p0)
 	{
 		return (uint)(*(int*)((byte*)p0 + 4) - *(int*)p0 >> 2);
 	}
 
-	internal static unsafe View** bni(std.view_allocator* a, uint _Count)
+	internal static unsafe View** AllocateViews(std.view_allocator* a, uint _Count)
 	{
 		uint num = _Count << 2;
 		void* result;
@@ -1082,11 +1083,11 @@ internal partial class Module1
 		if (1073741823u < _Count)
 		{
 			num = uint.MaxValue;
-			result = Module1.aou(num);
+			result = Module1.AllocateAligned(num);
 		}
 		else if (num >= 4096u)
 		{
-			result = Module1.aou(num);
+			result = Module1.AllocateAligned(num);
 		}
 		else if (num != 0u)
 		{
@@ -1100,32 +1101,32 @@ internal partial class Module1
 		return (View**)result;
 	}
 
-	internal static unsafe std.view_allocator* bnj(std.view_allocator* a)
+	internal static unsafe std.view_allocator* ForwardViewAllocator(std.view_allocator* a)
 	{
 		return a;
 	}
 
-	internal static unsafe uint bnk(std.view_allocator* allocator)
+	internal static unsafe uint ViewAllocatorMaxSize(std.view_allocator* allocator)
 	{
 		return 1073741823u;
 	}
 
-	internal unsafe static std.view_allocator* bxc(std.view_vector_alloc* p0)
+	internal unsafe static std.view_allocator* ViewAllocatorOfConst(std.view_vector_alloc* p0)
 	{
 		return (std.view_allocator*)p0;
 	}
 
-	internal static unsafe void bnl(std.view_vector* a, View** _First, View** _Last, View** _Dest, std.true_type tag)
+	internal static unsafe void ViewVectorMoveIfNoexceptTagged(std.view_vector* a, View** _First, View** _Last, View** _Dest, std.true_type tag)
 	{
 		Module1.memmove(_Dest, _First, (uint)((byte*)_Last - (byte*)_First));
 	}
 
-	internal unsafe static std.view_allocator* bxe(std.view_vector_pair* p0)
+	internal unsafe static std.view_allocator* ViewPairFirstConst(std.view_vector_pair* p0)
 	{
 		return (std.view_allocator*)p0;
 	}
 
-	internal static unsafe View** bnm(std.view_iterator* _Iter)
+	internal static unsafe View** ViewIteratorPointer(std.view_iterator* _Iter)
 	{
 		return (View**)(*(int*)_Iter);
 	}
@@ -1134,7 +1135,7 @@ internal partial class Module1
 	/// Compares pointer values and returns _Last when no element matches, including on an empty
 	/// range.
 	/// </summary>
-	internal static unsafe View** bnn(View** _First, View** _Last, View** _Val)
+	internal static unsafe View** FindView(View** _First, View** _Last, View** _Val)
 	{
 		View** ptr = _First;
 		if (_First != _Last)
@@ -1152,25 +1153,25 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe std.view_iterator* bno(std.view_iterator* _Iter, View** _Right)
+	internal static unsafe std.view_iterator* SeekViewIterator(std.view_iterator* _Iter, View** _Right)
 	{
 		*(int*)_Iter = (int)_Right;
 		return _Iter;
 	}
 
-	internal unsafe static std._Really_trivial_ptr_iterator_tag* bnp(std._Really_trivial_ptr_iterator_tag* a, View*** first, View*** last)
+	internal unsafe static std._Really_trivial_ptr_iterator_tag* ViewPointerIteratorCategory(std._Really_trivial_ptr_iterator_tag* a, View*** first, View*** last)
 	{
 		return a;
 	}
 
-	internal static unsafe View** bnq(View** _First, View** _Last, View** _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
+	internal static unsafe View** CopyViewsTrivially(View** _First, View** _Last, View** _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
 	{
 		uint num = (uint)((byte*)_Last - (byte*)_First);
 		Module1.memmove(_Dest, _First, num);
 		return (View**)((byte*)_Dest + num);
 	}
 
-	internal static unsafe void bnr(View** first, View** last, std.view_allocator* allocator, std.true_type tag)
+	internal static unsafe void DestroyViewRangeTagged(View** first, View** last, std.view_allocator* allocator, std.true_type tag)
 	{
 	}
 }

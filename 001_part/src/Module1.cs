@@ -30,8 +30,8 @@ internal partial class Module1
     sbyte* buffer = (sbyte*)calloc(nume, 1U);
     if (buffer == null)
     {
-      // bsy runs when calloc returns null; the copy below proceeds right after it returns.
-      bsy();
+      // ThrowBadAlloc throws when calloc returns null, so the copy below never writes through null.
+      ThrowBadAlloc();
     }
     if (0U < nume)
     {
@@ -114,7 +114,7 @@ internal partial class Module1
       while (*end != 0);
     }
     int count = (int)((long)end - (long)_Ptr);
-    return aut(str, _Ptr, unchecked((uint)count));
+    return AssignStringChars(str, _Ptr, unchecked((uint)count));
   }
 
   internal unsafe static void DestroyStringValue(std.string_value* value)
@@ -127,7 +127,7 @@ internal partial class Module1
 
   internal unsafe static void DeallocateChars(std.char_allocator* allocator, sbyte* _Ptr, uint _Count)
   {
-    apr((void*)_Ptr, _Count);
+    Deallocate((void*)_Ptr, _Count);
   }
 
   /// <summary>
@@ -141,7 +141,7 @@ internal partial class Module1
     {
       // The heap block holds capacity plus one bytes to fit the terminator, so that is the size
       // given back.
-      apr((void*)*(int*)str, capacity + 1U);
+      Deallocate((void*)*(int*)str, capacity + 1U);
     }
     *(int*)((long)str + 16L) = 0;
     *(int*)((long)str + 20L) = 15;
@@ -248,11 +248,12 @@ internal partial class Module1
     {
       leftData = (char*)*(int*)str;
     }
-    // Length is read from the left string only; the call to ali compares it only after the two
-    // lengths are proven equal.
+    // Length is read from the left string only; the call to CompareWideChars compares it only after
+    // the two lengths are proven equal.
     uint length = unchecked((uint)(*(int*)((long)str + 16L)));
-    // The length check runs first, so ali never reads past the end of the shorter string.
-    return (*(int*)((long)_Right + 16L) == *(int*)((long)str + 16L) && ali(leftData, rightData, length) == 0) ? true : false;
+    // The length check runs first, so CompareWideChars never reads past the end of the shorter
+    // string.
+    return (*(int*)((long)_Right + 16L) == *(int*)((long)str + 16L) && CompareWideChars(leftData, rightData, length) == 0) ? true : false;
   }
 
   internal unsafe static bool ConstIteratorsDiffer(std.wstring_pair_const_iterator* iterator, std.wstring_pair_const_iterator* other)
@@ -301,7 +302,7 @@ internal partial class Module1
 
   internal unsafe static void DestroyVector(std.wstring_pair_vector* vector)
   {
-    axu(vector);
+    TidyPairVector(vector);
   }
 
   /// <summary>
@@ -452,7 +453,7 @@ internal partial class Module1
   internal unsafe static void DeallocateElements(std.wstring_pair_allocator* allocator, std.wstring_pair* _Ptr, uint _Count)
   {
     // Byte count is element count times 48, matching the stride used elsewhere.
-    apr(_Ptr, _Count * 48U);
+    Deallocate(_Ptr, _Count * 48U);
   }
 
   internal unsafe static std.wstring_pair_vector_val* PairSecondConst(std.wstring_pair_vector_pair* pair)
@@ -472,7 +473,7 @@ internal partial class Module1
 
   internal unsafe static bool WideStringNotEqual(std.wstring* _Left, char* _Right)
   {
-    return !alg(_Left, _Right);
+    return !WideStringEqualsChars(_Left, _Right);
   }
 
   internal unsafe static std.wstring_pair_vector_val* ForwardVectorValue(std.wstring_pair_vector_val* _Val)
@@ -535,7 +536,7 @@ internal partial class Module1
     {
       rightData = (char*)*(int*)_Right;
     }
-    return ayz(str, rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
+    return AssignWideStringChars(str, rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
   }
 
   internal unsafe static std.wstring* CopyAssignWideString(std.wstring* str, std.wstring* _Right)
@@ -569,7 +570,7 @@ internal partial class Module1
       {
         rightData = (char*)*(int*)_Right;
       }
-      akw(str, rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
+      AssignWideStringCharsAlternate(str, rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
     }
     return str;
   }
@@ -624,7 +625,7 @@ internal partial class Module1
 
   internal unsafe static bool TryConvertToString(int* arg, std.wstring* result)
   {
-    return azw(arg, result);
+    return TryConvertIntToString(arg, result);
   }
 
   internal unsafe static boost.detail.lexical_ostream_limited_src* ConstructCharRange(boost.detail.lexical_ostream_limited_src* range, char* begin, char* end)
@@ -636,7 +637,7 @@ internal partial class Module1
 
   internal unsafe static bool WriteInteger(boost.detail.lexical_istream_limited_src* stream, int n)
   {
-    return bao(stream, n);
+    return WriteSignedInteger(stream, n);
   }
 
   internal unsafe static char* RangeFinish(boost.detail.lexical_istream_limited_src* stream)
@@ -651,13 +652,13 @@ internal partial class Module1
 
   internal unsafe static std.wstreambuf_base* WriteChars(boost.detail.basic_pointerbuf* stream, char* s, long n)
   {
-    brf((std.wstreambuf*)stream, s, s, (char*)(int)(n * 2L + (long)s));
+    SetGetArea((std.wstreambuf*)stream, s, s, (char*)(int)(n * 2L + (long)s));
     return (std.wstreambuf_base*)stream;
   }
 
   internal unsafe static bool AssignRangeToString(boost.detail.lexical_ostream_limited_src* range, std.wstring* str)
   {
-    bbe(str, (char*)*(int*)range, (char*)*(int*)((long)range + 4L));
+    AssignWideStringRange(str, (char*)*(int*)range, (char*)*(int*)((long)range + 4L));
     return true;
   }
 
@@ -672,9 +673,9 @@ internal partial class Module1
 
   internal unsafe static char* ConvertUnsigned(boost.detail.lcast_put_unsigned* writer)
   {
-    // bbb writes one digit per call, moving the finish pointer backwards, and returns false once
-    // done; the loop body is empty on purpose.
-    while (bbb(writer))
+    // ConvertUnsignedDigit writes one digit per call, moving the finish pointer backwards, and
+    // returns false once done; the loop body is empty on purpose.
+    while (ConvertUnsignedDigit(writer))
     {
     }
     // Digits are written from the end of the buffer towards its start, so this returns the first
@@ -693,7 +694,7 @@ internal partial class Module1
   internal unsafe static std.wstring* ReplaceRange(std.wstring* str, std.wstring_iterator _First, std.wstring_iterator _Last, char* _First2, char* _Last2)
   {
     std.true_type tag = default(std.true_type);
-    return bbi(str, _First, _Last, _First2, _Last2, tag);
+    return ReplaceWideStringRange(str, _First, _Last, _First2, _Last2, tag);
   }
 
   internal unsafe static char* ForwardSourceChars(char* _Src)
@@ -777,7 +778,7 @@ internal partial class Module1
     {
       data = (sbyte*)*(int*)str;
     }
-    return bcn(data, unchecked((uint)(*(int*)((long)str + 16L))), _Ptr, unchecked((uint)length));
+    return CompareCharRanges(data, unchecked((uint)(*(int*)((long)str + 16L))), _Ptr, unchecked((uint)length));
   }
 
   internal unsafe static int CompareChars(sbyte* _First1, sbyte* _First2, uint _Count)
@@ -819,7 +820,7 @@ internal partial class Module1
     {
       leftData = (sbyte*)*(int*)str;
     }
-    return bcn(leftData, unchecked((uint)(*(int*)((long)str + 16L))), rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
+    return CompareCharRanges(leftData, unchecked((uint)(*(int*)((long)str + 16L))), rightData, unchecked((uint)(*(int*)((long)_Right + 16L))));
   }
 
   internal unsafe static void DestroyException(std.exception* exception)
@@ -828,7 +829,7 @@ internal partial class Module1
 
   internal unsafe static std.locale* ConstructLocale(std.locale* locale)
   {
-    *(int*)((long)locale + 4L) = (int)btj(true);
+    *(int*)((long)locale + 4L) = (int)InitializeLocale(true);
     return locale;
   }
 
@@ -958,12 +959,12 @@ internal partial class Module1
 
   internal unsafe static bool TryConvertToStringAlternate(int* arg, std.wstring* result)
   {
-    return bdo(arg, result);
+    return TryConvertIntToStringAlternate(arg, result);
   }
 
   internal unsafe static bool WriteIntegerAlternate(boost.detail.lexical_istream_limited_src* stream, int n)
   {
-    return bdp(stream, n);
+    return WriteSignedIntegerAlternate(stream, n);
   }
 
   internal unsafe static boost.detail.lcast_put_unsigned_alternate* ConstructUnsignedWriterAlternate(boost.detail.lcast_put_unsigned_alternate* writer, uint n_param, char* finish)
@@ -977,7 +978,7 @@ internal partial class Module1
 
   internal unsafe static char* ConvertUnsignedAlternate(boost.detail.lcast_put_unsigned_alternate* writer)
   {
-    while (bdt(writer))
+    while (ConvertUnsignedDigitAlternate(writer))
     {
     }
     return (char*)*(int*)((long)writer + 4L);
@@ -1001,19 +1002,19 @@ internal partial class Module1
   internal unsafe static void NWFViewSetForm(NWFView* view, NWFMainForm form)
   {
     FormRoot* formRoot = (FormRoot*)((long)view + 16L);
-    bjl(formRoot, form);
-    IntPtr handle = bjj(formRoot).Handle;
-    bui((View*)view, handle.ToInt32());
+    AssignFormRoot(formRoot, form);
+    IntPtr handle = DereferenceFormRoot(formRoot).Handle;
+    ViewSetWindow((View*)view, handle.ToInt32());
   }
 
   internal unsafe static NWFMainForm NWFViewGetForm(NWFView* view)
   {
-    return bjk((FormRoot*)((int*)view + 16L / 4L));
+    return GetFormRoot((FormRoot*)((int*)view + 16L / 4L));
   }
 
   internal unsafe static NWFViewItem NWFViewGetCurrentItem(NWFView* view)
   {
-    return biv((ItemRoot*)((int*)view + 32L / 4L));
+    return GetItemRoot((ItemRoot*)((int*)view + 32L / 4L));
   }
 
   /// <summary>
@@ -1022,28 +1023,28 @@ internal partial class Module1
   /// </summary>
   internal unsafe static NWFViewItem NWFViewGetItem(NWFView* view, int id)
   {
-    Dictionary<int, NWFViewItem> items = bjf((ItemsByIdRoot*)((int*)view + 20L / 4L));
+    Dictionary<int, NWFViewItem> items = GetItemsByIdRoot((ItemsByIdRoot*)((int*)view + 20L / 4L));
     NWFViewItem item = null;
     if (items.TryGetValue(id, out item))
     {
       return item;
     }
-    return biv((ItemRoot*)((int*)view + 28L / 4L));
+    return GetItemRoot((ItemRoot*)((int*)view + 28L / 4L));
   }
 
   internal unsafe static void NWFViewShow(NWFView* view, [MarshalAs(UnmanagedType.U1)] bool showIt)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).Visible = showIt;
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).Visible = showIt;
   }
 
   internal unsafe static void NWFViewActivate(NWFView* view)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).Activate();
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).Activate();
   }
 
   internal unsafe static void NWFViewFocus(NWFView* view)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).Focus();
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).Focus();
   }
 
   /// <summary>
@@ -1052,7 +1053,7 @@ internal partial class Module1
   /// </summary>
   internal unsafe static void NWFViewSetInitialFocus(NWFView* view)
   {
-    Dictionary<int, NWFViewItem> items = bjf((ItemsByIdRoot*)((int*)view + 20L / 4L));
+    Dictionary<int, NWFViewItem> items = GetItemsByIdRoot((ItemsByIdRoot*)((int*)view + 20L / 4L));
     NWFViewItem item = null;
     // Dictionary enumeration order is not guaranteed, so when several items carry the flag, which
     // one wins is not fixed.
@@ -1077,30 +1078,30 @@ internal partial class Module1
     }
     if (item != null)
     {
-      // bec records the current item before the form's active control is changed.
-      bec(view, item);
+      // NWFViewSetCurrentItem records the current item before the form's active control is changed.
+      NWFViewSetCurrentItem(view, item);
       NWFViewGetForm(view).ActiveControl = item.getControl();
     }
   }
 
   internal unsafe static void NWFViewEnable(NWFView* view, [MarshalAs(UnmanagedType.U1)] bool enable)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).Enabled = enable;
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).Enabled = enable;
   }
 
   internal unsafe static void NWFViewSuspendDrawing(NWFView* view)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).suspendDrawing();
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).suspendDrawing();
   }
 
   internal unsafe static void NWFViewResumeDrawing(NWFView* view)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).resumeDrawing();
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).resumeDrawing();
   }
 
   internal unsafe static int NWFViewGetItemId(NWFView* view, std.wstring* itemName)
   {
-    Dictionary<string, NWFViewItem> itemsByName = bja((ItemsByNameRoot*)((int*)view + 24L / 4L));
+    Dictionary<string, NWFViewItem> itemsByName = GetItemsByNameRoot((ItemsByNameRoot*)((int*)view + 24L / 4L));
     NWFViewItem item = null;
     // Items whose name maps to null are treated like unknown names and give -1.
     if (itemsByName.TryGetValue(StringConverter.convert(itemName), out item) && item != null)
@@ -1112,7 +1113,7 @@ internal partial class Module1
 
   internal unsafe static int NWFViewGetItemCount(NWFView* view)
   {
-    return bjf((ItemsByIdRoot*)((int*)view + 20L / 4L)).Count;
+    return GetItemsByIdRoot((ItemsByIdRoot*)((int*)view + 20L / 4L)).Count;
   }
 
   internal unsafe static uint NWFViewGetItemFlags(NWFView* view, int whichItem)
@@ -1125,7 +1126,7 @@ internal partial class Module1
   /// </summary>
   internal unsafe static int NWFViewRun(NWFView* view)
   {
-    NWFMainForm form = bjk((FormRoot*)((int*)view + 16L / 4L));
+    NWFMainForm form = GetFormRoot((FormRoot*)((int*)view + 16L / 4L));
     Application.Run(form);
     return 0;
   }
@@ -1135,18 +1136,18 @@ internal partial class Module1
     FormRoot* formRoot = (FormRoot*)((long)view + 16L);
     // ShowDialog throws when the form is already visible, so it is hidden first. parentView is not
     // used as the owner.
-    bjj(formRoot).Visible = false;
-    bjj(formRoot).ShowDialog();
+    DereferenceFormRoot(formRoot).Visible = false;
+    DereferenceFormRoot(formRoot).ShowDialog();
   }
 
   internal unsafe static void NWFViewClose(NWFView* view)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).Close();
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).Close();
   }
 
   internal unsafe static void NWFViewSetTitle(NWFView* view, std.wstring* newTitle)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).Text = StringConverter.convert(newTitle);
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).Text = StringConverter.convert(newTitle);
   }
 
   /// <summary>
@@ -1161,12 +1162,12 @@ internal partial class Module1
 
   internal unsafe static void NWFViewGetWindowRect(NWFView* view, tagRECT* bounds)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).getWindowRect(bounds);
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).getWindowRect(bounds);
   }
 
   internal unsafe static void NWFViewSetWindowRect(NWFView* view, tagRECT* bounds)
   {
-    bjj((FormRoot*)((int*)view + 16L / 4L)).setWindowRect(bounds);
+    DereferenceFormRoot((FormRoot*)((int*)view + 16L / 4L)).setWindowRect(bounds);
   }
 
   internal unsafe static int NWFViewGetItemType(NWFView* view, int itemNum)

@@ -27,7 +27,7 @@ internal static class NWFMapFromCDefinitions
 
     public static unsafe void itemEntered(NWFView* view, NWFViewItem item)
     {
-        Module1.bec(view, item);
+        Module1.NWFViewSetCurrentItem(view, item);
         notify(view, "entered", item.getItemID(), null);
     }
 

@@ -13,47 +13,47 @@ internal partial class Module1
   /// Constructs a view on its 60-byte block: the GCHandle slots, the two item tables, and the null
   /// item, which is also the current item until one is entered.
   /// </summary>
-  internal unsafe static NWFView* bdv(NWFView* view)
+  internal unsafe static NWFView* NWFViewConstruct(NWFView* view)
   {
     for (int i = 0; i < 15; i++)
     {
       ((int*)view)[i] = 0;
     }
-    bjn((FormRoot*)((byte*)view + 16));
-    bji((ItemsByIdRoot*)((byte*)view + 20));
-    bjd((ItemsByNameRoot*)((byte*)view + 24));
-    biy((ItemRoot*)((byte*)view + 28));
-    biy((ItemRoot*)((byte*)view + 32));
-    bjg((ItemsByIdRoot*)((byte*)view + 20), new Dictionary<int, NWFViewItem>());
-    bjb((ItemsByNameRoot*)((byte*)view + 24), new Dictionary<string, NWFViewItem>());
-    biw((ItemRoot*)((byte*)view + 28), new NWFNullItem(view, null));
-    biw((ItemRoot*)((byte*)view + 32), (ItemRoot*)((byte*)view + 28));
+    AllocateFormRoot((FormRoot*)((byte*)view + 16));
+    AllocateItemsByIdRoot((ItemsByIdRoot*)((byte*)view + 20));
+    AllocateItemsByNameRoot((ItemsByNameRoot*)((byte*)view + 24));
+    AllocateItemRoot((ItemRoot*)((byte*)view + 28));
+    AllocateItemRoot((ItemRoot*)((byte*)view + 32));
+    AssignItemsByIdRoot((ItemsByIdRoot*)((byte*)view + 20), new Dictionary<int, NWFViewItem>());
+    AssignItemsByNameRoot((ItemsByNameRoot*)((byte*)view + 24), new Dictionary<string, NWFViewItem>());
+    AssignItemRoot((ItemRoot*)((byte*)view + 28), new NWFNullItem(view, null));
+    AssignItemRoot((ItemRoot*)((byte*)view + 32), (ItemRoot*)((byte*)view + 28));
     return view;
   }
 
-  internal unsafe static void bec(NWFView* view, NWFViewItem item)
+  internal unsafe static void NWFViewSetCurrentItem(NWFView* view, NWFViewItem item)
   {
-    biw((ItemRoot*)((byte*)view + 32), item);
+    AssignItemRoot((ItemRoot*)((byte*)view + 32), item);
   }
 
   /// <summary>Empties both item tables; the null item becomes the current item again.</summary>
-  internal unsafe static void bex(NWFView* view)
+  internal unsafe static void NWFViewClearItems(NWFView* view)
   {
-    bjf((ItemsByIdRoot*)((byte*)view + 20)).Clear();
-    bja((ItemsByNameRoot*)((byte*)view + 24)).Clear();
-    biw((ItemRoot*)((byte*)view + 32), (ItemRoot*)((byte*)view + 28));
+    GetItemsByIdRoot((ItemsByIdRoot*)((byte*)view + 20)).Clear();
+    GetItemsByNameRoot((ItemsByNameRoot*)((byte*)view + 24)).Clear();
+    AssignItemRoot((ItemRoot*)((byte*)view + 32), (ItemRoot*)((byte*)view + 28));
   }
 
   /// <summary>Adds an item under the next id, its creation index, and under its template name.</summary>
-  internal unsafe static void bey(NWFView* view, NWFViewItem item)
+  internal unsafe static void NWFViewAddItem(NWFView* view, NWFViewItem item)
   {
-    Dictionary<int, NWFViewItem> items = bjf((ItemsByIdRoot*)((byte*)view + 20));
+    Dictionary<int, NWFViewItem> items = GetItemsByIdRoot((ItemsByIdRoot*)((byte*)view + 20));
     item.setItemID(items.Count);
     items.Add(items.Count, item);
-    bja((ItemsByNameRoot*)((byte*)view + 24))[StringConverter.convert(&item.getScreenTemplateItem()->name)] = item;
+    GetItemsByNameRoot((ItemsByNameRoot*)((byte*)view + 24))[StringConverter.convert(&item.getScreenTemplateItem()->name)] = item;
   }
 
-  internal unsafe static void bui(View* view, int hwnd)
+  internal unsafe static void ViewSetWindow(View* view, int hwnd)
   {
     view->hwnd = hwnd;
   }
@@ -62,7 +62,7 @@ internal partial class Module1
   /// Creates the view's window by the template's kind, then titles and sizes it. A window without
   /// a caption bar keeps its empty title unless the template gives one.
   /// </summary>
-  internal unsafe static void bke(NWFViewBuilder* builder, NWFView* view, ScreenTemplate* st)
+  internal unsafe static void NWFViewBuilderCreateForm(NWFViewBuilder* builder, NWFView* view, ScreenTemplate* st)
   {
     NWFViewSetScreenTemplate(view, st);
     NWFMainForm form;
@@ -93,9 +93,9 @@ internal partial class Module1
   }
 
   /// <summary>Takes down the items a view already holds before it is built again.</summary>
-  internal unsafe static void bkh(NWFViewBuilder* builder, NWFView* view)
+  internal unsafe static void NWFViewBuilderDestroyItems(NWFViewBuilder* builder, NWFView* view)
   {
-    foreach (NWFViewItem item in bjf((ItemsByIdRoot*)((byte*)view + 20)).Values)
+    foreach (NWFViewItem item in GetItemsByIdRoot((ItemsByIdRoot*)((byte*)view + 20)).Values)
     {
       item.removeFromContainer();
       item.shutdownControl();
@@ -108,11 +108,11 @@ internal partial class Module1
   /// holds the item's top-left corner (the item may run past its bottom or right edge), otherwise
   /// the window.
   /// </summary>
-  internal unsafe static void bkj(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti, NWFViewItem item)
+  internal unsafe static void NWFViewBuilderPlaceItem(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti, NWFViewItem item)
   {
     ControlContainer container = NWFViewGetForm(view);
     int smallestArea = int.MaxValue;
-    foreach (NWFViewItem candidate in bjf((ItemsByIdRoot*)((byte*)view + 20)).Values)
+    foreach (NWFViewItem candidate in GetItemsByIdRoot((ItemsByIdRoot*)((byte*)view + 20)).Values)
     {
       ScreenTemplateItem* outer = candidate.getScreenTemplateItem();
       if (candidate != item && candidate is ControlContainer && holds(&outer->rect, &sti->rect))
@@ -136,7 +136,7 @@ internal partial class Module1
 
   /// <summary>After layout: group boxes go behind the items drawn over them (but stay over the
   /// window's background panel), and focus goes to the initial item.</summary>
-  internal unsafe static void bki(NWFViewBuilder* builder, NWFView* view)
+  internal unsafe static void NWFViewBuilderFinishView(NWFViewBuilder* builder, NWFView* view)
   {
     SendGroupBoxesToBack(NWFViewGetForm(view).Controls);
     NWFViewGetForm(view).getTopPanel().SendToBack();
@@ -147,10 +147,10 @@ internal partial class Module1
   /// The item factory: one item class per template type code. The item gets its id, its creation
   /// index, at once, so it is known by that id while it initialises.
   /// </summary>
-  internal unsafe static NWFViewItem bkk(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti)
+  internal unsafe static NWFViewItem NWFViewBuilderCreateItem(NWFViewBuilder* builder, NWFView* view, ScreenTemplateItem* sti)
   {
     NWFViewItem item = createItem(view, sti);
-    item.setItemID(bjf((ItemsByIdRoot*)((byte*)view + 20)).Count);
+    item.setItemID(GetItemsByIdRoot((ItemsByIdRoot*)((byte*)view + 20)).Count);
     return item;
   }
 

@@ -19,7 +19,7 @@ internal struct HWND__
 }
 
 /// <summary>
-/// Base of every native view: +4 holds the window handle that bui records.
+/// Base of every native view: +4 holds the window handle that ViewSetWindow records.
 /// </summary>
 [StructLayout(LayoutKind.Explicit, Size = 8)]
 internal struct View
@@ -240,7 +240,8 @@ internal enum ScreenItemFlag
     screenItemSelectable = 16,
 }
 
-/// <summary>Item type codes (ScreenTemplateItem.type), one per item class; see Module1.bkk.</summary>
+/// <summary>Item type codes (ScreenTemplateItem.type), one per item class; see
+/// Module1.NWFViewBuilderCreateItem.</summary>
 internal enum EScreenItemType
 {
     NWFNULLITEM_TYPE = 0,

@@ -137,20 +137,20 @@ internal static unsafe class Program
             NWFViewManager* manager = (NWFViewManager*)Module1.calloc(1, (uint)sizeof(NWFViewManager));
             manager->builder = (int)Module1.@new(1);
             short error = 0;
-            View* created = Module1.bli(manager, template, &error);
-            Module1.blu(&manager->views, &created);
+            View* created = Module1.NWFViewManagerCreateView(manager, template, &error);
+            Module1.ViewVectorPushBack(&manager->views, &created);
             NWFView* view = (NWFView*)created;
             std.wstring* text = (std.wstring*)Module1.calloc(2, (uint)sizeof(std.wstring));
-            Module1.bhv(view, native(text, "File"), FileMenu);
-            Module1.bhw(view, FileMenu, native(text, "Quit"), Quit);
-            Module1.bhv(view, native(text, "Edit"), EditMenu);
+            Module1.NWFViewAddMenu(view, native(text, "File"), FileMenu);
+            Module1.NWFViewAddMenuItem(view, FileMenu, native(text, "Quit"), Quit);
+            Module1.NWFViewAddMenu(view, native(text, "Edit"), EditMenu);
             for (int i = 0; i < editCommands.Length; i++)
             {
                 if (i == editCommands.Length - 1)
                 {
-                    Module1.bhx(view, EditMenu);
+                    Module1.NWFViewAddMenuSeparator(view, EditMenu);
                 }
-                Module1.bhw(view, EditMenu, native(text, editCommands[i]), 5101 + i);
+                Module1.NWFViewAddMenuItem(view, EditMenu, native(text, editCommands[i]), 5101 + i);
             }
             for (int id = 0; id < itemLines.Count; id++)
             {
@@ -258,7 +258,7 @@ internal static unsafe class Program
                     case 5104: current.paste(); break;
                     case 5105: current.clear(); break;
                     case 5106: current.selectAll(); break;
-                    case 5107: Module1.bgb(view, current.getItemID()); break;
+                    case 5107: Module1.NWFViewSpellcheckItemInteractively(view, current.getItemID()); break;
                 }
             }
             return null;

@@ -13,7 +13,7 @@ internal static class StringConverter
     {
         fixed (char* p = text)
         {
-            Module1.ayz(s, p, (uint)text.Length);
+            Module1.AssignWideStringChars(s, p, (uint)text.Length);
         }
     }
 }

@@ -25,9 +25,9 @@ public unsafe class DocumentTests
     {
         using (Screen s = new Screen(Window, "item type=32 name=text rect=10,10,300,200 lines=a|b|c|d"))
         {
-            int full = Module1.bfu(s.view, 0, 0);
+            int full = Module1.NWFViewMeasureItemHeight(s.view, 0, 0);
             Assert.True(full / 4 >= s.item(0).getControl().Font.Height);
-            Assert.Equal(full / 4 * 2, Module1.bfu(s.view, 0, 2));
+            Assert.Equal(full / 4 * 2, Module1.NWFViewMeasureItemHeight(s.view, 0, 2));
         }
     }
 

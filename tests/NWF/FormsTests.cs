@@ -96,7 +96,7 @@ public unsafe class FormsTests
         using (Screen s = new Screen("window kind=0 width=300 height=200"))
         {
             s.show();
-            Module1.bie(s.view, FormsHelp.strings("Names"), FormsHelp.strings("Ann", "Bob"), 2);
+            Module1.NWFViewShowPopupMenu(s.view, FormsHelp.strings("Names"), FormsHelp.strings("Ann", "Bob"), 2);
             NWFContextMenuStrip popup = FormsHelp.openPopup();
             Assert.Equal(new[] { "Ann", "Bob" }, popup.Items.Cast<ToolStripItem>().Select(i => i.Text));
             popup.Items[1].PerformClick();

@@ -18,13 +18,13 @@ public unsafe class ItemEventsTests
             s.form.ActiveControl = s.item(1).getControl();
             FormsHelp.on(s.item(1).getControl(), "OnClick", EventArgs.Empty);
             Assert.Equal("entered 1\nchanged 1\nclicked 1", s.events());
-            Assert.True(Module1.bij(s.view, 1));
-            Assert.False(Module1.bij(s.view, 0));
-            Module1.bif(s.view);
-            Assert.False(Module1.big(s.view));
+            Assert.True(Module1.NWFViewIsItemDirty(s.view, 1));
+            Assert.False(Module1.NWFViewIsItemDirty(s.view, 0));
+            Module1.NWFViewClearAllDirty(s.view);
+            Assert.False(Module1.NWFViewIsDirty(s.view));
             s.item(2).getControl().Text = "typed";
             Assert.Equal("changed 2", s.events());
-            Assert.True(Module1.big(s.view));
+            Assert.True(Module1.NWFViewIsDirty(s.view));
         }
     }
 

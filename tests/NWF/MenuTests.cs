@@ -9,14 +9,14 @@ public unsafe class MenuTests
     {
         using (Screen s = new Screen("window kind=0 width=300 height=200"))
         {
-            Module1.bhv(s.view, FormsHelp.strings("Tools"), 6000);
-            Module1.bhw(s.view, 6000, FormsHelp.strings("Sort"), 6001);
-            Module1.bhx(s.view, 6000);
-            Module1.bhw(s.view, 6000, FormsHelp.strings("Count"), 6002);
-            Module1.bhy(s.view, 2, false);
-            Module1.bhz(s.view, 6002, false);
-            Module1.bia(s.view, 6001, FormsHelp.strings("Sort Up"));
-            Module1.bib(s.view, 6001, true);
+            Module1.NWFViewAddMenu(s.view, FormsHelp.strings("Tools"), 6000);
+            Module1.NWFViewAddMenuItem(s.view, 6000, FormsHelp.strings("Sort"), 6001);
+            Module1.NWFViewAddMenuSeparator(s.view, 6000);
+            Module1.NWFViewAddMenuItem(s.view, 6000, FormsHelp.strings("Count"), 6002);
+            Module1.NWFViewEnableMenu(s.view, 2, false);
+            Module1.NWFViewEnableMenuItem(s.view, 6002, false);
+            Module1.NWFViewChangeMenuItemText(s.view, 6001, FormsHelp.strings("Sort Up"));
+            Module1.NWFViewCheckMenuItem(s.view, 6001, true);
             MenuStrip strip = s.form.getMenu().getMenuStrip();
             ToolStripMenuItem tools = (ToolStripMenuItem)strip.Items[2];
             Assert.Equal(new[] { "File", "Edit", "Tools" }, strip.Items.Cast<ToolStripItem>().Select(i => i.Text));
@@ -48,7 +48,7 @@ public unsafe class MenuTests
             "item type=4 name=check rect=10,40,200,60"))
         {
             s.show();
-            Module1.bec(s.view, current < 2 ? s.item(current) : new CopyableItem(s.view));
+            Module1.NWFViewSetCurrentItem(s.view, current < 2 ? s.item(current) : new CopyableItem(s.view));
             NWFMenu menu = s.form.getMenu();
             ToolStripItem edit = menu.getMenuStrip().Items[1];
             MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, edit.Bounds.X + 2, edit.Bounds.Y + 2, 0);

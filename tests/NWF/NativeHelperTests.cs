@@ -97,10 +97,10 @@ public unsafe class NativeHelperTests
     public void WideStringVectorReservesAndRefusesTooLong()
     {
         std.wstring_vector* v = allocate<std.wstring_vector>();
-        Assert.False(Module1.bjr(v, 0));
-        Assert.True(Module1.bjr(v, 3));
+        Assert.False(Module1.AllocateWideStringVector(v, 0));
+        Assert.True(Module1.AllocateWideStringVector(v, 3));
         Assert.Equal(72, v->end - v->first);
-        Assert.Throws<ArgumentException>(() => Module1.bjr(v, 178956971u));
+        Assert.Throws<ArgumentException>(() => Module1.AllocateWideStringVector(v, 178956971u));
     }
 
     [Fact]
@@ -144,11 +144,11 @@ public unsafe class NativeHelperTests
     [Fact]
     public void LargeBlocksAreAlignedAndGivenBack()
     {
-        void* block = Module1.aou(5000);
+        void* block = Module1.AllocateAligned(5000);
         Assert.Equal(0, (int)block % 32);
         Assert.True((long)block < int.MaxValue);
-        Module1.apr(block, 5000);
-        Assert.Throws<OutOfMemoryException>(() => Module1.aou(uint.MaxValue));
+        Module1.Deallocate(block, 5000);
+        Assert.Throws<OutOfMemoryException>(() => Module1.AllocateAligned(uint.MaxValue));
         sbyte* bytes = ascii("abcdef");
         Module1.MoveChars(bytes + 1, bytes, 4);
         Assert.Equal(0, Module1.CompareChars(bytes, ascii("aabcdf"), 6));

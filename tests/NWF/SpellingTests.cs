@@ -63,7 +63,7 @@ public unsafe class SpellingTests
             Application.Idle += click;
             try
             {
-                Module1.bgb(s.view, 0);
+                Module1.NWFViewSpellcheckItemInteractively(s.view, 0);
             }
             finally
             {
@@ -83,7 +83,7 @@ public unsafe class SpellingTests
         {
             RichTextBox box = (RichTextBox)s.item(1).getControl();
             Assert.False(marked(box, 0, 3));
-            Module1.bga(s.view);
+            Module1.NWFViewSpellcheck(s.view);
             Assert.True(marked(box, 0, 3));
         }
     }

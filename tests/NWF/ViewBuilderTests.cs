@@ -2,7 +2,8 @@ using System;
 using System.Windows.Forms;
 using Xunit;
 
-/// <summary>The view builder (bli, bkd, bke-bkk) and the view calls of Module1.</summary>
+/// <summary>The view manager and builder (NWFViewManager*, NWFViewBuilder*) and the view calls of
+/// Module1.</summary>
 public unsafe class ViewBuilderTests
 {
     private static Screen twoItems()
@@ -43,7 +44,7 @@ public unsafe class ViewBuilderTests
             Assert.IsType<NWFNullItem>(s.item(7));
             Assert.Equal(-1, Module1.NWFViewGetItemType(s.view, 7));
             Assert.Equal(9, Module1.NWFViewGetItemType(s.view, 0));
-            Assert.Equal(3, Module1.bfz(s.view, 0));
+            Assert.Equal(3, Module1.NWFViewGetItemEntryType(s.view, 0));
             Assert.Equal(131072u, Module1.NWFViewGetItemFlags(s.view, 1));
             Assert.True(Module1.NWFViewGetItemTemplate(s.view, 1) == s.item(1).getScreenTemplateItem());
         }
@@ -69,7 +70,7 @@ public unsafe class ViewBuilderTests
     {
         ScreenTemplateItem* sti = (ScreenTemplateItem*)Module1.calloc(1, (uint)sizeof(ScreenTemplateItem));
         sti->type = 23;
-        Assert.Throws<ArgumentException>(() => Module1.bkk(null, null, sti));
+        Assert.Throws<ArgumentException>(() => Module1.NWFViewBuilderCreateItem(null, null, sti));
     }
 
     [Fact]
@@ -79,7 +80,7 @@ public unsafe class ViewBuilderTests
         ScreenTemplate* st = screen.template;
         st->itemCount = 2;
         NWFViewManager* manager = (NWFViewManager*)Module1.calloc(1, (uint)sizeof(NWFViewManager));
-        Assert.Throws<ArgumentOutOfRangeException>(() => Module1.bli(manager, st, null));
+        Assert.Throws<ArgumentOutOfRangeException>(() => Module1.NWFViewManagerCreateView(manager, st, null));
     }
 
     [Fact]
@@ -89,10 +90,10 @@ public unsafe class ViewBuilderTests
         {
             Assert.Same(s.item(1), Module1.NWFViewGetCurrentItem(s.view));
             Assert.Same(s.item(1).getControl(), s.form.ActiveControl);
-            Assert.Equal(-1, Module1.bgj(s.view));
+            Assert.Equal(-1, Module1.NWFViewGetCurrentEditItemId(s.view));
             s.item(0).getScreenTemplateItem()->flags = 4096;
             Module1.NWFViewSetInitialFocus(s.view);
-            Assert.Equal(0, Module1.bgj(s.view));
+            Assert.Equal(0, Module1.NWFViewGetCurrentEditItemId(s.view));
             Module1.NWFViewClearFocus(s.view);
             Assert.Same(s.form.getNoFocusControl(), s.form.ActiveControl);
         }
@@ -118,10 +119,10 @@ public unsafe class ViewBuilderTests
             Assert.Equal(new[] { 0, 0, 320, 240 }, new[] { back.left, back.top, back.right, back.bottom });
             tagRECT moved = new tagRECT { left = 5, top = 70, right = 105, bottom = 90 };
             Module1.NWFViewMoveItem(s.view, 1, &moved);
-            Assert.Equal(190, Module1.bfv(s.view, 1));
-            Module1.bfw(s.view, 1, &back);
+            Assert.Equal(190, Module1.NWFViewMeasureItemWidth(s.view, 1));
+            Module1.NWFViewGetItemTrueDimensions(s.view, 1, &back);
             Assert.Equal(new[] { 5, 70, 105, 90 }, new[] { back.left, back.top, back.right, back.bottom });
-            Assert.True(Module1.bfu(s.view, 1, 1) > 0);
+            Assert.True(Module1.NWFViewMeasureItemHeight(s.view, 1, 1) > 0);
             Module1.NWFViewSuspendDrawing(s.view);
             Module1.NWFViewResumeDrawing(s.view);
             Module1.NWFViewActivate(s.view);
@@ -159,16 +160,16 @@ public unsafe class ViewBuilderTests
     {
         using (Screen s = twoItems())
         {
-            Assert.False(Module1.big(s.view));
-            Module1.bih(s.view, 1);
-            Assert.True(Module1.bij(s.view, 1));
-            Assert.False(Module1.bij(s.view, 0));
-            Assert.True(Module1.big(s.view));
-            Module1.bii(s.view, 1);
-            Assert.False(Module1.big(s.view));
-            Module1.bih(s.view, 0);
-            Module1.bif(s.view);
-            Assert.False(Module1.big(s.view));
+            Assert.False(Module1.NWFViewIsDirty(s.view));
+            Module1.NWFViewSetItemDirty(s.view, 1);
+            Assert.True(Module1.NWFViewIsItemDirty(s.view, 1));
+            Assert.False(Module1.NWFViewIsItemDirty(s.view, 0));
+            Assert.True(Module1.NWFViewIsDirty(s.view));
+            Module1.NWFViewClearItemDirty(s.view, 1);
+            Assert.False(Module1.NWFViewIsDirty(s.view));
+            Module1.NWFViewSetItemDirty(s.view, 0);
+            Module1.NWFViewClearAllDirty(s.view);
+            Assert.False(Module1.NWFViewIsDirty(s.view));
         }
     }
 
@@ -177,9 +178,9 @@ public unsafe class ViewBuilderTests
     {
         std.wstring* name = (std.wstring*)Module1.@new((uint)sizeof(std.wstring));
         StringConverter.assign(name, System.Drawing.FontFamily.GenericSansSerif.Name);
-        Assert.True(Module1.bir(null, name));
+        Assert.True(Module1.NWFViewIsFontInstalled(null, name));
         StringConverter.assign(name, "No Such Family Qx");
-        Assert.False(Module1.bir(null, name));
+        Assert.False(Module1.NWFViewIsFontInstalled(null, name));
     }
 
     [Fact]
@@ -190,29 +191,29 @@ public unsafe class ViewBuilderTests
         manager->flag = true;
         manager->percentOfNormal = 125;
         int percent;
-        Assert.True(Module1.blk(manager, &percent));
+        Assert.True(Module1.NWFViewManagerGetPercentOfNormal(manager, &percent));
         Assert.Equal(125, percent);
         Assert.False(Module1.blg(manager, null) || Module1.blm(manager));
-        Assert.True(Module1.bln(manager) == null);
+        Assert.True(Module1.NWFViewManagerFindOtherInstance(manager) == null);
         Program.ScreenFile screen = Program.ScreenFile.read(new[] { "window kind=2" });
         short error;
-        View* first = Module1.bli(manager, screen.template, &error);
-        View* second = Module1.bli(manager, screen.template, &error);
-        Assert.True(Module1.blp(&manager->views));
+        View* first = Module1.NWFViewManagerCreateView(manager, screen.template, &error);
+        View* second = Module1.NWFViewManagerCreateView(manager, screen.template, &error);
+        Assert.True(Module1.ViewVectorEmpty(&manager->views));
         for (int i = 0; i < 5; i++)
         {
-            Module1.blu(&manager->views, i % 2 == 0 ? &first : &second);
+            Module1.ViewVectorPushBack(&manager->views, i % 2 == 0 ? &first : &second);
         }
-        Assert.Equal((int)first, *(int*)Module1.blo(&manager->views));
-        Module1.blt(&manager->views);
-        Module1.blh(manager);
-        Assert.Equal((int)first, *(int*)Module1.blo(&manager->views));
-        Module1.blt(&manager->views);
-        Assert.Equal((int)second, *(int*)Module1.blo(&manager->views));
-        Assert.False(Module1.blp(&manager->views));
+        Assert.Equal((int)first, *(int*)Module1.ViewVectorBack(&manager->views));
+        Module1.ViewVectorPopBack(&manager->views);
+        Module1.NWFViewManagerPopView(manager);
+        Assert.Equal((int)first, *(int*)Module1.ViewVectorBack(&manager->views));
+        Module1.ViewVectorPopBack(&manager->views);
+        Assert.Equal((int)second, *(int*)Module1.ViewVectorBack(&manager->views));
+        Assert.False(Module1.ViewVectorEmpty(&manager->views));
         Assert.Equal(((View*)first)->hwnd, Module1.NWFViewGetForm((NWFView*)first).Handle.ToInt32());
         Module1.NWFViewGetForm((NWFView*)first).Dispose();
         Module1.NWFViewGetForm((NWFView*)second).Dispose();
-        Module1.bku(manager);
+        Module1.NWFViewManagerDestroy(manager);
     }
 }
