@@ -147,18 +147,18 @@ internal partial class Module1
     return 0;
   }
 
-  internal unsafe static bool WideStringEqualsChars(std.wstring* l, char* r)
+  internal unsafe static bool WideStringEqualsChars(std.wstring* left, char* right)
   {
     uint length = 0;
-    while (r[length] != '\0') length++;
-    return l->_Mysize == length && CompareWideChars(WideStringData(l), r, length) == 0;
+    while (right[length] != '\0') length++;
+    return left->_Mysize == length && CompareWideChars(WideStringData(left), right, length) == 0;
   }
 
-  internal unsafe static int CompareCharRanges(sbyte* l, uint ln, sbyte* r, uint rn)
+  internal unsafe static int CompareCharRanges(sbyte* left, uint leftLength, sbyte* right, uint rightLength)
   {
-    int result = CompareChars(l, r, ln < rn ? ln : rn);
+    int result = CompareChars(left, right, leftLength < rightLength ? leftLength : rightLength);
     if (result != 0) return result;
-    return ln < rn ? -1 : (ln > rn ? 1 : 0);
+    return leftLength < rightLength ? -1 : (leftLength > rightLength ? 1 : 0);
   }
 
   internal unsafe static std.wstring* AssignWideStringRange(std.wstring* s, char* first, char* last)
@@ -167,17 +167,17 @@ internal partial class Module1
   }
 
   /// <summary>wstring::replace(first, last, f2, l2).</summary>
-  internal unsafe static std.wstring* ReplaceWideStringRange(std.wstring* s, std.wstring_iterator first, std.wstring_iterator last, char* f2, char* l2, std.true_type tag)
+  internal unsafe static std.wstring* ReplaceWideStringRange(std.wstring* s, std.wstring_iterator first, std.wstring_iterator last, char* first2, char* last2, std.true_type tag)
   {
     string text = StringConverter.convert(s);
     int offset = (int)((char*)first.ptr - WideStringData(s));
-    string replaced = text.Substring(0, offset) + new string(f2, 0, (int)(l2 - f2))
+    string replaced = text.Substring(0, offset) + new string(first2, 0, (int)(last2 - first2))
       + text.Substring(offset + (int)((char*)last.ptr - (char*)first.ptr));
     StringConverter.assign(s, replaced);
     return s;
   }
 
-  internal unsafe static void tidyWideString(std.wstring* s)
+  internal unsafe static void TidyWideString(std.wstring* s)
   {
     if (s->_Myres >= 8U)
     {
@@ -188,16 +188,16 @@ internal partial class Module1
     *(char*)s = '\0';
   }
 
-  internal unsafe static void TidyPairVector(std.wstring_pair_vector* v)
+  internal unsafe static void TidyPairVector(std.wstring_pair_vector* vector)
   {
-    if (v->first == 0) return;
-    for (int element = v->first; element != v->last; element += 48)
+    if (vector->first == 0) return;
+    for (int element = vector->first; element != vector->last; element += 48)
     {
-      tidyWideString(&((std.wstring_pair*)element)->first);
-      tidyWideString(&((std.wstring_pair*)element)->second);
+      TidyWideString(&((std.wstring_pair*)element)->first);
+      TidyWideString(&((std.wstring_pair*)element)->second);
     }
-    Deallocate((void*)v->first, (uint)(v->end - v->first) / 48U * 48U);
-    v->first = v->last = v->end = 0;
+    Deallocate((void*)vector->first, (uint)(vector->end - vector->first) / 48U * 48U);
+    vector->first = vector->last = vector->end = 0;
   }
 
   internal unsafe static std.wstring* AllocateWideStrings(std.wstring_allocator* al, uint n)
@@ -219,20 +219,20 @@ internal partial class Module1
   }
 
   /// <summary>vector&lt;View*&gt;::emplace_back, growing the buffer when it is full.</summary>
-  internal unsafe static void ViewVectorEmplaceBack(std.view_vector* v, View** val)
+  internal unsafe static void ViewVectorEmplaceBack(std.view_vector* vector, View** val)
   {
-    if (ViewVectorHasUnusedCapacity(v))
+    if (ViewVectorHasUnusedCapacity(vector))
     {
-      *(int*)v->last = *(int*)val;
-      v->last += 4;
+      *(int*)vector->last = *(int*)val;
+      vector->last += 4;
       return;
     }
-    uint size = ViewVectorSize(v);
-    uint capacity = ViewVectorCalculateGrowth(v, size + 1U);
-    View** buffer = AllocateViews((std.view_allocator*)v, capacity);
-    ViewVectorMoveIfNoexcept(v, (View**)v->first, (View**)v->last, buffer);
+    uint size = ViewVectorSize(vector);
+    uint capacity = ViewVectorCalculateGrowth(vector, size + 1U);
+    View** buffer = AllocateViews((std.view_allocator*)vector, capacity);
+    ViewVectorMoveIfNoexcept(vector, (View**)vector->first, (View**)vector->last, buffer);
     *(int*)((byte*)buffer + size * 4U) = *(int*)val;
-    ViewVectorChangeArray(v, buffer, size + 1U, capacity);
+    ViewVectorChangeArray(vector, buffer, size + 1U, capacity);
   }
 
   [ThreadStatic]
@@ -334,36 +334,36 @@ internal partial class Module1
 
   /// <summary>Writes n's digits backwards from the end of the inline buffer (+196), then a minus
   /// sign when n is negative, and records start and finish.</summary>
-  internal unsafe static bool WriteSignedInteger(boost.detail.lexical_istream_limited_src* s, int n)
+  internal unsafe static bool WriteSignedInteger(boost.detail.lexical_istream_limited_src* stream, int n)
   {
     boost.detail.lcast_put_unsigned writer;
-    char* finish = (char*)((byte*)s + 196);
+    char* finish = (char*)((byte*)stream + 196);
     ConstructUnsignedWriter(&writer, UnsignedAbs(n), finish);
     char* start = ConvertUnsigned(&writer);
     if (n < 0)
     {
       *--start = '-';
     }
-    s->start = (int)start;
-    s->finish = (int)finish;
+    stream->start = (int)start;
+    stream->finish = (int)finish;
     return true;
   }
 
-  internal unsafe static bool WriteSignedIntegerAlternate(boost.detail.lexical_istream_limited_src* s, int n)
+  internal unsafe static bool WriteSignedIntegerAlternate(boost.detail.lexical_istream_limited_src* stream, int n)
   {
-    return WriteSignedInteger(s, n);
+    return WriteSignedInteger(stream, n);
   }
 
-  internal unsafe static bool ConvertUnsignedDigit(boost.detail.lcast_put_unsigned* w)
+  internal unsafe static bool ConvertUnsignedDigit(boost.detail.lcast_put_unsigned* writer)
   {
-    w->finish -= 2;
-    *(char*)w->finish = (char)(w->zero + w->value % 10U);
-    w->value /= 10U;
-    return w->value != 0U;
+    writer->finish -= 2;
+    *(char*)writer->finish = (char)(writer->zero + writer->value % 10U);
+    writer->value /= 10U;
+    return writer->value != 0U;
   }
 
-  internal unsafe static bool ConvertUnsignedDigitAlternate(boost.detail.lcast_put_unsigned_alternate* w)
+  internal unsafe static bool ConvertUnsignedDigitAlternate(boost.detail.lcast_put_unsigned_alternate* writer)
   {
-    return ConvertUnsignedDigit((boost.detail.lcast_put_unsigned*)w);
+    return ConvertUnsignedDigit((boost.detail.lcast_put_unsigned*)writer);
   }
 }
