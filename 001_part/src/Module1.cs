@@ -253,12 +253,12 @@ internal partial class Module1
     uint length = unchecked((uint)(*(int*)((long)str + 16L)));
     // The length check runs first, so CompareWideChars never reads past the end of the shorter
     // string.
-    return (*(int*)((long)_Right + 16L) == *(int*)((long)str + 16L) && CompareWideChars(leftData, rightData, length) == 0) ? true : false;
+    return *(int*)((long)_Right + 16L) == *(int*)((long)str + 16L) && CompareWideChars(leftData, rightData, length) == 0;
   }
 
   internal unsafe static bool ConstIteratorsDiffer(std.wstring_pair_const_iterator* iterator, std.wstring_pair_const_iterator* other)
   {
-    return (*(int*)iterator != *(int*)other) ? true : false;
+    return *(int*)iterator != *(int*)other;
   }
 
   internal unsafe static std.wstring_pair* DereferenceIterator(std.wstring_pair_iterator* iterator)

@@ -159,8 +159,8 @@ internal static unsafe class Program
                     appendLines(Module1.NWFViewGetItem(view, id), itemLines[id], text);
                 }
             }
-            Module1.tidyWideString(text);
-            Module1.tidyWideString(text + 1);
+            Module1.TidyWideString(text);
+            Module1.TidyWideString(text + 1);
             return view;
         }
 

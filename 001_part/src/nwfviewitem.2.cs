@@ -58,7 +58,7 @@ internal partial class NWFViewItem
             StringConverter.assign(line, text);
             appendLine(line);
         }
-        Module1.tidyWideString(line);
+        Module1.TidyWideString(line);
         Module1.delete(line, (uint)sizeof(std.wstring));
     }
 
