@@ -358,9 +358,9 @@ namespace CoreCsharpControls
         {
           if (value == true) // Yikes run through all RowItems to calculate m_deleteButtonLocation 
           {
-            int sum;
+            int gap;
             // With several items the button is centred in the space right of the last item, less 8
-            // pixels. Width 300, items ending at 240 and a 16-pixel button give sum 52 and x 300 -
+            // pixels. Width 300, items ending at 240 and a 16-pixel button give gap 52 and x 300 -
             // 16 - 26 = 258.
             if (RowItems.Count != 1)
             {
@@ -398,17 +398,17 @@ namespace CoreCsharpControls
 
               } // end for each RowItem.
 
-              sum = this.Size.Width - startX;
-              sum -= 8;
+              gap = this.Size.Width - startX;
+              gap -= 8;
             }
             else
             {
-              // A single item fills the row, so a fixed gap is used: a 16-pixel button gives sum
+              // A single item fills the row, so a fixed gap is used: a 16-pixel button gives gap
               // 15 and x Width - 16 - 7.
-              sum = m_delButtonImages[0].Width - 1;
+              gap = m_delButtonImages[0].Width - 1;
             }
 
-            m_deleteButtonLocation = new Point((this.Size.Width - m_delButtonImages[0].Width - (sum / 2)),
+            m_deleteButtonLocation = new Point((this.Size.Width - m_delButtonImages[0].Width - (gap / 2)),
                                               (this.Height - m_delButtonImages[0].Height) / 2);
           }
           m_hasDeleteButton = value;
