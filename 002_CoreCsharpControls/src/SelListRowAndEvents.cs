@@ -333,8 +333,8 @@ namespace CoreCsharpControls
     private bool inDeleteButton(int x, int y)
     {
       // Both edges count as inside. The Normal image size is used for every button state.
-      return (x >= m_deleteButtonLocation.X && x <= m_deleteButtonLocation.X + m_delButtonImages[0].Width && // Are we in the X range?
-              y >= m_deleteButtonLocation.Y && y <= m_deleteButtonLocation.Y + m_delButtonImages[0].Height);// Are we in the Y Range also?
+      return (x >= m_deleteButtonLocation.X && x <= m_deleteButtonLocation.X + m_delButtonImages[(int)States.Normal].Width && // Are we in the X range?
+              y >= m_deleteButtonLocation.Y && y <= m_deleteButtonLocation.Y + m_delButtonImages[(int)States.Normal].Height);// Are we in the Y Range also?
     }
 
 
@@ -405,11 +405,11 @@ namespace CoreCsharpControls
             {
               // A single item fills the row, so a fixed gap is used: a 16-pixel button gives gap
               // 15 and x Width - 16 - 7.
-              gap = m_delButtonImages[0].Width - 1;
+              gap = m_delButtonImages[(int)States.Normal].Width - 1;
             }
 
-            m_deleteButtonLocation = new Point((this.Size.Width - m_delButtonImages[0].Width - (gap / 2)),
-                                              (this.Height - m_delButtonImages[0].Height) / 2);
+            m_deleteButtonLocation = new Point((this.Size.Width - m_delButtonImages[(int)States.Normal].Width - (gap / 2)),
+                                              (this.Height - m_delButtonImages[(int)States.Normal].Height) / 2);
           }
           m_hasDeleteButton = value;
           Invalidate();
@@ -424,7 +424,7 @@ namespace CoreCsharpControls
       {
         if (HasDeleteButton)
         {
-          return m_delButtonImages[0].Width;
+          return m_delButtonImages[(int)States.Normal].Width;
         }
         return 0;
       }
@@ -1007,7 +1007,7 @@ namespace CoreCsharpControls
       if (HasDeleteButton == true)
       {
         // After a resize the button sits flush right at the top edge.
-        m_deleteButtonLocation = new Point(this.Size.Width - m_delButtonImages[0].Width, 0);
+        m_deleteButtonLocation = new Point(this.Size.Width - m_delButtonImages[(int)States.Normal].Width, 0);
       }
       // RowItems must be set before the first size change. A single item takes the whole row minus
       // its offset, the button and 1 pixel: Width 300, Offset 5 and a 16-pixel button give 278.
@@ -1015,7 +1015,7 @@ namespace CoreCsharpControls
       {
         if (HasDeleteButton)
         {
-          RowItems[0].Width = this.Width - RowItems[0].Offset - m_delButtonImages[0].Width - 1;
+          RowItems[0].Width = this.Width - RowItems[0].Offset - m_delButtonImages[(int)States.Normal].Width - 1;
         }
         else
         {
