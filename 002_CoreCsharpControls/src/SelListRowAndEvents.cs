@@ -178,7 +178,7 @@ namespace CoreCsharpControls
       int startX = 0;
       for (int i = 0; i < RowItems.Count; i++)
       {
-        RowItem rowItem = (RowItem)RowItems[i];
+        RowItem rowItem = RowItems[i];
 
         // draw this RowItem to the left of startX. 
         int x = startX;
@@ -367,7 +367,7 @@ namespace CoreCsharpControls
               int startX = 0;
               for (int i = 0; i < RowItems.Count; i++)
               {
-                RowItem rowItem = (RowItem)RowItems[i];
+                RowItem rowItem = RowItems[i];
 
                 // draw this RowItem to the left of startX. 
                 int x = startX;
@@ -771,7 +771,7 @@ namespace CoreCsharpControls
       if (ToolTipProvider != null)
       {
         // Showing null text hides any tooltip this provider shows for the row.
-        ToolTipProvider.Show((String)null, (Control)this);
+        ToolTipProvider.Show(null, this);
       }
 
       if (clicked == true)
@@ -816,7 +816,7 @@ namespace CoreCsharpControls
     {
       if (ToolTipProvider != null)
       {
-        ToolTipProvider.Show((String)null, (Control)this);
+        ToolTipProvider.Show(null, this);
       }
 
       hoverTimer.Stop();
@@ -920,7 +920,7 @@ namespace CoreCsharpControls
           int startX = 0;
           for (int i = 0; i < RowItems.Count; i++)
           {
-            RowItem rowItem = (RowItem)RowItems[i];
+            RowItem rowItem = RowItems[i];
 
             // assuming the width = left aligned, ignoring right align
             int w;
@@ -966,7 +966,7 @@ namespace CoreCsharpControls
 
       for (int i = 0; i < RowItems.Count; i++)
       {
-        RowItem rowItem = (RowItem)RowItems[i];
+        RowItem rowItem = RowItems[i];
 
         // assuming the width = left aligned, ignoring right align
         int w;
