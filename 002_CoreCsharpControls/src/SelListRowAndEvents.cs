@@ -269,26 +269,26 @@ namespace CoreCsharpControls
         }
         else if (typeof(GraphicItem) == rowItem.GetType())
         {
-          GraphicItem gIContainer = (GraphicItem)rowItem;
+          GraphicItem graphicItem = (GraphicItem)rowItem;
 
           Image img = null;
           if (State == States.Normal || State == States.Selected)
           {
-            img = gIContainer.NormalImage;
+            img = graphicItem.NormalImage;
           }
 
           if (State == States.Hover || State == States.SelectedHover)
           {
-            img = gIContainer.HoverImage;
+            img = graphicItem.HoverImage;
           }
           else if (State == States.Pushed || State == States.SelectedPushed)
           {
-            img = gIContainer.ClickedImage;
+            img = graphicItem.ClickedImage;
           }
           else if (State == States.Disabled)
           {
             // Unlike action buttons, graphics still show their normal image on a disabled row.
-            img = gIContainer.NormalImage;
+            img = graphicItem.NormalImage;
           }
 
           if (img != null)
