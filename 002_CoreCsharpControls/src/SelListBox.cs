@@ -993,16 +993,16 @@ namespace CoreCsharpControls
                 if (FocusIndex != -1 && FocusIndex > 0)
                 {
                     // scroll to next item above, highlight it, even if it is a blank row
-                    int x = FocusIndex;
+                    int rowIndex = FocusIndex;
                     // Disabled rows are skipped; if none above is enabled, focus stays put.
-                    while (--x >= 0)
+                    while (--rowIndex >= 0)
                     {
-                        if (rows[x].Enabled)
+                        if (rows[rowIndex].Enabled)
                             break;
                     }
-                    if (x >= 0)
+                    if (rowIndex >= 0)
                     {
-                        SetFocusToRow(x);
+                        SetFocusToRow(rowIndex);
                         e.Handled = true;
                         SelListEventArgs args = new SelListEventArgs();
                         args.RowIndex = FocusIndex;
@@ -1021,17 +1021,17 @@ namespace CoreCsharpControls
                 if (FocusIndex != -1 && FocusIndex < rows.Count - 1)
                 {
                     // scroll to next item, highlight it, even if it is a blank row
-                    int x = FocusIndex;
-                    // Disabled rows are skipped; x equal to rows.Count means no enabled row is
+                    int rowIndex = FocusIndex;
+                    // Disabled rows are skipped; rowIndex equal to rows.Count means no enabled row is
                     // below.
-                    while (++x < rows.Count)
+                    while (++rowIndex < rows.Count)
                     {
-                        if (rows[x].Enabled)
+                        if (rows[rowIndex].Enabled)
                             break;
                     }
-                    if (x != rows.Count)
+                    if (rowIndex != rows.Count)
                     {
-                        SetFocusToRow(x);
+                        SetFocusToRow(rowIndex);
                         e.Handled = true;
                         SelListEventArgs args = new SelListEventArgs();
                         args.RowIndex = FocusIndex;
