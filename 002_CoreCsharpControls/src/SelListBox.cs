@@ -1072,24 +1072,24 @@ namespace CoreCsharpControls
                     // The search starts just after the focused row and wraps around once, so
                     // pressing the same letter again steps through matching rows. With no focus it
                     // starts at row 0.
-                    int newFocus = FocusIndex + 1;
-                    if (newFocus >= rows.Count)
-                        newFocus = 0;
-                    int newRow = newFocus;
+                    int startIndex = FocusIndex + 1;
+                    if (startIndex >= rows.Count)
+                        startIndex = 0;
+                    int rowIndex = startIndex;
                     do
                     {
-                        string rowText = rows[newRow].RowItems[0].Text;
+                        string rowText = rows[rowIndex].RowItems[0].Text;
                         // The match ignores case and skips rows whose first cell is empty.
                         if (!string.IsNullOrEmpty(rowText) && char.ToUpper(rowText[0]) == char.ToUpper(e.KeyChar))
                         {
-                            SetFocusToRow(newRow);
+                            SetFocusToRow(rowIndex);
                             e.Handled = true;
                             break;
                         }
-                        newRow++;
-                        if (newRow >= rows.Count)
-                            newRow = 0;
-                    } while (newRow != newFocus);
+                        rowIndex++;
+                        if (rowIndex >= rows.Count)
+                            rowIndex = 0;
+                    } while (rowIndex != startIndex);
                 }
             }
             base.OnKeyPress(e);
