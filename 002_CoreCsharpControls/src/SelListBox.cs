@@ -1192,9 +1192,9 @@ namespace CoreCsharpControls
             bool goneOff = false;
             // The cursor position is read now instead of taken from the event, because the event
             // may come from the keyboard and carry no position.
-            Point P = this.PointToClient(Cursor.Position);
+            Point cursorPoint = this.PointToClient(Cursor.Position);
             Rectangle rectClient = new Rectangle(0, 0, this.Size.Width, this.Size.Height);
-            if (!rectClient.Contains(P))
+            if (!rectClient.Contains(cursorPoint))
             {
                 // this row and the entire list
                 goneOff = true;
@@ -1206,9 +1206,9 @@ namespace CoreCsharpControls
                 goneOff = true;
                 foreach (SelListRow row in rows)
                 {
-                    P = row.PointToClient(Cursor.Position);
+                    cursorPoint = row.PointToClient(Cursor.Position);
                     rectClient = new Rectangle(0, 0, row.Size.Width, row.Size.Height);
-                    if (rectClient.Contains(P))
+                    if (rectClient.Contains(cursorPoint))
                     {
                         goneOff = false;
                         break;
@@ -1218,9 +1218,9 @@ namespace CoreCsharpControls
                 {
                     foreach (SimpleLine sep in separators)
                     {
-                        P = sep.PointToClient(Cursor.Position);
+                        cursorPoint = sep.PointToClient(Cursor.Position);
                         rectClient = new Rectangle(0, 0, sep.Size.Width, sep.Size.Height);
-                        if (rectClient.Contains(P))
+                        if (rectClient.Contains(cursorPoint))
                         {
                             goneOff = false;
                             break;
