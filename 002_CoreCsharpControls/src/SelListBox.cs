@@ -320,10 +320,10 @@ namespace CoreCsharpControls
         {
             get
             {
-                List<int> myList = new List<int>();
+                List<int> indices = new List<int>();
                 if (m_selectedIndex != -1)
-                    myList.Add(m_selectedIndex);
-                return myList;
+                    indices.Add(m_selectedIndex);
+                return indices;
             }
         }
         public string SelectedItem
@@ -412,9 +412,9 @@ namespace CoreCsharpControls
                     m_selectable = value;
                     if (rows != null)
                     {
-                        foreach (SelListRow temp in rows)
+                        foreach (SelListRow row in rows)
                         {
-                            temp.Selectable = value;
+                            row.Selectable = value;
                         }
                     }
                 }
@@ -808,9 +808,9 @@ namespace CoreCsharpControls
             if (this.m_selectedIndex != -1 && m_selectedIndex != whichRow)
             {
                 // remove selection from the old row
-                SelListRow lastRow = rows[m_selectedIndex];
-                lastRow.Selected = false;
-                lastRow.Invalidate();
+                SelListRow oldRow = rows[m_selectedIndex];
+                oldRow.Selected = false;
+                oldRow.Invalidate();
             }
             if (m_selectedIndex != whichRow)
             {
