@@ -180,17 +180,17 @@ namespace CoreCsharpControls
                 separators.Add(line);
             }
             row.RowItems = newRow;
-            string boxText = "";
+            string textSuffix = "";
             // The row's Text gets the first cell's text only when that cell is exactly a RowItem
             // and not a derived type.
             if (typeof(RowItem) == newRow[0].GetType())
-                boxText  = ":" + newRow[0].Text;
+                textSuffix  = ":" + newRow[0].Text;
             // A UserReference of -1 names the row by its position; any other value names it by the
             // reference. The cast needs UserReference to hold a boxed int.
             if ((int)newRow.UserReference == -1)
-                row.Text = "Row" + rows.Count + boxText;
+                row.Text = "Row" + rows.Count + textSuffix;
             else
-                row.Text = "Row" + newRow.UserReference + boxText;
+                row.Text = "Row" + newRow.UserReference + textSuffix;
 
             row.Location = new System.Drawing.Point(0, currentY);
             currentY += RowHeight;
