@@ -1118,8 +1118,7 @@ namespace CoreCsharpControls
             {
                 height = this.Bounds.Height;
             }
-            Rectangle r = new Rectangle(this.Bounds.X, top, this.Bounds.Width,height); 
-            return r;
+            return new Rectangle(this.Bounds.X, top, this.Bounds.Width,height);
         }
         public void ForceResizeEvent()
         {
