@@ -180,17 +180,17 @@ namespace CoreCsharpControls
                 separators.Add(line);
             }
             row.RowItems = newRow;
-            string boxText = "";
+            string textSuffix = "";
             // The row's Text gets the first cell's text only when that cell is exactly a RowItem
             // and not a derived type.
             if (typeof(RowItem) == newRow[0].GetType())
-                boxText  = ":" + newRow[0].Text;
+                textSuffix  = ":" + newRow[0].Text;
             // A UserReference of -1 names the row by its position; any other value names it by the
             // reference. The cast needs UserReference to hold a boxed int.
             if ((int)newRow.UserReference == -1)
-                row.Text = "Row" + rows.Count + boxText;
+                row.Text = "Row" + rows.Count + textSuffix;
             else
-                row.Text = "Row" + newRow.UserReference + boxText;
+                row.Text = "Row" + newRow.UserReference + textSuffix;
 
             row.Location = new System.Drawing.Point(0, currentY);
             currentY += RowHeight;
@@ -320,10 +320,10 @@ namespace CoreCsharpControls
         {
             get
             {
-                List<int> myList = new List<int>();
+                List<int> indices = new List<int>();
                 if (m_selectedIndex != -1)
-                    myList.Add(m_selectedIndex);
-                return myList;
+                    indices.Add(m_selectedIndex);
+                return indices;
             }
         }
         public string SelectedItem
@@ -412,9 +412,9 @@ namespace CoreCsharpControls
                     m_selectable = value;
                     if (rows != null)
                     {
-                        foreach (SelListRow temp in rows)
+                        foreach (SelListRow row in rows)
                         {
-                            temp.Selectable = value;
+                            row.Selectable = value;
                         }
                     }
                 }
@@ -808,9 +808,9 @@ namespace CoreCsharpControls
             if (this.m_selectedIndex != -1 && m_selectedIndex != whichRow)
             {
                 // remove selection from the old row
-                SelListRow lastRow = rows[m_selectedIndex];
-                lastRow.Selected = false;
-                lastRow.Invalidate();
+                SelListRow oldRow = rows[m_selectedIndex];
+                oldRow.Selected = false;
+                oldRow.Invalidate();
             }
             if (m_selectedIndex != whichRow)
             {
@@ -993,16 +993,16 @@ namespace CoreCsharpControls
                 if (FocusIndex != -1 && FocusIndex > 0)
                 {
                     // scroll to next item above, highlight it, even if it is a blank row
-                    int x = FocusIndex;
+                    int rowIndex = FocusIndex;
                     // Disabled rows are skipped; if none above is enabled, focus stays put.
-                    while (--x >= 0)
+                    while (--rowIndex >= 0)
                     {
-                        if (rows[x].Enabled)
+                        if (rows[rowIndex].Enabled)
                             break;
                     }
-                    if (x >= 0)
+                    if (rowIndex >= 0)
                     {
-                        SetFocusToRow(x);
+                        SetFocusToRow(rowIndex);
                         e.Handled = true;
                         SelListEventArgs args = new SelListEventArgs();
                         args.RowIndex = FocusIndex;
@@ -1021,17 +1021,17 @@ namespace CoreCsharpControls
                 if (FocusIndex != -1 && FocusIndex < rows.Count - 1)
                 {
                     // scroll to next item, highlight it, even if it is a blank row
-                    int x = FocusIndex;
-                    // Disabled rows are skipped; x equal to rows.Count means no enabled row is
+                    int rowIndex = FocusIndex;
+                    // Disabled rows are skipped; rowIndex equal to rows.Count means no enabled row is
                     // below.
-                    while (++x < rows.Count)
+                    while (++rowIndex < rows.Count)
                     {
-                        if (rows[x].Enabled)
+                        if (rows[rowIndex].Enabled)
                             break;
                     }
-                    if (x != rows.Count)
+                    if (rowIndex != rows.Count)
                     {
-                        SetFocusToRow(x);
+                        SetFocusToRow(rowIndex);
                         e.Handled = true;
                         SelListEventArgs args = new SelListEventArgs();
                         args.RowIndex = FocusIndex;
@@ -1072,24 +1072,24 @@ namespace CoreCsharpControls
                     // The search starts just after the focused row and wraps around once, so
                     // pressing the same letter again steps through matching rows. With no focus it
                     // starts at row 0.
-                    int newFocus = FocusIndex + 1;
-                    if (newFocus >= rows.Count)
-                        newFocus = 0;
-                    int newRow = newFocus;
+                    int startIndex = FocusIndex + 1;
+                    if (startIndex >= rows.Count)
+                        startIndex = 0;
+                    int rowIndex = startIndex;
                     do
                     {
-                        string rowText = rows[newRow].RowItems[0].Text;
+                        string rowText = rows[rowIndex].RowItems[0].Text;
                         // The match ignores case and skips rows whose first cell is empty.
                         if (!string.IsNullOrEmpty(rowText) && char.ToUpper(rowText[0]) == char.ToUpper(e.KeyChar))
                         {
-                            SetFocusToRow(newRow);
+                            SetFocusToRow(rowIndex);
                             e.Handled = true;
                             break;
                         }
-                        newRow++;
-                        if (newRow >= rows.Count)
-                            newRow = 0;
-                    } while (newRow != newFocus);
+                        rowIndex++;
+                        if (rowIndex >= rows.Count)
+                            rowIndex = 0;
+                    } while (rowIndex != startIndex);
                 }
             }
             base.OnKeyPress(e);
@@ -1118,8 +1118,7 @@ namespace CoreCsharpControls
             {
                 height = this.Bounds.Height;
             }
-            Rectangle r = new Rectangle(this.Bounds.X, top, this.Bounds.Width,height); 
-            return r;
+            return new Rectangle(this.Bounds.X, top, this.Bounds.Width,height);
         }
         public void ForceResizeEvent()
         {
@@ -1192,9 +1191,9 @@ namespace CoreCsharpControls
             bool goneOff = false;
             // The cursor position is read now instead of taken from the event, because the event
             // may come from the keyboard and carry no position.
-            Point P = this.PointToClient(Cursor.Position);
+            Point cursorPoint = this.PointToClient(Cursor.Position);
             Rectangle rectClient = new Rectangle(0, 0, this.Size.Width, this.Size.Height);
-            if (!rectClient.Contains(P))
+            if (!rectClient.Contains(cursorPoint))
             {
                 // this row and the entire list
                 goneOff = true;
@@ -1206,9 +1205,9 @@ namespace CoreCsharpControls
                 goneOff = true;
                 foreach (SelListRow row in rows)
                 {
-                    P = row.PointToClient(Cursor.Position);
+                    cursorPoint = row.PointToClient(Cursor.Position);
                     rectClient = new Rectangle(0, 0, row.Size.Width, row.Size.Height);
-                    if (rectClient.Contains(P))
+                    if (rectClient.Contains(cursorPoint))
                     {
                         goneOff = false;
                         break;
@@ -1218,9 +1217,9 @@ namespace CoreCsharpControls
                 {
                     foreach (SimpleLine sep in separators)
                     {
-                        P = sep.PointToClient(Cursor.Position);
+                        cursorPoint = sep.PointToClient(Cursor.Position);
                         rectClient = new Rectangle(0, 0, sep.Size.Width, sep.Size.Height);
-                        if (rectClient.Contains(P))
+                        if (rectClient.Contains(cursorPoint))
                         {
                             goneOff = false;
                             break;

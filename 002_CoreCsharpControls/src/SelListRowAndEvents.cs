@@ -178,7 +178,7 @@ namespace CoreCsharpControls
       int startX = 0;
       for (int i = 0; i < RowItems.Count; i++)
       {
-        RowItem rowItem = (RowItem)RowItems[i];
+        RowItem rowItem = RowItems[i];
 
         // draw this RowItem to the left of startX. 
         int x = startX;
@@ -269,26 +269,26 @@ namespace CoreCsharpControls
         }
         else if (typeof(GraphicItem) == rowItem.GetType())
         {
-          GraphicItem gIContainer = (GraphicItem)rowItem;
+          GraphicItem graphicItem = (GraphicItem)rowItem;
 
           Image img = null;
           if (State == States.Normal || State == States.Selected)
           {
-            img = gIContainer.NormalImage;
+            img = graphicItem.NormalImage;
           }
 
           if (State == States.Hover || State == States.SelectedHover)
           {
-            img = gIContainer.HoverImage;
+            img = graphicItem.HoverImage;
           }
           else if (State == States.Pushed || State == States.SelectedPushed)
           {
-            img = gIContainer.ClickedImage;
+            img = graphicItem.ClickedImage;
           }
           else if (State == States.Disabled)
           {
             // Unlike action buttons, graphics still show their normal image on a disabled row.
-            img = gIContainer.NormalImage;
+            img = graphicItem.NormalImage;
           }
 
           if (img != null)
@@ -333,8 +333,8 @@ namespace CoreCsharpControls
     private bool inDeleteButton(int x, int y)
     {
       // Both edges count as inside. The Normal image size is used for every button state.
-      return (x >= m_deleteButtonLocation.X && x <= m_deleteButtonLocation.X + m_delButtonImages[0].Width && // Are we in the X range?
-              y >= m_deleteButtonLocation.Y && y <= m_deleteButtonLocation.Y + m_delButtonImages[0].Height);// Are we in the Y Range also?
+      return (x >= m_deleteButtonLocation.X && x <= m_deleteButtonLocation.X + m_delButtonImages[(int)States.Normal].Width && // Are we in the X range?
+              y >= m_deleteButtonLocation.Y && y <= m_deleteButtonLocation.Y + m_delButtonImages[(int)States.Normal].Height);// Are we in the Y Range also?
     }
 
 
@@ -358,16 +358,16 @@ namespace CoreCsharpControls
         {
           if (value == true) // Yikes run through all RowItems to calculate m_deleteButtonLocation 
           {
-            int sum;
+            int gap;
             // With several items the button is centred in the space right of the last item, less 8
-            // pixels. Width 300, items ending at 240 and a 16-pixel button give sum 52 and x 300 -
+            // pixels. Width 300, items ending at 240 and a 16-pixel button give gap 52 and x 300 -
             // 16 - 26 = 258.
             if (RowItems.Count != 1)
             {
               int startX = 0;
               for (int i = 0; i < RowItems.Count; i++)
               {
-                RowItem rowItem = (RowItem)RowItems[i];
+                RowItem rowItem = RowItems[i];
 
                 // draw this RowItem to the left of startX. 
                 int x = startX;
@@ -398,18 +398,18 @@ namespace CoreCsharpControls
 
               } // end for each RowItem.
 
-              sum = this.Size.Width - startX;
-              sum -= 8;
+              gap = this.Size.Width - startX;
+              gap -= 8;
             }
             else
             {
-              // A single item fills the row, so a fixed gap is used: a 16-pixel button gives sum
+              // A single item fills the row, so a fixed gap is used: a 16-pixel button gives gap
               // 15 and x Width - 16 - 7.
-              sum = m_delButtonImages[0].Width - 1;
+              gap = m_delButtonImages[(int)States.Normal].Width - 1;
             }
 
-            m_deleteButtonLocation = new Point((this.Size.Width - m_delButtonImages[0].Width - (sum / 2)),
-                                              (this.Height - m_delButtonImages[0].Height) / 2);
+            m_deleteButtonLocation = new Point((this.Size.Width - m_delButtonImages[(int)States.Normal].Width - (gap / 2)),
+                                              (this.Height - m_delButtonImages[(int)States.Normal].Height) / 2);
           }
           m_hasDeleteButton = value;
           Invalidate();
@@ -424,7 +424,7 @@ namespace CoreCsharpControls
       {
         if (HasDeleteButton)
         {
-          return m_delButtonImages[0].Width;
+          return m_delButtonImages[(int)States.Normal].Width;
         }
         return 0;
       }
@@ -771,7 +771,7 @@ namespace CoreCsharpControls
       if (ToolTipProvider != null)
       {
         // Showing null text hides any tooltip this provider shows for the row.
-        ToolTipProvider.Show((String)null, (Control)this);
+        ToolTipProvider.Show(null, this);
       }
 
       if (clicked == true)
@@ -816,7 +816,7 @@ namespace CoreCsharpControls
     {
       if (ToolTipProvider != null)
       {
-        ToolTipProvider.Show((String)null, (Control)this);
+        ToolTipProvider.Show(null, this);
       }
 
       hoverTimer.Stop();
@@ -920,7 +920,7 @@ namespace CoreCsharpControls
           int startX = 0;
           for (int i = 0; i < RowItems.Count; i++)
           {
-            RowItem rowItem = (RowItem)RowItems[i];
+            RowItem rowItem = RowItems[i];
 
             // assuming the width = left aligned, ignoring right align
             int w;
@@ -966,7 +966,7 @@ namespace CoreCsharpControls
 
       for (int i = 0; i < RowItems.Count; i++)
       {
-        RowItem rowItem = (RowItem)RowItems[i];
+        RowItem rowItem = RowItems[i];
 
         // assuming the width = left aligned, ignoring right align
         int w;
@@ -1007,7 +1007,7 @@ namespace CoreCsharpControls
       if (HasDeleteButton == true)
       {
         // After a resize the button sits flush right at the top edge.
-        m_deleteButtonLocation = new Point(this.Size.Width - m_delButtonImages[0].Width, 0);
+        m_deleteButtonLocation = new Point(this.Size.Width - m_delButtonImages[(int)States.Normal].Width, 0);
       }
       // RowItems must be set before the first size change. A single item takes the whole row minus
       // its offset, the button and 1 pixel: Width 300, Offset 5 and a 16-pixel button give 278.
@@ -1015,7 +1015,7 @@ namespace CoreCsharpControls
       {
         if (HasDeleteButton)
         {
-          RowItems[0].Width = this.Width - RowItems[0].Offset - m_delButtonImages[0].Width - 1;
+          RowItems[0].Width = this.Width - RowItems[0].Offset - m_delButtonImages[(int)States.Normal].Width - 1;
         }
         else
         {
