@@ -1,23 +1,23 @@
 internal partial class NWFStaticTextItem
 {
     /// <summary>
-    /// True when the text lies over a picture (types 7, 24, 25) or pane (28, 29) of the view's
-    /// template, whose drawing must show through it.
+    /// True when the text lies over a picture (bitmap, JPEG or PNG) or pane (plain or scrolling) of
+    /// the view's template, whose drawing must show through it.
     /// </summary>
     private unsafe bool needsTransparentBackground(ScreenTemplateItem* sti)
     {
-        ScreenTemplate* st = (ScreenTemplate*)*(int*)((byte*)view + 8);
+        ScreenTemplate* st = (ScreenTemplate*)view->screenTemplate;
         ScreenTemplateItem* items = (ScreenTemplateItem*)st->items.first;
         for (int i = 0; i < st->itemCount; i++)
         {
             tagRECT* r = &items[i].rect;
             switch (items[i].type)
             {
-                case 7:
-                case 24:
-                case 25:
-                case 28:
-                case 29:
+                case (int)EScreenItemType.NWFPICTITEM_TYPE:
+                case (int)EScreenItemType.NWFJPEGITEM_TYPE:
+                case (int)EScreenItemType.NWFPNGITEM_TYPE:
+                case (int)EScreenItemType.NWFPANEITEM_TYPE:
+                case (int)EScreenItemType.NWFSCROLLINGPANEITEM_TYPE:
                     if (r->left < sti->rect.right && sti->rect.left < r->right && r->top < sti->rect.bottom && sti->rect.top < r->bottom)
                     {
                         return true;

@@ -176,20 +176,20 @@ internal partial class NWFViewItem : IDisposable
     }
 
     /// <summary>
-    /// The numbers are template item type codes that count as buttons. An item without a template
+    /// The cases are the template item types that count as buttons. An item without a template
     /// returns -1 and is never a button.
     /// </summary>
     public bool isButtonType()
     {
         switch (getType())
         {
-            case 1:
-            case 4:
-            case 5:
-            case 13:
-            case 15:
-            case 17:
-            case 21:
+            case (int)EScreenItemType.NWFGRAPHICBUTTONITEM_TYPE:
+            case (int)EScreenItemType.NWFCHECKBOXITEM_TYPE:
+            case (int)EScreenItemType.NWFRADIOBUTTONITEM_TYPE:
+            case (int)EScreenItemType.NWFGRAPHICTEXTBUTTONITEM_TYPE:
+            case (int)EScreenItemType.NWFADDRESSWIDGETITEM_TYPE:
+            case (int)EScreenItemType.NWFNAMESWIDGETITEM_TYPE:
+            case (int)EScreenItemType.NWFDATEWIDGETITEM_TYPE:
             case 23:
                 return true;
         }
