@@ -19,7 +19,7 @@ internal class NWFDialogForm : NWFMainForm, ControlContainer
     public unsafe NWFDialogForm(NWFView* view)
         : base(view)
     {
-        Boolean disposed = false;
+        Boolean constructed = false;
         try
         {
             FormBorderStyle = FormBorderStyle.FixedSingle;
@@ -29,11 +29,11 @@ internal class NWFDialogForm : NWFMainForm, ControlContainer
             KeyPreview = true;
             WindowState = FormWindowState.Normal;  // Make sure it has normal size
 
-            disposed = true;
+            constructed = true;
         }
         finally
         {
-            if (!disposed)
+            if (!constructed)
             {
                 Dispose(true);
             }

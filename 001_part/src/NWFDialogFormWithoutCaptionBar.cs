@@ -18,7 +18,7 @@ internal class NWFDialogFormWithoutCaptionBar : NWFDialogForm, ControlContainer
     public unsafe NWFDialogFormWithoutCaptionBar(NWFView *view)
         : base(view)
     {
-        Boolean disposed = false;
+        Boolean constructed = false;
         try
         {
             // Hiding the control box removes the system menu, and the empty title leaves nothing
@@ -26,11 +26,11 @@ internal class NWFDialogFormWithoutCaptionBar : NWFDialogForm, ControlContainer
             ControlBox = false;
             Text = "";
 
-            disposed = true;
+            constructed = true;
         }
         finally
         {
-            if (!disposed)
+            if (!constructed)
             {
                 Dispose(true);
             }

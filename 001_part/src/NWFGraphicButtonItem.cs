@@ -16,7 +16,7 @@ internal class NWFGraphicButtonItem : NWFViewItem
     public unsafe NWFGraphicButtonItem(NWFView* view, ScreenTemplateItem* sti)
         : base(view, sti)
     {
-        Boolean disposed = false;
+        Boolean constructed = false;
         try
         {
             this.control = new GraphicButton();
@@ -24,11 +24,11 @@ internal class NWFGraphicButtonItem : NWFViewItem
             if ((sti->flags & (Int32)ScreenItemFlag.screenItemSelectable) == 0) // Item is not selectable
                 this.control.TabStop = false;   // Do this so the tab cycle will skip it
 
-            disposed = true;
+            constructed = true;
         }
         finally
         {
-            if (!disposed)
+            if (!constructed)
             {
                 Dispose(true);
             }

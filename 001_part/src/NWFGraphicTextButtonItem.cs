@@ -17,15 +17,15 @@ internal class NWFGraphicTextButtonItem : NWFViewItem
     public unsafe NWFGraphicTextButtonItem(NWFView* view, ScreenTemplateItem* sti)
         : base(view, sti)
     {
-        Boolean disposed = false;
+        Boolean constructed = false;
         try
         {
             this.control = new GraphicTextButton();
-            disposed = true;
+            constructed = true;
         }
         finally
         {
-            if (!disposed)
+            if (!constructed)
             {
                 Dispose(true);
             }

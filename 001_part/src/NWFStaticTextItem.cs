@@ -13,7 +13,7 @@ internal partial class NWFStaticTextItem : NWFViewItem
     public unsafe NWFStaticTextItem(NWFView* view, ScreenTemplateItem* sti)
         : base(view, sti)
     {
-        Boolean disposed = false;
+        Boolean constructed = false;
         try
         {
             // Text controls themselves don't have a background drawn.  This is important because a static text item might
@@ -30,11 +30,11 @@ internal partial class NWFStaticTextItem : NWFViewItem
             {
                 this.control = new NoPaddingLabel();
             }
-            disposed = true;
+            constructed = true;
         }
         finally
         {
-            if (!disposed)
+            if (!constructed)
             {
                 Dispose(true);
             }
