@@ -463,11 +463,11 @@ internal unsafe class NWFEditItem : NWFViewItem
   /// </summary>
   [HandleProcessCorruptedStateExceptions]
   protected override void Dispose(
-    [MarshalAs(UnmanagedType.U1)] bool A_0)
+    [MarshalAs(UnmanagedType.U1)] bool disposing)
   {
     // The native checker is freed only on explicit disposal, and the base is still disposed if
     // freeing it throws.
-    if (A_0)
+    if (disposing)
     {
       try
       {

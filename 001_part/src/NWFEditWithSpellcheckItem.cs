@@ -270,11 +270,11 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
   
   [HandleProcessCorruptedStateExceptions]
   protected override void Dispose(
-    [MarshalAs(UnmanagedType.U1)] bool A_0)
+    [MarshalAs(UnmanagedType.U1)] bool disposing)
   {
     // The native checker is freed only on explicit disposal; the base is disposed even if that
     // throws.
-    if (A_0)
+    if (disposing)
     {
       try
       {

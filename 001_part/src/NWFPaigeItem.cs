@@ -91,11 +91,11 @@ internal unsafe class NWFPaigeItem : NWFViewItem
   
   [HandleProcessCorruptedStateExceptions]
   protected override void Dispose(
-    [MarshalAs(UnmanagedType.U1)] bool A_0)
+    [MarshalAs(UnmanagedType.U1)] bool disposing)
   {
     // The native control is shut down only on explicit disposal, and the base is disposed even if
     // shutdown throws.
-    if (A_0)
+    if (disposing)
     {
       try
       {

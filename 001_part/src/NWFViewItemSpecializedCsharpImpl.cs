@@ -749,9 +749,9 @@ internal partial class NWFGuidebookItem : NWFViewItem
         }
 
         [HandleProcessCorruptedStateExceptions]
-	protected override void Dispose(bool A_0)
+	protected override void Dispose(bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			try
 			{
