@@ -342,9 +342,7 @@ internal class NWFProgressBarItem : NWFViewItem
         {
                 base.initializeControl();
 
-                // The progress maximum comes from a short stored at a fixed byte offset in the
-                // screen template item. That offset must match the item's memory layout.
-                setProgressMax(*((short*) ((byte*) (this.screenTemplateItem) + 1270)));
+                setProgressMax(this.screenTemplateItem->progressMax);
                 control.AutoSize = false;
         }
 
@@ -413,7 +411,7 @@ internal partial class NWFFractionListItem : NWFViewItem
         {
                 base.initializeControl();
 
-                ScreenTemplateItem* sti = (ScreenTemplateItem*) screenTemplateItem;
+                ScreenTemplateItem* sti = screenTemplateItem;
 
                 control.AutoSize = false;
                 control.RowHeadersVisible = false;
@@ -423,17 +421,15 @@ internal partial class NWFFractionListItem : NWFViewItem
                 control.AllowUserToResizeRows = false;
                 control.AllowUserToResizeColumns = false;
                 control.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
-                // The font name, size and style are read from fixed byte offsets in the screen
-                // template item. These offsets must stay in step with its layout.
                 control.Font = fontBuilder->createFont(
-                        (std.wstring*) ((byte*) ( sti ) + 1344), 
-                        *((float*) ((byte*) ( sti ) + 1368)), 
-                        *((short*) ((byte*) ( sti ) + 1372)));
+                        &sti->font, 
+                        sti->fontSize, 
+                        sti->fontStyle);
 
-                // The int at this offset is read as a packed colour with red in the lowest byte,
+                // colorTextFG is read as a packed colour with red in the lowest byte,
                 // green in the next and blue in the third, and the top byte ignored. For example
                 // 0x00336699 gives red 0x99, green 0x66 and blue 0x33.
-                uint relColor = (uint) *((int*) ((byte*) ( sti ) + 1376));
+                uint relColor = (uint) sti->colorTextFG;
 
                 int red = (byte) relColor;
                 int green = (byte) ((ushort) relColor >> 8);
@@ -540,9 +536,9 @@ internal class NWFSimpleLineItem : NWFViewItem
         {
                 base.initializeControl();
 
-                ScreenTemplateItem* sti = (ScreenTemplateItem*) this.screenTemplateItem;
+                ScreenTemplateItem* sti = this.screenTemplateItem;
 
-                int relColor = *((int*) ((byte*) (sti) + 1448));
+                int relColor = sti->lineColor;
                 // FromArgb(int) reads the value as 0xAARRGGBB. Subtracting 0x01000000 from a value
                 // whose top byte is zero wraps that byte to 0xFF, so 0x00336699 becomes 0xFF336699
                 // and the line is fully opaque. The byte order here is the reverse of the fraction
@@ -550,7 +546,7 @@ internal class NWFSimpleLineItem : NWFViewItem
                 Color color = System.Drawing.Color.FromArgb(relColor - 16777216);
 
                 control.LineColor = color;
-                control.LineThickness = *((int*) ((byte*) ( sti ) + 1444) );
+                control.LineThickness = sti->lineThickness;
 
                 // Tab stop is off, so the divider line never takes keyboard focus.
                 control.TabStop = false;
@@ -814,17 +810,16 @@ internal class NWFSelectListItem : NWFViewItem
                 {
                         ProgramFontAndColorChoices* pfacc = Module1.getProgramFontAndColorChoices();
 
-                        // The column font comes from fixed byte offsets in the program font and
-                        // colour choices.
+                        // The column font is the program's list font.
                         control.ColumnFonts[0] = fontBuilder->createFont( 
-                                (std.wstring*) ((byte*) ( pfacc ) + 544), 
-                                *((float*) ((byte*) ( pfacc ) + 568)), 
-                                *((int*) ((byte*) ( pfacc ) + 572)));
+                                &pfacc->listFontName, 
+                                pfacc->listFontSize, 
+                                pfacc->listFontStyle);
 
                         control.ColumnColors[0] = Color.FromArgb(255, 86, 81, 74);
 
 
-                        int relColor = *((int*) ((byte*) ( pfacc ) + 808));
+                        int relColor = pfacc->listBackgroundColor;
                         // The same alpha wrap as in the line item makes the background opaque. For
                         // example 0x00FFFFFF becomes 0xFFFFFFFF.
                         Color color = System.Drawing.Color.FromArgb(relColor - 16777216);
