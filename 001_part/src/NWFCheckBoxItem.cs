@@ -94,8 +94,8 @@ internal partial class NWFCheckBoxItem : NWFViewItem
 		// 8 pixels.
 		System.Drawing.SizeF maxTextSize = sizeF - totalPadding;
 		System.Drawing.SizeF myMeasureF = g.MeasureString(text, control.Font, maxTextSize);
-		System.Drawing.SizeF labelSize = getLabelPadding();
-		myMeasureF = myMeasureF + labelSize;
+		System.Drawing.SizeF labelPadding = getLabelPadding();
+		myMeasureF = myMeasureF + labelPadding;
 		g.Dispose();
 
 		return (int)myMeasureF.Height + 8;

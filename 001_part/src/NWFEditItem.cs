@@ -349,10 +349,10 @@ internal unsafe class NWFEditItem : NWFViewItem
           {
             // The prefix is the line text before the caret plus the key being typed. For example,
             // "Jo" plus 'h' gives "Joh".
-            string text_to_append = this.control.Text.Substring(line_start_pos,
+            string prefix = this.control.Text.Substring(line_start_pos,
               selection_start - line_start_pos);                    
             
-            text_to_append = text_to_append + e.KeyChar;
+            prefix = prefix + e.KeyChar;
 
             string match = null;
             
@@ -360,8 +360,8 @@ internal unsafe class NWFEditItem : NWFViewItem
             {              
               // This is a prefix test: it compares only prefix-length characters, using a
               // culture-sensitive and case-sensitive comparison. The first name that matches wins.
-              if (0 == String.Compare(s, 0, text_to_append, 0, 
-                text_to_append.Length))
+              if (0 == String.Compare(s, 0, prefix, 0, 
+                prefix.Length))
               {
                 match = s;
                 break;                

@@ -85,9 +85,9 @@ internal partial class NWFIconItem : NWFViewItem
 	{
 		using (System.Drawing.Bitmap iconBitmap = icon.ToBitmap())
 		{
-			int CY = GetSystemMetrics(SM_CYICON);
+			int iconHeight = GetSystemMetrics(SM_CYICON);
 
-			return new System.Drawing.Bitmap(iconBitmap, CY, CY);
+			return new System.Drawing.Bitmap(iconBitmap, iconHeight, iconHeight);
 		}
 	}
 }

@@ -106,9 +106,9 @@ internal unsafe class NWFPopupMenuItem : NWFViewItem
     }
 
     drawingGraphics.Dispose();
-    int scrollBarWidthAdjust = SystemInformation.Border3DSize.Width * 2;
+    int borderWidths = SystemInformation.Border3DSize.Width * 2;
     
-    return (int) maxStringWidth + (scrollBarWidthAdjust + 
+    return (int) maxStringWidth + (borderWidths + 
       SystemInformation.VerticalScrollBarWidth);
   }
 

@@ -65,16 +65,16 @@ internal partial class NWFStaticTextItem : NWFViewItem
     public override int measureWidth()
     {
         // measureWidth must come after setText. With no text set, MeasureString gets null.
-        Graphics temp = control.CreateGraphics();
+        Graphics graphics = control.CreateGraphics();
 
         // Workaround for fixing width calculations that may be too difficult...
-        Size constraintSize = temp.MeasureString(text, control.Font).ToSize();
+        Size constraintSize = graphics.MeasureString(text, control.Font).ToSize();
         constraintSize.Width <<= 1;
 
         Size preferredSize = control.GetPreferredSize(constraintSize);
-        if (temp != null)
+        if (graphics != null)
         {
-            ((IDisposable)temp).Dispose();
+            graphics.Dispose();
         }
         return preferredSize.Width;
     }
