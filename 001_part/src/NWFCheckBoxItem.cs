@@ -30,7 +30,7 @@ internal partial class NWFCheckBoxItem : NWFViewItem
 		control.AutoSize = false;
 
 		control.Font = fontBuilder->createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
-		control.Checked = screenTemplateItem->mChecked ? true : false;
+		control.Checked = screenTemplateItem->mChecked;
 		control.Click += new System.EventHandler(this.handleClick);
 		control.CheckedChanged += new System.EventHandler(this.handleItemChangesMade);
 	}

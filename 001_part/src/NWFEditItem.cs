@@ -93,7 +93,7 @@ internal unsafe class NWFEditItem : NWFViewItem
       text = StringConverter.convert(&sti->itemData);
     }
     // More than one template line turns the box into a multi-line, word-wrapped field.
-    this.numLines = (int) sti->numLines;
+    this.numLines = sti->numLines;
     
     if (this.numLines > 1)
     {        
@@ -166,7 +166,7 @@ internal unsafe class NWFEditItem : NWFViewItem
 
   public override int getEntryType()
   {
-    return (int) this.screenTemplateItem->entryType;
+    return this.screenTemplateItem->entryType;
   }
 
   public override void undo()

@@ -85,7 +85,7 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
       text = StringConverter.convert(&sti->itemData);
     }
          
-    this.numLines = (int) sti->numLines;
+    this.numLines = sti->numLines;
     
     // Unlike the plain edit item, word wrap is left at the RichTextBox default.
     if (this.numLines > 1)
@@ -136,7 +136,7 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
 
   public override int getEntryType()
   {
-    return (int) this.screenTemplateItem->entryType;
+    return this.screenTemplateItem->entryType;
   }
 
   public override void undo()

@@ -41,7 +41,7 @@ internal partial class NWFIconItem : NWFViewItem
 
 		icon = loadIcon(iconId);
 		
-		control.Image = (System.Drawing.Image)convertIconToScaledBitmap(icon);
+		control.Image = convertIconToScaledBitmap(icon);
 		icon.Dispose();
 
 		control.AutoSize = false;

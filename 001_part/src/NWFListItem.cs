@@ -142,7 +142,7 @@ internal partial class NWFListItem : NWFViewItem
 		// Cast to short to fit the cell row; -1 means nothing is selected.
 		short selectedIndex = (short)getSelectedIndex();
 		cell->cellRow = selectedIndex;
-		return (selectedIndex != -1) ? true : false;
+		return selectedIndex != -1;
 	}
 
 	public override unsafe void setScreenField(std.wstring* field)

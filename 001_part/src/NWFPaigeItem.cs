@@ -20,7 +20,7 @@ internal unsafe class NWFPaigeItem : NWFViewItem
        
     try
     {
-      this.control = new PaigeControl(view, (int) sti->data2);
+      this.control = new PaigeControl(view, sti->data2);
       
       constructed = true;
     }

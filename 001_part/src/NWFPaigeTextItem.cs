@@ -81,7 +81,7 @@ internal unsafe class NWFPaigeTextItem : NWFViewItem
       {
         // This is integer division, so the per-line height is truncated before scaling. For
         // example, 100/3*2 gives 66.
-        result = (int) (textHeight / textNumLines * desiredLines);
+        result = textHeight / textNumLines * desiredLines;
       }
       else
       {

@@ -37,7 +37,7 @@ internal partial class NWFRadioButtonItem : NWFViewItem
 		control.CheckAlign = System.Drawing.ContentAlignment.TopLeft;
 		control.TextAlign = System.Drawing.ContentAlignment.TopLeft;
 		control.Font = fontBuilder->createFont(&screenTemplateItem->mFont, screenTemplateItem->mFontSizeWithoutMod, screenTemplateItem->mFontModifiers);
-		control.Checked = screenTemplateItem->mChecked ? true : false;
+		control.Checked = screenTemplateItem->mChecked;
 		// AutoCheck is off; setState clears the other buttons in the same template group, because
 		// these groups need not match the containers.
 		control.AutoCheck = false;
@@ -81,7 +81,7 @@ internal partial class NWFRadioButtonItem : NWFViewItem
 		totalPadding = getLabelPadding();
 		labelSize = labelSize + totalPadding;
 		if (g != null)
-			((System.IDisposable)g).Dispose();
+			g.Dispose();
 		return (int)labelSize.Width;
 	}
 

@@ -1131,7 +1131,7 @@ internal partial class NWFAddListItem : NWFViewItem
                 if (whichLine >= 0 && whichLine < control.Items.Count)
                 {
                         RowItemArray items = control.Items[whichLine];
-                        if ((items)[0].GetType() == typeof(RowItem))
+                        if (items[0].GetType() == typeof(RowItem))
                         {
                                 items[0].Text = StringConverter.convert(text);
                         }
@@ -1269,7 +1269,7 @@ internal class NWFMyDocsListItem : NWFAddListItem
                 control.MinimumRowCount = 0;
                 // Nonzero begin_nav and end_nav flags let the Down and Up arrow keys move focus
                 // out of the list at its edges instead of stopping there.
-                control.DownArrowKeyTabsOut = sti->begin_nav == 0 ? false : true;
-                control.UpArrowKeyTabsOut = sti->end_nav == 0 ? false : true;
+                control.DownArrowKeyTabsOut = sti->begin_nav != 0;
+                control.UpArrowKeyTabsOut = sti->end_nav != 0;
         }
 }
