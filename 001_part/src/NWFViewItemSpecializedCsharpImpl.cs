@@ -69,10 +69,10 @@ internal class NWFAddressWidgetItem : NWFViewItem
         /// </summary>
         public override unsafe void getTrueDimensions(tagRECT* dimensions)
         {
-                *((int*) dimensions) = 0;
-                *((int*) ((byte*) dimensions + 4)) = 0;
-                *((int*) ((byte*) dimensions + 8)) = control.normalImage.Width;
-                *((int*) ((byte*) dimensions + 12)) = control.normalImage.Height;
+                dimensions->left = 0;
+                dimensions->top = 0;
+                dimensions->right = control.normalImage.Width;
+                dimensions->bottom = control.normalImage.Height;
         }
 
         public override Control getControl()
@@ -141,10 +141,10 @@ internal class NWFNamesWidgetItem : NWFViewItem
         /// </summary>
         public override unsafe void getTrueDimensions(tagRECT* dimensions)
         {
-                *((int*) dimensions) = 0;
-                *((int*) ((byte*) dimensions + 4)) = 0;
-                *((int*) ((byte*) dimensions + 8)) = control.normalImage.Width;
-                *((int*) ((byte*) dimensions + 12)) = control.normalImage.Height;
+                dimensions->left = 0;
+                dimensions->top = 0;
+                dimensions->right = control.normalImage.Width;
+                dimensions->bottom = control.normalImage.Height;
         }
 
         public override Control getControl()
@@ -204,10 +204,10 @@ internal partial class NWFDateWidgetItem : NWFViewItem
         /// </summary>
         public override unsafe void getTrueDimensions(tagRECT* dimensions)
         {
-                *((int*) dimensions) = 0;
-                *((int*) ((byte*) dimensions + 4)) = 0;
-                *((int*) ((byte*) dimensions + 8)) = control.normalImage.Width;
-                *((int*) ((byte*) dimensions + 12)) = control.normalImage.Height;
+                dimensions->left = 0;
+                dimensions->top = 0;
+                dimensions->right = control.normalImage.Width;
+                dimensions->bottom = control.normalImage.Height;
         }
 
         public override void handleClick(Object sender, EventArgs e)
