@@ -984,12 +984,12 @@ internal class NWFSelectListItem : NWFViewItem
         {
                 // The index is narrowed to short for the cell. -1 survives the cast and means no
                 // selection, which makes the method return false.
-                short myCellNumber = (short) getSelectedIndex();
+                short selectedLine = (short) getSelectedIndex();
 
-                cell->line = myCellNumber;
+                cell->line = selectedLine;
 
                 int isSelected;
-                if (myCellNumber == -1) 
+                if (selectedLine == -1) 
                 {
                         isSelected = 0;
                 } 
@@ -1182,12 +1182,12 @@ internal partial class NWFAddListItem : NWFViewItem
         {
                 // The index is narrowed to short. -1 marks no selection and makes the method
                 // return false.
-                short myCellNumber = (short) getSelectedIndex();
+                short selectedLine = (short) getSelectedIndex();
 
-                cell->line = myCellNumber;
+                cell->line = selectedLine;
 
                 int isSelected;
-                if (myCellNumber == -1) 
+                if (selectedLine == -1) 
                 {
                         isSelected = 0;
                 } 
