@@ -113,7 +113,7 @@ internal unsafe class NWFComboBoxItem : NWFViewItem
     int result;                 
     // Items are added only when the user-entry list field has a non-zero append type.
     uint referenceFieldAppendType = sti->popupUserEntryList.field.appendType;
-    if (referenceFieldAppendType != 0 && referenceFieldAppendType != 0)    
+    if (referenceFieldAppendType != 0)    
     {
       result = 1;
     }

@@ -156,7 +156,7 @@ internal unsafe class NWFPopupMenuItem : NWFViewItem
     int result;
     // Drop-down items exist only when the display list field has a non-zero append type.
     uint referenceFieldAppendType = sti->legacyDisplayList.field.appendType;
-    if (referenceFieldAppendType != 0 && referenceFieldAppendType != 0)
+    if (referenceFieldAppendType != 0)
     {
       result = 1;
     }
