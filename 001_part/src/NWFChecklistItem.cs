@@ -147,18 +147,18 @@ internal class NWFChecklistItem : NWFViewItem
 	/// </summary>
 	private void drawItem(object sender, DrawItemEventArgs e)
 	{
-		int item = e.Index;
+		int index = e.Index;
 
 		// Draw the background of the ListBox control for each item.
 		e.DrawBackground();
 		// An empty list that takes focus is drawn with index -1: there is no line to draw.
-		if (item < 0)
+		if (index < 0)
 		{
 			return;
 		}
 		Brush myBrush = Brushes.Black;
 		// Draw the current item text based on the current Font and the custom brush settings.
-		if (isLineDisabled(item))
+		if (isLineDisabled(index))
 		{
 			myBrush = Brushes.Gray;
 		}
@@ -167,7 +167,7 @@ internal class NWFChecklistItem : NWFViewItem
 			myBrush = Brushes.White;
 		}
 		RectangleF bounds = (RectangleF)e.Bounds;
-		e.Graphics.DrawString(control.Items[item].ToString(), e.Font, myBrush, bounds, System.Drawing.StringFormat.GenericDefault);
+		e.Graphics.DrawString(control.Items[index].ToString(), e.Font, myBrush, bounds, System.Drawing.StringFormat.GenericDefault);
 		// If the ListBox has focus, draw a focus rectangle around the selected item.
 		e.DrawFocusRectangle();
 	}
