@@ -85,7 +85,7 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
       text = StringConverter.convert(&sti->itemData);
     }
          
-    this.numLines = (int) sti->numLines;
+    this.numLines = sti->numLines;
     
     // Unlike the plain edit item, word wrap is left at the RichTextBox default.
     if (this.numLines > 1)
@@ -136,7 +136,7 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
 
   public override int getEntryType()
   {
-    return (int) this.screenTemplateItem->entryType;
+    return this.screenTemplateItem->entryType;
   }
 
   public override void undo()
@@ -270,11 +270,11 @@ internal unsafe class NWFEditWithSpellcheckItem : NWFViewItem
   
   [HandleProcessCorruptedStateExceptions]
   protected override void Dispose(
-    [MarshalAs(UnmanagedType.U1)] bool A_0)
+    [MarshalAs(UnmanagedType.U1)] bool disposing)
   {
     // The native checker is freed only on explicit disposal; the base is disposed even if that
     // throws.
-    if (A_0)
+    if (disposing)
     {
       try
       {
