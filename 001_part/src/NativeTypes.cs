@@ -118,9 +118,9 @@ internal struct ScreenFieldReference
 }
 
 /// <summary>
-/// One item of a screen template, 1452 bytes, with the rectangle at +0. The raw offsets the item
-/// files read are +1270 (progress maximum), +1344..+1376 (font, size, style, text colour) and
-/// +1444/+1448 (line thickness and colour).
+/// One item of a screen template, 1452 bytes, with the rectangle at +0. The native layout fixes
+/// +1270 (progress maximum), +1344..+1376 (font, size, style, text colour) and +1444/+1448 (line
+/// thickness and colour).
 /// </summary>
 [StructLayout(LayoutKind.Explicit, Size = 1452)]
 internal struct ScreenTemplateItem
