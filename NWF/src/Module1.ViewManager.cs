@@ -444,10 +444,10 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		std.wstring* ptr = AllocateWideStrings((std.wstring_allocator*)vector, _Newcapacity);
-		*(int*)vector = (int)ptr;
-		*(int*)((byte*)vector + 4) = (int)ptr;
-		*(int*)((byte*)vector + 8) = (int)((int)_Newcapacity * 24 + (byte*)ptr);
+		std.wstring* buffer = AllocateWideStrings((std.wstring_allocator*)vector, _Newcapacity);
+		*(int*)vector = (int)buffer;
+		*(int*)((byte*)vector + 4) = (int)buffer;
+		*(int*)((byte*)vector + 8) = (int)((int)_Newcapacity * 24 + (byte*)buffer);
 		return true;
 	}
 
@@ -644,13 +644,13 @@ internal partial class Module1
 
 	internal static unsafe ScreenTemplateItem* TemplateItemAt(std.template_item_vector* vector, uint _Pos)
 	{
-		int num = *(int*)vector;
+		int first = *(int*)vector;
 		// Bounds check against the vector's length, counted in 1452-byte items.
-		if ((uint)((*(int*)((byte*)vector + 4) - num) / 1452) <= _Pos)
+		if ((uint)((*(int*)((byte*)vector + 4) - first) / 1452) <= _Pos)
 		{
 			ThrowVectorSubscriptOutOfRange();
 		}
-		return (ScreenTemplateItem*)((int)(_Pos * 1452u) + num);
+		return (ScreenTemplateItem*)((int)(_Pos * 1452u) + first);
 	}
 
 	internal unsafe static ScreenTemplateItem** TemplateItemsFirstPointer(std.template_item_vector_alloc* vectorData)
@@ -869,10 +869,10 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void TidyViewVector(std.view_vector* vector)
 	{
-		uint num = (uint)(*(int*)vector);
-		if (num != 0u)
+		uint first = (uint)(*(int*)vector);
+		if (first != 0u)
 		{
-			Deallocate((void*)num, (uint)((int)((uint)(*(int*)((byte*)vector + 8)) - num) >> 2 << 2));
+			Deallocate((void*)first, (uint)((int)((uint)(*(int*)((byte*)vector + 8)) - first) >> 2 << 2));
 			*(int*)vector = 0;
 			*(int*)((byte*)vector + 4) = 0;
 			*(int*)((byte*)vector + 8) = 0;
@@ -963,9 +963,9 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe View** CopyMemmoveViews(View** _First, View** _Last, View** _Dest)
 	{
-		uint num = (uint)((byte*)_Last - (byte*)_First);
-		memmove(_Dest, _First, num);
-		return (View**)((byte*)_Dest + num);
+		uint bytes = (uint)((byte*)_Last - (byte*)_First);
+		memmove(_Dest, _First, bytes);
+		return (View**)((byte*)_Dest + bytes);
 	}
 
 	internal static unsafe View** UnfancyViewPointer(View** _Ptr)
@@ -1013,10 +1013,10 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ViewVectorChangeArray(std.view_vector* vector, View** _Newvec, uint _Newsize, uint _Newcapacity)
 	{
-		uint num = (uint)(*(int*)vector);
-		if (num != 0u)
+		uint first = (uint)(*(int*)vector);
+		if (first != 0u)
 		{
-			Deallocate((void*)num, (uint)((int)((uint)(*(int*)((byte*)vector + 8)) - num) >> 2 << 2));
+			Deallocate((void*)first, (uint)((int)((uint)(*(int*)((byte*)vector + 8)) - first) >> 2 << 2));
 		}
 		*(int*)vector = (int)_Newvec;
 		*(int*)((byte*)vector + 4) = (int)((int)_Newsize * 4 + (byte*)_Newvec);
@@ -1030,16 +1030,16 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe uint ViewVectorCalculateGrowth(std.view_vector* vector, uint _Newsize)
 	{
-		uint num = 1073741823u;
-		uint num3 = (uint)(*(int*)((byte*)vector + 8) - *(int*)vector >> 2);
-		uint num4 = num3 >> 1;
-		if (num3 <= num - num4)
+		uint maxSize = 1073741823u;
+		uint capacity = (uint)(*(int*)((byte*)vector + 8) - *(int*)vector >> 2);
+		uint half = capacity >> 1;
+		if (capacity <= maxSize - half)
 		{
-			uint num5 = num4 + num3;
+			uint grown = half + capacity;
 			uint result;
-			if (num5 >= _Newsize)
+			if (grown >= _Newsize)
 			{
-				result = num5;
+				result = grown;
 			}
 			else
 			{
@@ -1057,9 +1057,9 @@ internal partial class Module1
 
 	internal static unsafe View** ViewVectorUninitializedMove(std.view_vector* vector, View** _First, View** _Last, View** _Dest)
 	{
-		uint num = (uint)((byte*)_Last - (byte*)_First);
-		memmove(_Dest, _First, num);
-		return (View**)((byte*)_Dest + num);
+		uint bytes = (uint)((byte*)_Last - (byte*)_First);
+		memmove(_Dest, _First, bytes);
+		return (View**)((byte*)_Dest + bytes);
 	}
 
 	internal static unsafe uint ViewVectorMaxSize(std.view_vector* vector)
@@ -1076,22 +1076,22 @@ internal partial class Module1
 
 	internal static unsafe View** AllocateViews(std.view_allocator* allocator, uint _Count)
 	{
-		uint num = _Count << 2;
+		uint bytes = _Count << 2;
 		void* result;
 		// A count above 1073741823 would overflow the 32-bit byte size, so uint.MaxValue is
 		// requested instead of a wrapped small value.
 		if (1073741823u < _Count)
 		{
-			num = uint.MaxValue;
-			result = AllocateAligned(num);
+			bytes = uint.MaxValue;
+			result = AllocateAligned(bytes);
 		}
-		else if (num >= 4096u)
+		else if (bytes >= 4096u)
 		{
-			result = AllocateAligned(num);
+			result = AllocateAligned(bytes);
 		}
-		else if (num != 0u)
+		else if (bytes != 0u)
 		{
-			result = @new(num);
+			result = @new(bytes);
 		}
 		else
 		{
@@ -1137,20 +1137,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe View** FindView(View** _First, View** _Last, View** _Val)
 	{
-		View** ptr = _First;
+		View** current = _First;
 		if (_First != _Last)
 		{
-			int num = *(int*)_Val;
-			while (*(int*)ptr != num)
+			int value = *(int*)_Val;
+			while (*(int*)current != value)
 			{
-				ptr = (View**)((byte*)ptr + 4);
-				if (ptr == _Last)
+				current = (View**)((byte*)current + 4);
+				if (current == _Last)
 				{
 					break;
 				}
 			}
 		}
-		return ptr;
+		return current;
 	}
 
 	internal static unsafe std.view_iterator* SeekViewIterator(std.view_iterator* _Iter, View** _Right)
@@ -1166,9 +1166,9 @@ internal partial class Module1
 
 	internal static unsafe View** CopyViewsTrivially(View** _First, View** _Last, View** _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
 	{
-		uint num = (uint)((byte*)_Last - (byte*)_First);
-		memmove(_Dest, _First, num);
-		return (View**)((byte*)_Dest + num);
+		uint bytes = (uint)((byte*)_Last - (byte*)_First);
+		memmove(_Dest, _First, bytes);
+		return (View**)((byte*)_Dest + bytes);
 	}
 
 	internal static unsafe void DestroyViewRangeTagged(View** first, View** last, std.view_allocator* allocator, std.true_type tag)

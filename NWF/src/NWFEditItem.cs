@@ -317,28 +317,28 @@ internal unsafe class NWFEditItem : NWFViewItem
 
         int line_end_pos = this.control.GetFirstCharIndexFromLine(line_end);
         
-        int line_end_length;
+        int line_end_index;
         // An empty box has no Lines entries, so indexing Lines[line_end] would throw.
         if (this.control.Lines.Length == 0)
         {
-          line_end_length = 0;
+          line_end_index = 0;
         }
         else
         {
-          line_end_length = 
+          line_end_index = 
             this.control.Lines[line_end].Length + line_end_pos;
         }
         
         // Completion happens only when the selection ends at the end of its line, which is where
         // earlier completion text sits as a selection.
-        if (line_end_length == selection_end)
+        if (line_end_index == selection_end)
         {
           if (e.KeyChar == '\r')
           {            
             // Return accepts the suggestion: the caret moves to the line end, and the key is
             // swallowed only if a suggestion was selected, so a plain Return still breaks the
             // line.
-            this.control.SelectionStart = line_end_length;
+            this.control.SelectionStart = line_end_index;
             this.control.SelectionLength = 0;            
             if (selection_start != selection_end)
             {
@@ -382,7 +382,7 @@ internal unsafe class NWFEditItem : NWFViewItem
                 // Removes the whole current line and inserts the full match in its place, which
                 // overwrites the old selected tail.
                 string line = this.control.Text.Remove(line_start_pos, 
-                  line_end_length - line_start_pos);
+                  line_end_index - line_start_pos);
 
                 this.control.Text = line.Insert(line_start_pos, match);
               }
